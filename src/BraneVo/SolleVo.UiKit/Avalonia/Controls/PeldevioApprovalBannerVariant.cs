@@ -1,0 +1,10 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioApprovalBannerVariant
+    {
+        Compact,
+        Standard,
+        Detailed,
+        Inline
+    }
+}

@@ -1,0 +1,11 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioAttachmentPanelVariant
+    {
+        List,
+        Card,
+        Compact,
+        DropZone,
+        ReadOnly
+    }
+}

@@ -1,0 +1,10 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioQuickActionsPanelMode
+    {
+        CardGrid,
+        Horizontal,
+        Vertical,
+        IconOnly
+    }
+}

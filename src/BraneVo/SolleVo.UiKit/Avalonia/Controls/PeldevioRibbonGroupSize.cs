@@ -1,0 +1,9 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioRibbonGroupSize
+    {
+        Auto,
+        Compact,
+        Classic
+    }
+}

@@ -1,0 +1,11 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioTransactionStatus
+    {
+        Completed,
+        Pending,
+        Failed,
+        Cancelled,
+        Processing
+    }
+}

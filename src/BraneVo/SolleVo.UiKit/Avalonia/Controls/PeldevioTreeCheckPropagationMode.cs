@@ -1,0 +1,10 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioTreeCheckPropagationMode
+    {
+        None,
+        ParentToChildren,
+        ChildrenToParent,
+        Bidirectional
+    }
+}

@@ -1,0 +1,12 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    /// <summary>
+    /// Controls how aggregates are calculated.
+    /// </summary>
+    public enum PeldevioAggregateMode
+    {
+        Auto,
+
+        Manual
+    }
+}

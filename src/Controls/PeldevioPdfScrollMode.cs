@@ -1,0 +1,9 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioPdfScrollMode
+    {
+        SinglePage,
+        Continuous,
+        TwoUp
+    }
+}

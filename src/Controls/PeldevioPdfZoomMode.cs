@@ -1,0 +1,10 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioPdfZoomMode
+    {
+        FitWidth,
+        FitHeight,
+        FitBoth,
+        Custom
+    }
+}

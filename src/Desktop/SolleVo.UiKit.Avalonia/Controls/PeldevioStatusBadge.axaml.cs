@@ -1,0 +1,44 @@
+using System;
+using Avalonia;
+using Avalonia.Controls.Primitives;
+using Avalonia.Media;
+
+namespace SolleVo.UiKit.Avalonia.Controls;
+
+public partial class PeldevioStatusBadge : TemplatedControl
+{
+    #region AvaloniaProperty
+    public static readonly StyledProperty<string> TextProperty = AvaloniaProperty.Register<PeldevioStatusBadge, string>(nameof(Text), string.Empty);
+    #endregion
+
+    #region Properties
+    public string Text
+    {
+        get => GetValue(TextProperty);
+        set => SetValue(TextProperty, value);
+    }
+    #endregion
+
+    #region Constructors
+    static PeldevioStatusBadge()
+    {
+        TextProperty.Changed.AddClassHandler<PeldevioStatusBadge>((o, e) => o.NormalizeText());
+    }
+
+    #endregion
+
+    #region Method
+    private void NormalizeText()
+    {
+        if (string.IsNullOrWhiteSpace(Text))
+        {
+            return;
+        }
+
+        if (Text.StartsWith("chip-", StringComparison.OrdinalIgnoreCase))
+        {
+            Text = Text["chip-".Length..];
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,63 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.Presenters;
+using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Templates;
+using Avalonia.Data;
+using Avalonia.Input;
+using Avalonia.Interactivity;
+using Avalonia.Layout;
+using Avalonia.Media;
+using Avalonia.Styling;
+
+namespace SolleVo.UiKit.Avalonia.Controls;
+
+/// <summary>AUTO riferimento Avalonia: ContentControl fieldset; contenuto = PeldevioField figli.</summary>
+public sealed class PeldevioFieldGroup : ContentControl
+{
+    public static readonly StyledProperty<string?> TitleProperty = AvaloniaProperty.Register<PeldevioFieldGroup, string?>(nameof(Title));
+    public static readonly StyledProperty<string?> DescriptionProperty = AvaloniaProperty.Register<PeldevioFieldGroup, string?>(nameof(Description));
+
+    public string? Title
+    {
+        get => GetValue(TitleProperty);
+        set => SetValue(TitleProperty, value);
+    }
+
+    public string? Description
+    {
+        get => GetValue(DescriptionProperty);
+        set => SetValue(DescriptionProperty, value);
+    }
+}
+
+/// <summary>AUTO riferimento Avalonia: ControlTheme fieldset peldevio (derivata da PeldevioFieldGroup.axaml).</summary>
+public sealed class PeldevioFieldGroupTheme : ControlTheme
+{
+    public PeldevioFieldGroupTheme()
+    {
+        TargetType = typeof(PeldevioFieldGroup);
+        Setters.Add(
+            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<PeldevioFieldGroup>((__, scope) =>
+            {
+                var stack = new StackPanel { Spacing = 8 };
+                var header = new StackPanel { Name = "PART_Header", Spacing = 4, IsVisible = false };
+                scope.Register("PART_Header", header);
+                var title = new TextBlock { Name = "PART_Title", FontSize = 15, FontWeight = FontWeight.SemiBold };
+                title.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioFieldGroup.TitleProperty));
+                title.Bind(TextBlock.ForegroundProperty, title.GetResourceObservable("PeldevioQuickActionsHeaderForeground"));
+                scope.Register("PART_Title", title);
+                header.Children.Add(title);
+                var desc = new TextBlock { Name = "PART_Description", FontSize = 13, TextWrapping = TextWrapping.Wrap, IsVisible = false };
+                desc.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioFieldGroup.DescriptionProperty));
+                desc.Bind(TextBlock.ForegroundProperty, desc.GetResourceObservable("PeldevioQuickActionsDescriptionForeground"));
+                scope.Register("PART_Description", desc);
+                header.Children.Add(desc);
+                stack.Children.Add(header);
+                var presenter = new ContentPresenter();
+                presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
+                stack.Children.Add(presenter);
+                return stack;
+            })));
+    }
+}

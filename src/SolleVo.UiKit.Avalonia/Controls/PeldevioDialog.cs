@@ -1,0 +1,12 @@
+using Avalonia;
+
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public class PeldevioDialog : PeldevioOverlayBase
+    {
+        public PeldevioDialog()
+        {
+            ClassPrefix = "peldevio-dialog";
+        }
+    }
+}

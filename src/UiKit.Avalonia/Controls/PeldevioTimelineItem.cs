@@ -1,0 +1,86 @@
+using System;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.Presenters;
+using Avalonia.Controls.Primitives;
+using Avalonia.Layout;
+using Avalonia.Media;
+using Avalonia.Markup.Xaml.MarkupExtensions;
+using Avalonia.Styling;
+
+namespace SolleVo.UiKit.Avalonia.Controls;
+
+/// <summary>
+/// Single event entry within a <see cref="PeldevioTimelinePanel"/>.
+/// </summary>
+/// <remarks>
+/// Renders a dot + vertical rule on the left edge, then Title + Description +
+/// Timestamp on the right. Multiple timeline-items inside a panel link to one
+/// another via ITimelineAware — the connector is drawn based on whether the
+/// item has a previous sibling and whether it has a next sibling. Reuses
+/// PELDEVIO Timeline tokens (PeldevioBrushAccent etc.).
+/// </remarks>
+public partial class PeldevioTimelineItem : ContentControl, ITimelineAware
+{
+    public static readonly StyledProperty<string?> TitleProperty =
+        AvaloniaProperty.Register<PeldevioTimelineItem, string?>(nameof(Title));
+
+    public static readonly StyledProperty<string?> DescriptionProperty =
+        AvaloniaProperty.Register<PeldevioTimelineItem, string?>(nameof(Description));
+
+    public static readonly StyledProperty<string?> TimestampProperty =
+        AvaloniaProperty.Register<PeldevioTimelineItem, string?>(nameof(Timestamp));
+
+    /// <summary>
+    /// Optional Bootstrap-icons glyph to render inside the timeline dot circle.
+    /// Setting this replaces the default round dot with an icon-stamped circle.
+    /// </summary>
+    public static readonly StyledProperty<string?> IconProperty =
+        AvaloniaProperty.Register<PeldevioTimelineItem, string?>(nameof(Icon));
+
+    private Border? _connector;
+
+    /// <inheritdoc />
+    public bool    HasPrevious { get; private set; } = true;
+
+    /// <inheritdoc />
+    public bool    HasNext     { get; private set; } = true;
+    
+    protected override Type StyleKeyOverride => typeof(PeldevioTimelineItem);
+
+    public string? Title
+    {
+        get => GetValue(TitleProperty);
+        set => SetValue(TitleProperty, value);
+    }
+
+    public string? Description
+    {
+        get => GetValue(DescriptionProperty);
+        set => SetValue(DescriptionProperty, value);
+    }
+
+    public string? Timestamp
+    {
+        get => GetValue(TimestampProperty);
+        set => SetValue(TimestampProperty, value);
+    }
+
+    public string? Icon
+    {
+        get => GetValue(IconProperty);
+        set => SetValue(IconProperty, value);
+    }
+
+    /// <inheritdoc />
+    public void SetEdges(bool hasPrevious, bool hasNext)
+    {
+        HasPrevious = hasPrevious;
+        HasNext     = hasNext;
+
+        if (_connector is not null)
+        {
+            _connector.IsVisible = hasNext;
+        }
+    }
+}

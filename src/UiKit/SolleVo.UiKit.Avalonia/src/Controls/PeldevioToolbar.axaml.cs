@@ -1,0 +1,46 @@
+using System.Collections;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
+using Avalonia.Input;
+using Avalonia.Layout;
+using Avalonia.Media;
+
+namespace SolleVo.UiKit.Avalonia.Controls;
+
+/// <summary>
+/// Unified toolbar with three regions:
+/// left <see cref="StartContent"/>, middle <see cref="CenterItems"/> and <see cref="TrailingItems"/>,
+/// right <see cref="EndContent"/> that contains the shared overflow button.
+/// The left cluster may collapse <see cref="TrailingItems"/> and <see cref="CenterItems"/>
+/// so that the overflow button, <see cref="StartContent"/> and <see cref="EndContent"/> remain visible.
+/// When there is not enough room even after that, presenters with adaptive classes move their content into
+/// the overflow button.
+/// <see cref="CenterItemsPanel"/> overrides the panel used by the center cluster.
+/// </summary>
+public partial class PeldevioToolbar : TemplatedControl
+{
+	public static readonly StyledProperty<object?> StartContentProperty = AvaloniaProperty.Register<PeldevioToolbar, object?>(nameof(StartContent));
+
+	public static readonly StyledProperty<object?> EndContentProperty = AvaloniaProperty.Register<PeldevioToolbar, object?>(nameof(EndContent));
+
+	public static readonly StyledProperty<IEnumerable?> CenterItemsProperty = AvaloniaProperty.Register<PeldevioToolbar, IEnumerable?>(nameof(CenterItems));
+
+	public static readonly StyledProperty<IEnumerable?> TrailingItemsProperty = AvaloniaProperty.Register<PeldevioToolbar, IEnumerable?>(nameof(TrailingItems));
+
+	/// <summary>
+	/// Optional panel override for <see cref="CenterItems"/>. When null the toolbar uses a horizontal stack panel.
+	/// </summary>
+	public static readonly StyledProperty<ITemplate<Panel?>?> CenterItemsPanelProperty
+		= AvaloniaProperty.Register<PeldevioToolbar, ITemplate<Panel?>?>(nameof(CenterItemsPanel));
+
+	public object? StartContent { get => GetValue(StartContentProperty); set => SetValue(StartContentProperty, value); }
+
+	public object? EndContent { get => GetValue(EndContentProperty); set => SetValue(EndContentProperty, value); }
+
+	public IEnumerable? CenterItems { get => GetValue(CenterItemsProperty); set => SetValue(CenterItemsProperty, value); }
+
+	public IEnumerable? TrailingItems { get => GetValue(TrailingItemsProperty); set => SetValue(TrailingItemsProperty, value); }
+
+	public ITemplate<Panel?>? CenterItemsPanel { get => GetValue(CenterItemsPanelProperty); set => SetValue(CenterItemsPanelProperty, value); }
+}

@@ -1,0 +1,12 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioOperationalTrayStatus
+    {
+        Pending,
+        InProgress,
+        Completed,
+        Rejected,
+        OnHold,
+        Cancelled
+    }
+}

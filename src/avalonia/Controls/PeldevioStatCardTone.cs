@@ -1,0 +1,11 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioStatCardTone
+    {
+        Accent,
+        Neutral,
+        Success,
+        Warning,
+        Danger
+    }
+}

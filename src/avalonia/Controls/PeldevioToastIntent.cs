@@ -1,0 +1,10 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioToastIntent
+    {
+        Info,
+        Success,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,10 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioVmActionDisplayMode
+    {
+        IconsOnly,
+        IconsAndLabels,
+        LabelsOnly,
+        Adaptive,
+    }
+}
