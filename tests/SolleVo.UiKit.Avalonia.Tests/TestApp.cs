@@ -1,6 +1,7 @@
 using Avalonia;
 using Avalonia.Headless;
 using Avalonia.Themes.Fluent;
+using SolleVo.UiKit.Avalonia.Themes;
 
 [assembly: AvaloniaTestApplication(typeof(SolleVo.UiKit.Avalonia.Tests.TestApp))]
 
@@ -14,5 +15,6 @@ public class TestApp : Application
     public override void Initialize()
     {
         Styles.Add(new FluentTheme());
+        Styles.Add(new PeldevioTheme());
     }
 }

@@ -7,7 +7,7 @@ namespace CompiledAvaloniaXaml
         partial class XamlClosure_4 {
             public static object Build_385(global::System.IServiceProvider provider)
             {
-                var scope = default(global::XamlIl.Runtime.XamlIlContext.Context<global::Avalonia.Styling.Styles>);
+                var scope = default(global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Avalonia.Styling.Styles>);
                 scope = CreateContext(provider);
                 scope.IntermediateRoot = (global::Avalonia.Controls.WrapPanel)new global::Avalonia.Controls.WrapPanel()
                 ;

@@ -6,7 +6,7 @@ namespace CompiledAvaloniaXaml
     {
         public static unsafe void alg(global::System.IServiceProvider isp, global::Avalonia.Controls.ResourceDictionary obj)
         {
-            var ctx = new global::XamlIlContext.Context<global::Avalonia.Controls.ResourceDictionary>(isp, new object[]{ ea.eb.Singleton }, @"avares://SolleVo.UiKit.Avalonia/Styles/PeldevioDarkTheme.axaml");
+            var ctx = new global::CompiledAvaloniaXaml.XamlIlContext.Context<global::Avalonia.Controls.ResourceDictionary>(isp, new object[]{ ea.eb.Singleton }, @"avares://SolleVo.UiKit.Avalonia/Styles/PeldevioDarkTheme.axaml");
             ctx.RootObject = obj;
             ctx.IntermediateRoot = obj;
             global::Avalonia.Controls.ResourceDictionary __clr1resources = obj;
@@ -197,7 +197,7 @@ namespace CompiledAvaloniaXaml
             AddDeferredResource(__clr2resources, provider, "PeldevioQuickActionShortcutBackground", &ea.XamlClosure_1.Build_182);
             AddDeferredResource(__clr2resources, provider, "PeldevioQuickActionRecommendedBorder", &ea.XamlClosure_1.Build_183);
             AddDeferredResource(__clr2resources, provider, "PeldevioQuickActionConfirmationBorder", &ea.XamlClosure_1.Build_184);
-            if (__clr1resources is global::Avalonia.StyledElement __clr4) global::Avalonia.Controls.NameScope.SetNameScope(__clr4, ctx.AvaloniaNameScope);
+            if ((object)__clr1resources is global::Avalonia.StyledElement __clr4) global::Avalonia.Controls.NameScope.SetNameScope(__clr4, ctx.AvaloniaNameScope);
             ctx.AvaloniaNameScope.Complete();
         }
 

@@ -1,0 +1,38 @@
+using System.Diagnostics.CodeAnalysis;
+using Avalonia.Media;
+using FluentIcons.Common;
+
+namespace SolleVo.UiKit.Avalonia.Controls;
+
+/// <summary>
+/// Resolves icon names to glyphs of the Fluent System Icons font shipped by the FluentIcons packages.
+/// The names are those of <see cref="Symbol"/>; the glyphs are the regular variant of its resizable font.
+/// </summary>
+public static class FluentIconGlyphs
+{
+    private const int SymbolCodepointBase = 0xF0000;
+    private const int VariantsPerSymbol = 4;
+
+    public static FontFamily FontFamily { get; } =
+        new("avares://FluentIcons.Resources.Avalonia/Assets#Seagull Fluent Icons");
+
+    public static Func<string, StreamGeometry?>? CustomSvgResolver { get; set; }
+
+    public static bool TryResolve(string? key, [NotNullWhen(true)] out string? glyph)
+    {
+        glyph = null;
+        if (string.IsNullOrWhiteSpace(key) || !char.IsLetter(key.Trim()[0]) || !Enum.TryParse<Symbol>(key.Trim(), ignoreCase: true, out var symbol)
+            || !Enum.IsDefined(symbol))
+            return false;
+
+        glyph = char.ConvertFromUtf32(SymbolCodepointBase + (int)symbol * VariantsPerSymbol + (int)IconVariant.Regular);
+        return true;
+    }
+
+    // The icon font carries outlines only as glyphs, not as path data.
+    public static bool TryResolvePathData(string key, out string? pathData)
+    {
+        pathData = null;
+        return false;
+    }
+}
