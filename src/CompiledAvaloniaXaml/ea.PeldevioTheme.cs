@@ -21,6 +21,9 @@ namespace CompiledAvaloniaXaml
 
             // issue 3: theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
+
+            // issue 8: editable grid
+            resources[typeof(PeldevioEditableGrid)] = ControlThemeOf<PeldevioEditableGrid>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildDataGridTemplate, context));
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))

@@ -14,7 +14,7 @@ namespace SolleVo.UiKit.Avalonia
     [EditorBrowsable(EditorBrowsableState.Never)]
     public partial class ControlThemes
     {
-        private partial class TemplateBuilders
+        internal partial class TemplateBuilders
         {
             public static object BuildSummaryCardTemplate(IServiceProvider serviceProvider)
             {

@@ -206,8 +206,6 @@ public class PeldevioTreeView : TreeView
 
     #region Overrides
 
-    protected override Type StyleKeyOverride => typeof(TreeView);
-
     /// <summary>
     /// Plantilla por defecto: construida una sola vez en el constructor y reutilizada.
     /// </summary>

@@ -1,0 +1,76 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using Avalonia.Controls;
+using Avalonia.Data;
+
+namespace SolleVo.UiKit.Avalonia.Controls;
+
+/// <summary>Nodo de <see cref="PeldevioTreeView"/>.</summary>
+public class PeldevioTreeNode : INotifyPropertyChanged
+{
+    private bool _isChecked;
+    private bool _isVisible = true;
+
+    public PeldevioTreeNode()
+    {
+        Children.CollectionChanged += (_, e) =>
+        {
+            if (e.NewItems is null) return;
+            foreach (PeldevioTreeNode child in e.NewItems)
+                child.Parent = this;
+        };
+    }
+
+    public ObservableCollection<PeldevioTreeNode> Children { get; } = new ObservableCollection<PeldevioTreeNode>();
+
+    public PeldevioTreeNode? Parent { get; private set; }
+
+    public string Text { get; set; } = string.Empty;
+
+    public string? IconKey { get; set; }
+
+    public string? Code { get; set; }
+
+    public string? Description { get; set; }
+
+    public string? ErrorMessage { get; set; }
+
+    public string? BadgeText { get; set; }
+
+    public bool IsEnabled { get; set; } = true;
+
+    public bool IsSelected { get; set; }
+
+    public bool HasError { get; set; }
+
+    public bool IsLoading { get; set; }
+
+    public bool IsVisible
+    {
+        get => _isVisible;
+        set { _isVisible = value; OnPropertyChanged(nameof(IsVisible)); }
+    }
+
+    public bool IsChecked
+    {
+        get => _isChecked;
+        set { _isChecked = value; OnPropertyChanged(nameof(IsChecked)); }
+    }
+
+    public event PropertyChangedEventHandler? PropertyChanged;
+
+    protected virtual void OnPropertyChanged(string propertyName)
+        => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+}
+
+/// <summary>Contenedor de fila de <see cref="PeldevioTreeView"/>: se oculta cuando su nodo queda filtrado.</summary>
+public class PeldevioTreeItem : TreeViewItem
+{
+    protected override Type StyleKeyOverride => typeof(TreeViewItem);
+
+    public PeldevioTreeItem()
+    {
+        this.Bind(IsVisibleProperty, new Binding(nameof(PeldevioTreeNode.IsVisible)) { FallbackValue = true });
+    }
+}
