@@ -45,4 +45,58 @@ public sealed partial class PeldevioWorldMap : PeldevioMapControl
         ActiveRegionHaloBrushProperty.Changed.AddClassHandler<PeldevioWorldMap>((host, _) => host.RefreshMapTheme());
         RenderModeProperty.Changed.AddClassHandler<PeldevioWorldMap>((map, _) => map.ReloadCurrentMapKeepingRegion());
     }
+
+    public IBrush? DefaultCountryFill
+    {
+        get => GetValue(DefaultCountryFillProperty);
+        set => SetValue(DefaultCountryFillProperty, value);
+    }
+
+    public IBrush? CountryBorderBrush
+    {
+        get => GetValue(CountryBorderBrushProperty);
+        set => SetValue(CountryBorderBrushProperty, value);
+    }
+
+    public double CountryBorderThickness
+    {
+        get => GetValue(CountryBorderThicknessProperty);
+        set => SetValue(CountryBorderThicknessProperty, value);
+    }
+
+    public IBrush? HoverFill
+    {
+        get => GetValue(HoverFillProperty);
+        set => SetValue(HoverFillProperty, value);
+    }
+
+    public IBrush? SelectedFill
+    {
+        get => GetValue(SelectedFillProperty);
+        set => SetValue(SelectedFillProperty, value);
+    }
+
+    public IBrush? SelectedBorderBrush
+    {
+        get => GetValue(SelectedBorderBrushProperty);
+        set => SetValue(SelectedBorderBrushProperty, value);
+    }
+
+    public IBrush? RegionLabelForeground
+    {
+        get => GetValue(RegionLabelForegroundProperty);
+        set => SetValue(RegionLabelForegroundProperty, value);
+    }
+
+    public IBrush? ActiveRegionHaloBrush
+    {
+        get => GetValue(ActiveRegionHaloBrushProperty);
+        set => SetValue(ActiveRegionHaloBrushProperty, value);
+    }
+
+    public Controls.Maps.Model.MapRenderMode RenderMode
+    {
+        get => GetValue(RenderModeProperty);
+        set => SetValue(RenderModeProperty, value);
+    }
 }
