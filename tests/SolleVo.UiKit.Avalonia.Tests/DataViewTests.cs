@@ -94,4 +94,44 @@ public class DataViewTests
         var inner = grid.GetVisualDescendants().OfType<DataGrid>().Single();
         Assert.All(inner.Columns.Zip(footer.ColumnDefinitions), p => Assert.Equal(p.First.ActualWidth, p.Second.ActualWidth, 1.0));
     }
+
+    [AvaloniaFact]
+    public void Tree_checks_children_with_the_parent_and_filters_rows_by_search_text()
+    {
+        var parent = new PeldevioTreeNode { Text = "Ventas", Code = "01" };
+        parent.Children.Add(new PeldevioTreeNode { Text = "Facturas" });
+        parent.Children.Add(new PeldevioTreeNode { Text = "Notas" });
+        var tree = new PeldevioTreeView
+        {
+            ItemsSource = new[] { parent },
+            ShowCheckboxes = true,
+            CheckMode = PeldevioTreeCheckMode.Checkbox,
+            CheckPropagationMode = PeldevioTreeCheckPropagationMode.ParentToChildren
+        };
+        var window = Show(tree);
+        ((TreeViewItem)tree.ContainerFromIndex(0)!).IsExpanded = true;
+        window.UpdateLayout();
+
+        Assert.Contains("01", Texts(tree));
+        tree.GetVisualDescendants().OfType<CheckBox>().First().IsChecked = true;
+        Assert.All(parent.Children, c => Assert.True(c.IsChecked));
+
+        tree.SearchText = "fact";
+        window.UpdateLayout();
+        Assert.Equal(new[] { "Ventas", "Facturas" }, tree.GetVisualDescendants().OfType<TreeViewItem>()
+            .Where(i => i.IsEffectivelyVisible && i.Bounds.Height > 0).Select(i => ((PeldevioTreeNode)i.DataContext!).Text));
+    }
+
+    [AvaloniaFact]
+    public void Tree_shows_its_skeleton_while_loading_and_its_empty_text_without_items()
+    {
+        var tree = new PeldevioTreeView { EmptyStateText = "Sin nodos" };
+        var window = Show(tree);
+        Assert.Contains("Sin nodos", Texts(tree));
+
+        tree.IsLoading = true;
+        window.UpdateLayout();
+        var skeletons = tree.GetVisualDescendants().OfType<PeldevioSkeleton>().Where(s => s.IsEffectivelyVisible && s.Bounds.Width > 0);
+        Assert.NotEmpty(skeletons);
+    }
 }
