@@ -345,21 +345,9 @@ public class PeldevioSplitView : ContentControl
             return;
         }
 
-        if (change.Property == MinPrimarySizeProperty)
+        if (change.Property == MinPrimarySizeProperty || change.Property == MinSecondarySizeProperty)
         {
-            if (_primaryHost is not null)
-            {
-                _primaryHost.MinWidth = Orientation == Orientation.Vertical ? MinPrimarySize : 0;
-            }
-            return;
-        }
-
-        if (change.Property == MinSecondarySizeProperty)
-        {
-            if (_secondaryHost is not null)
-            {
-                _secondaryHost.MinHeight = Orientation == Orientation.Horizontal ? MinSecondarySize : 0;
-            }
+            UpdatePaneConstraints();
             return;
         }
 

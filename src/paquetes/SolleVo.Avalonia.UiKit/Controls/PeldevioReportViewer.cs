@@ -315,6 +315,8 @@ public class PeldevioReportViewer : ContentControl
         Grid.SetRowSpan(_loadingOverlay, 6);
 
         Content = _layout;
+        // Each viewer gets its own list (the property's default instance is shared by all viewers).
+        SetCurrentValue(ExportFormatsProperty, new AvaloniaList<string> { "Excel", "CSV" });
         RefreshState();
     }
 

@@ -1,0 +1,8 @@
+namespace SolleVo.UiKit.Avalonia.Controls
+{
+    public enum PeldevioSplitPersistMode
+    {
+        None,
+        Local
+    }
+}
