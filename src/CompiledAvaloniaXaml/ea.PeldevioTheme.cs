@@ -21,6 +21,10 @@ namespace CompiledAvaloniaXaml
 
             // issue 3: theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
+
+            // issue 5: ribbon split and drop-down buttons
+            resources[typeof(PeldevioRibbonSplitButton)] = ControlThemeOf<PeldevioRibbonSplitButton>(Template(&XamlClosure_4.Build_449, context));
+            resources[typeof(PeldevioRibbonDropDownButton)] = ControlThemeOf<PeldevioRibbonDropDownButton>(Template(&XamlClosure_4.Build_450, context));
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))

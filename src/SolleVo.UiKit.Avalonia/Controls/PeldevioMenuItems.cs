@@ -3,7 +3,7 @@ using Avalonia.Controls;
 
 namespace SolleVo.UiKit.Avalonia.Controls
 {
-    public class PeldevioMenuItems
+    public class PeldevioSplitButtonMenuItem
     {
         public string Header { get; set; }
         public string Icon { get; set; }
@@ -14,6 +14,6 @@ namespace SolleVo.UiKit.Avalonia.Controls
         public bool IsEnabled { get; set; } = true;
         public System.Windows.Input.ICommand Command { get; set; }
         public object CommandParameter { get; set; }
-        public AvaloniaList<PeldevioMenuItems> Items { get; } = new AvaloniaList<PeldevioMenuItems>();
+        public AvaloniaList<PeldevioSplitButtonMenuItem> Items { get; } = new AvaloniaList<PeldevioSplitButtonMenuItem>();
     }
 }

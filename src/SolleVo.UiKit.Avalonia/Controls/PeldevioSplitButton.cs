@@ -15,6 +15,8 @@ namespace SolleVo.UiKit.Avalonia.Controls;
 
 public class PeldevioSplitButton : ContentControl
 {
+    protected override Type StyleKeyOverride => typeof(ContentControl);
+
     public static readonly StyledProperty<string> VariantProperty =
         AvaloniaProperty.Register<PeldevioSplitButton, string>(nameof(Variant), "Accent");
 
@@ -495,7 +497,8 @@ public class PeldevioSplitButton : ContentControl
                 HorizontalContentAlignment = global::Avalonia.Layout.HorizontalAlignment.Stretch,
                 Content = BuildMenuItemContent(item),
                 Command = item.Command,
-                CommandParameter = item.CommandParameter
+                CommandParameter = item.CommandParameter,
+                IsEnabled = item.IsEnabled
             };
             button.Click += (_, _) => OnMenuItemClick(item);
             menuContent.Children.Add(button);

@@ -5,7 +5,6 @@ namespace CompiledAvaloniaXaml
     using System;
     using System.ComponentModel;
 
-    [EditorBrowsableAttribute(EditorBrowsableState.Never)]
     public partial class ea
     {
         private partial class XamlClosure_4

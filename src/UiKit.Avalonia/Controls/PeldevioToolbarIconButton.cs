@@ -1,3 +1,4 @@
+using Avalonia;
 using Avalonia.Data;
 
 namespace SolleVo.UiKit.Avalonia.Controls;

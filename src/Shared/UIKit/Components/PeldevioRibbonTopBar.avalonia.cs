@@ -4,46 +4,17 @@ using Avalonia.Controls.Primitives;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
-public class PeldevioRibbonTopBar : TemplatedControl
+public partial class PeldevioRibbonTopBar : TemplatedControl
 {
-    public static readonly StyledProperty<string?> TitleProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, string?>(nameof(Title));
+    public static StyledProperty<bool> ShowAppLauncherProperty => ShowLauncherProperty;
 
-    public static readonly StyledProperty<string?> SubtitleProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, string?>(nameof(Subtitle));
+    public static StyledProperty<bool> ShowSearchBoxProperty => ShowSearchControlProperty;
 
-    public static readonly StyledProperty<object?> LeftContentProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, object?>(nameof(LeftContent));
+    public static StyledProperty<bool> ShowShareButtonProperty => ShowShareProperty;
 
-    public static readonly StyledProperty<object?> QuickAccessContentProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, object?>(nameof(QuickAccessContent));
+    public static StyledProperty<bool> ShowSettingsButtonProperty => ShowSettingsProperty;
 
-    public static readonly StyledProperty<object?> CenterContentProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, object?>(nameof(CenterContent));
-
-    public static readonly StyledProperty<object?> RightContentProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, object?>(nameof(RightContent));
-
-    public static readonly StyledProperty<bool> ShowAppLauncherProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, bool>(nameof(ShowAppLauncher), true);
-
-    public static readonly StyledProperty<bool> ShowSearchBoxProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, bool>(nameof(ShowSearchBox), true);
-
-    public static readonly StyledProperty<string?> SearchPlaceholderProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, string?>(nameof(SearchPlaceholder), "Buscar");
-
-    public static readonly StyledProperty<string?> ShareTextProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, string?>(nameof(ShareText), "Compartir");
-
-    public static readonly StyledProperty<bool> ShowShareButtonProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, bool>(nameof(ShowShareButton), true);
-
-    public static readonly StyledProperty<bool> ShowSettingsButtonProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, bool>(nameof(ShowSettingsButton), true);
-
-    public static readonly StyledProperty<bool> ShowUserButtonProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, bool>(nameof(ShowUserButton), true);
+    public static StyledProperty<bool> ShowUserButtonProperty => ShowUserProperty;
 
     /// <summary>
     /// Controla si el boton de cerrar se muestra en el top bar.
@@ -51,11 +22,7 @@ public class PeldevioRibbonTopBar : TemplatedControl
     public static readonly StyledProperty<bool> ShowCloseButtonProperty =
         AvaloniaProperty.Register<PeldevioRibbonTopBar, bool>(nameof(ShowCloseButton), true);
 
-    public static readonly StyledProperty<string?> CloseTextProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, string?>(nameof(CloseText), "Cerrar");
-
-    public static readonly StyledProperty<bool> ShowMenuButtonProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, bool>(nameof(ShowMenuButton), true);
+    public static StyledProperty<bool> ShowMenuButtonProperty => ShowBackProperty;
 
     public static readonly StyledProperty<bool> ShowBottomBorderProperty =
         AvaloniaProperty.Register<PeldevioRibbonTopBar, bool>(nameof(ShowBottomBorder), false);
@@ -81,82 +48,34 @@ public class PeldevioRibbonTopBar : TemplatedControl
     public static readonly StyledProperty<ICommand?> CloseCommandProperty =
         AvaloniaProperty.Register<PeldevioRibbonTopBar, ICommand?>(nameof(CloseCommand));
 
-    public string? Title
-    {
-        get => GetValue(TitleProperty);
-        set => SetValue(TitleProperty, value);
-    }
-
-    public string? Subtitle
-    {
-        get => GetValue(SubtitleProperty);
-        set => SetValue(SubtitleProperty, value);
-    }
-
-    public object? LeftContent
-    {
-        get => GetValue(LeftContentProperty);
-        set => SetValue(LeftContentProperty, value);
-    }
-
-    public object? QuickAccessContent
-    {
-        get => GetValue(QuickAccessContentProperty);
-        set => SetValue(QuickAccessContentProperty, value);
-    }
-
-    public object? CenterContent
-    {
-        get => GetValue(CenterContentProperty);
-        set => SetValue(CenterContentProperty, value);
-    }
-
-    public object? RightContent
-    {
-        get => GetValue(RightContentProperty);
-        set => SetValue(RightContentProperty, value);
-    }
-
     public bool ShowAppLauncher
     {
-        get => GetValue(ShowAppLauncherProperty);
-        set => SetValue(ShowAppLauncherProperty, value);
+        get => ShowLauncher;
+        set => ShowLauncher = value;
     }
 
     public bool ShowSearchBox
     {
-        get => GetValue(ShowSearchBoxProperty);
-        set => SetValue(ShowSearchBoxProperty, value);
-    }
-
-    public string? SearchPlaceholder
-    {
-        get => GetValue(SearchPlaceholderProperty);
-        set => SetValue(SearchPlaceholderProperty, value);
-    }
-
-    public string? ShareText
-    {
-        get => GetValue(ShareTextProperty);
-        set => SetValue(ShareTextProperty, value);
+        get => ShowSearchControl;
+        set => ShowSearchControl = value;
     }
 
     public bool ShowShareButton
     {
-        get => GetValue(ShowShareButtonProperty);
-        set => SetValue(ShowShareButtonProperty, value);
+        get => ShowShare;
+        set => ShowShare = value;
     }
 
     public bool ShowSettingsButton
     {
-        get => GetValue(ShowSettingsButtonProperty);
-        set => SetValue(ShowSettingsButtonProperty, value);
+        get => ShowSettings;
+        set => ShowSettings = value;
     }
 
     public bool ShowUserButton
     {
-        get => GetValue(ShowUserButtonProperty);
-        set => SetValue(ShowUserButtonProperty, value);
+        get => ShowUser;
+        set => ShowUser = value;
     }
 
     public bool ShowCloseButton
@@ -165,16 +84,10 @@ public class PeldevioRibbonTopBar : TemplatedControl
         set => SetValue(ShowCloseButtonProperty, value);
     }
 
-    public string? CloseText
-    {
-        get => GetValue(CloseTextProperty);
-        set => SetValue(CloseTextProperty, value);
-    }
-
     public bool ShowMenuButton
     {
-        get => GetValue(ShowMenuButtonProperty);
-        set => SetValue(ShowMenuButtonProperty, value);
+        get => ShowBack;
+        set => ShowBack = value;
     }
 
     public bool ShowBottomBorder

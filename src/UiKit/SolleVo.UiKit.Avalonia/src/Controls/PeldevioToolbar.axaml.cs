@@ -18,15 +18,9 @@ namespace SolleVo.UiKit.Avalonia.Controls;
 /// the overflow button.
 /// <see cref="CenterItemsPanel"/> overrides the panel used by the center cluster.
 /// </summary>
-public partial class PeldevioToolbar : TemplatedControl
+public partial class PeldevioToolbar : ContentControl
 {
 	public static readonly StyledProperty<object?> StartContentProperty = AvaloniaProperty.Register<PeldevioToolbar, object?>(nameof(StartContent));
-
-	public static readonly StyledProperty<object?> EndContentProperty = AvaloniaProperty.Register<PeldevioToolbar, object?>(nameof(EndContent));
-
-	public static readonly StyledProperty<IEnumerable?> CenterItemsProperty = AvaloniaProperty.Register<PeldevioToolbar, IEnumerable?>(nameof(CenterItems));
-
-	public static readonly StyledProperty<IEnumerable?> TrailingItemsProperty = AvaloniaProperty.Register<PeldevioToolbar, IEnumerable?>(nameof(TrailingItems));
 
 	/// <summary>
 	/// Optional panel override for <see cref="CenterItems"/>. When null the toolbar uses a horizontal stack panel.
@@ -35,12 +29,6 @@ public partial class PeldevioToolbar : TemplatedControl
 		= AvaloniaProperty.Register<PeldevioToolbar, ITemplate<Panel?>?>(nameof(CenterItemsPanel));
 
 	public object? StartContent { get => GetValue(StartContentProperty); set => SetValue(StartContentProperty, value); }
-
-	public object? EndContent { get => GetValue(EndContentProperty); set => SetValue(EndContentProperty, value); }
-
-	public IEnumerable? CenterItems { get => GetValue(CenterItemsProperty); set => SetValue(CenterItemsProperty, value); }
-
-	public IEnumerable? TrailingItems { get => GetValue(TrailingItemsProperty); set => SetValue(TrailingItemsProperty, value); }
 
 	public ITemplate<Panel?>? CenterItemsPanel { get => GetValue(CenterItemsPanelProperty); set => SetValue(CenterItemsPanelProperty, value); }
 }

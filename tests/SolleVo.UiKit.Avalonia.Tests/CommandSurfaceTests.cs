@@ -1,0 +1,86 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.Presenters;
+using Avalonia.Headless;
+using Avalonia.Headless.XUnit;
+using Avalonia.Input;
+using Avalonia.LogicalTree;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using CommunityToolkit.Mvvm.Input;
+using SolleVo.UiKit.Avalonia.Controls;
+using Xunit;
+
+namespace SolleVo.UiKit.Avalonia.Tests;
+
+public class CommandSurfaceTests
+{
+    private static Window Show(Control content, double width = 800)
+    {
+        var window = new Window { Content = content, Width = width, Height = 300 };
+        window.Show();
+        Dispatcher.UIThread.RunJobs();
+        window.UpdateLayout();
+        return window;
+    }
+
+    private static void Click(TopLevel window, Control target)
+    {
+        var p = target.TranslatePoint(new Point(target.Bounds.Width / 2, target.Bounds.Height / 2), window)!.Value;
+        window.MouseDown(p, MouseButton.Left);
+        window.MouseUp(p, MouseButton.Left);
+        Dispatcher.UIThread.RunJobs();
+    }
+
+    private static bool Shows(Visual root, string text) =>
+        root.GetVisualDescendants().OfType<TextBlock>().Any(t => t.Text == text && t.IsEffectivelyVisible && t.Bounds.Width > 0);
+
+    [AvaloniaFact]
+    public void Kit_buttons_draw_their_chrome_and_run_their_command_on_click()
+    {
+        var runs = 0;
+        var button = new PeldevioButton { Text = "Guardar", Variant = "Danger", Command = new RelayCommand(() => runs++) };
+        var command = new PeldevioCommandButton { Text = "Exportar", Description = "Descarga en CSV" };
+        var icon = new PeldevioIconButton { IconKey = "Settings", Title = "Ajustes", IsSelected = true };
+        var window = Show(new StackPanel { Children = { button, command, icon } });
+
+        var border = button.GetVisualDescendants().OfType<Border>().First(b => b.Name == "PART_Border");
+        Assert.True(border.Bounds.Width > 0 && button.Bounds.Height > 0);
+        Assert.Same(button.FindResource("PeldevioBrushBrandDanger"), border.Background);
+        Assert.True(Shows(button, "Guardar"));
+        Assert.True(Shows(command, "Exportar") && Shows(command, "Descarga en CSV"));
+        Assert.True(FluentIconGlyphs.TryResolve("Settings", out var glyph) && Shows(icon, glyph));
+        Assert.Equal("Ajustes", ToolTip.GetTip(icon));
+        Assert.Same(icon.FindResource("PeldevioBrushInteractiveSelected"), icon.Background);
+
+        Click(window, button);
+        Assert.Equal(1, runs);
+    }
+
+    [AvaloniaFact]
+    public void Split_button_runs_its_action_and_the_command_of_a_menu_item()
+    {
+        var ran = new List<string>();
+        var split = new PeldevioSplitButton { Text = "Enviar", Command = new RelayCommand(() => ran.Add("action")) };
+        split.MenuItems.Add(new PeldevioSplitButtonMenuItem { Header = "Programar", Command = new RelayCommand(() => ran.Add("item")) });
+        split.MenuItems.Add(new PeldevioSplitButtonMenuItem { IsSeparator = true });
+        split.MenuItems.Add(new PeldevioSplitButtonMenuItem { Header = "Borrar", IsEnabled = false });
+        PeldevioSplitButtonMenuItem? clicked = null;
+        split.ItemClicked += (_, item) => clicked = item;
+        var window = Show(split);
+        Assert.True(Shows(split, "Enviar"));
+
+        var buttons = split.GetVisualDescendants().OfType<Button>().ToList();
+        Click(window, buttons[0]);
+        Click(window, buttons[1]);
+        Assert.True(split.IsOpen);
+
+        var items = split.GetLogicalDescendants().OfType<Button>().Where(b => b.Classes.Contains("peldevio-split-button-menu-item")).ToList();
+        Assert.Equal(2, items.Count);
+        Assert.False(items[1].IsEnabled);
+        Click(TopLevel.GetTopLevel(items[0])!, items[0]);
+        Assert.Equal(new[] { "action", "item" }, ran);
+        Assert.Equal("Programar", clicked?.Header);
+        Assert.False(split.IsOpen);
+    }
+}
