@@ -83,4 +83,61 @@ public class CommandSurfaceTests
         Assert.Equal("Programar", clicked?.Header);
         Assert.False(split.IsOpen);
     }
+
+    [AvaloniaFact]
+    public void Narrow_toolbar_moves_lowest_priority_leading_items_into_overflow_and_back()
+    {
+        var toolbar = new PeldevioToolbar();
+        foreach (var (name, priority) in new[] { ("Nuevo", 90), ("Abrir", 10), ("Copiar", 50), ("Pegar", 20) })
+        {
+            var item = new PeldevioToolbarButton { Text = name, Width = 80 };
+            PeldevioToolbar.SetPriority(item, priority);
+            toolbar.LeadingItems!.Add(item);
+        }
+        var window = Show(toolbar, 300);
+        var overflow = toolbar.GetVisualDescendants().OfType<PeldevioToolbarOverflowButton>().Single();
+
+        Assert.Equal(new[] { "Abrir", "Pegar" }, toolbar.OverflowItems.Select(e => e.Text));
+        Assert.Equal(new[] { "Nuevo", "Copiar" }, toolbar.VisibleLeadingItems.Cast<PeldevioButton>().Select(b => b.Text));
+        Assert.True(overflow.IsEffectivelyVisible && overflow.Bounds.Width > 0);
+        Assert.True(Shows(toolbar, "Nuevo") && !Shows(toolbar, "Abrir"));
+
+        window.Width = 1000;
+        Dispatcher.UIThread.RunJobs();
+        window.UpdateLayout();
+        Dispatcher.UIThread.RunJobs();
+        Assert.Empty(toolbar.OverflowItems);
+        Assert.Equal(4, toolbar.VisibleLeadingItems.Count);
+        Assert.False(overflow.IsEffectivelyVisible);
+
+        window.Content = null;
+        window.Width = 300;
+        window.Content = toolbar;
+        Dispatcher.UIThread.RunJobs();
+        window.UpdateLayout();
+        Dispatcher.UIThread.RunJobs();
+        Assert.Equal(2, toolbar.OverflowItems.Count);
+    }
+
+    [AvaloniaFact]
+    public void Ribbon_shows_its_tabs_and_switches_the_command_surface()
+    {
+        var ribbon = new PeldevioRibbon
+        {
+            Items =
+            {
+                new PeldevioRibbonTab { Header = "Inicio", Content = new PeldevioRibbonGroup { Header = "Portapapeles", Items = { new PeldevioRibbonButton { Label = "Pegar", Icon = "ClipboardPaste" } } } },
+                new PeldevioRibbonTab { Header = "Insertar", Content = new PeldevioRibbonGroup { Header = "Tablas", Items = { new PeldevioRibbonToggleButton { Label = "Tabla" } } } },
+            },
+        };
+        var window = Show(ribbon);
+        Assert.True(Shows(ribbon, "Inicio") && Shows(ribbon, "Insertar"));
+        Assert.True(Shows(ribbon, "Portapapeles") && Shows(ribbon, "Pegar"));
+
+        var tab = ribbon.GetVisualDescendants().OfType<PeldevioRibbonTab>().Last();
+        Click(window, tab);
+        window.UpdateLayout();
+        Assert.Equal(1, ribbon.SelectedIndex);
+        Assert.True(Shows(ribbon, "Tablas") && !Shows(ribbon, "Portapapeles"));
+    }
 }
