@@ -140,4 +140,48 @@ public class CommandSurfaceTests
         Assert.Equal(1, ribbon.SelectedIndex);
         Assert.True(Shows(ribbon, "Tablas") && !Shows(ribbon, "Portapapeles"));
     }
+
+    [AvaloniaFact]
+    public void Top_bar_shows_title_and_subtitle_raises_its_events_and_commands_and_reports_search_typing()
+    {
+        var raised = new List<string>();
+        var commands = new List<string>();
+        var bar = new PeldevioRibbonTopBar
+        {
+            Title = "Matrix",
+            Subtitle = "Contabilidad",
+            ShowSettingsButton = false,
+            MenuCommand = new RelayCommand(() => commands.Add("menu")),
+            ShareCommand = new RelayCommand(() => commands.Add("share")),
+            CloseCommand = new RelayCommand(() => commands.Add("close")),
+        };
+        bar.BackRequested += (_, _) => raised.Add("back");
+        bar.ShareRequested += (_, _) => raised.Add("share");
+        bar.CloseRequested += (_, _) => raised.Add("close");
+        bar.UserRequested += (_, _) => raised.Add("user");
+        bar.SearchTextChanged += (_, _) => raised.Add("search");
+        var window = Show(bar, 1400);
+
+        Assert.True(Shows(bar, "Matrix") && Shows(bar, "Contabilidad"));
+        Control Part(string name) => bar.GetVisualDescendants().OfType<Control>().First(c => c.Name == name);
+        Assert.False(Part("PART_SettingsButton").IsVisible);
+        Assert.False(Part("PART_RightContent").IsVisible);
+        Assert.True(Part("PART_DefaultSearchBox").IsEffectivelyVisible && Part("PART_DefaultSearchBox").Bounds.Width > 0);
+
+        Click(window, Part("PART_MenuButton"));
+        Click(window, Part("PART_CloseButton"));
+        Click(window, Part("PART_ShareButton").GetVisualDescendants().OfType<Button>().First());
+        Click(window, Part("PART_UserButton"));
+        Part("PART_DefaultSearchBox").GetVisualDescendants().OfType<TextBox>().Single().Text = "asiento";
+        Dispatcher.UIThread.RunJobs();
+
+        Assert.Equal(new[] { "back", "close", "share", "user", "search" }, raised);
+        Assert.Equal(new[] { "menu", "close", "share" }, commands);
+
+        bar.Subtitle = null;
+        bar.RightContent = new TextBlock { Text = "Extra" };
+        window.UpdateLayout();
+        Assert.False(Shows(bar, "Contabilidad"));
+        Assert.True(Shows(bar, "Extra") && Part("PART_DefaultRight").IsVisible);
+    }
 }

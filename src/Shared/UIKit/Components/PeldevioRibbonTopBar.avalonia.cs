@@ -1,6 +1,8 @@
 using System.Windows.Input;
 using Avalonia;
+using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Interactivity;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
@@ -197,6 +199,41 @@ public partial class PeldevioRibbonTopBar : TemplatedControl
         {
             Classes.Set("show-bottom-border", ShowBottomBorder);
         }
+    }
+
+    protected override void OnApplyTemplate(TemplateAppliedEventArgs e)
+    {
+        base.OnApplyTemplate(e);
+        HookButton(e, "PART_MenuButton", BackRequestedEvent, () => MenuCommand);
+        HookButton(e, "PART_LauncherButton", LauncherRequestedEvent, () => AppLauncherCommand);
+        HookButton(e, "PART_CloseButton", CloseRequestedEvent, () => CloseCommand);
+        HookButton(e, "PART_SettingsButton", SettingsRequestedEvent, () => SettingsCommand);
+        HookButton(e, "PART_UserButton", UserRequestedEvent, () => UserCommand);
+
+        if (e.NameScope.Find<PeldevioSplitButton>("PART_ShareButton") is { } share)
+            share.ActionClicked += (_, _) => Raise(ShareRequestedEvent, ShareCommand);
+
+        if (e.NameScope.Find<PeldevioSearchBox>("PART_DefaultSearchBox") is { } search)
+        {
+            search.PropertyChanged += (_, c) =>
+            {
+                if (c.Property == PeldevioSearchBox.TextProperty)
+                    RaiseEvent(new RoutedEventArgs(SearchTextChangedEvent));
+            };
+        }
+    }
+
+    private void HookButton(TemplateAppliedEventArgs e, string name, RoutedEvent<RoutedEventArgs> routedEvent, Func<ICommand?> command)
+    {
+        if (e.NameScope.Find<Button>(name) is { } button)
+            button.Click += (_, _) => Raise(routedEvent, command());
+    }
+
+    private void Raise(RoutedEvent<RoutedEventArgs> routedEvent, ICommand? command)
+    {
+        RaiseEvent(new RoutedEventArgs(routedEvent));
+        if (command?.CanExecute(null) == true)
+            command.Execute(null);
     }
 
     private void RefreshState()
