@@ -24,6 +24,10 @@ namespace CompiledAvaloniaXaml
 
             // issue 8: editable grid
             resources[typeof(PeldevioEditableGrid)] = ControlThemeOf<PeldevioEditableGrid>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildDataGridTemplate, context));
+
+            // issue 5: ribbon split and drop-down buttons
+            resources[typeof(PeldevioRibbonSplitButton)] = ControlThemeOf<PeldevioRibbonSplitButton>(Template(&XamlClosure_4.Build_449, context));
+            resources[typeof(PeldevioRibbonDropDownButton)] = ControlThemeOf<PeldevioRibbonDropDownButton>(Template(&XamlClosure_4.Build_450, context));
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))

@@ -2,10 +2,17 @@ using System.Collections.ObjectModel;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
+using Avalonia.Input;
+using Avalonia.Interactivity;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using SolleVo.UiKit.Avalonia.Controls;
+using UglyToad.PdfPig.Content;
+using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.Fonts.Standard14Fonts;
+using UglyToad.PdfPig.Writer;
 using Xunit;
 
 namespace SolleVo.UiKit.Avalonia.Tests;
@@ -133,5 +140,95 @@ public class DataViewTests
         window.UpdateLayout();
         var skeletons = tree.GetVisualDescendants().OfType<PeldevioSkeleton>().Where(s => s.IsEffectivelyVisible && s.Bounds.Width > 0);
         Assert.NotEmpty(skeletons);
+    }
+
+    [AvaloniaFact]
+    public void Report_viewer_raises_export_for_the_format_of_the_clicked_button()
+    {
+        var viewer = new PeldevioReportViewer();
+        var other = new PeldevioReportViewer();
+        Show(viewer);
+        string? format = null;
+        viewer.ExportRequested += (_, f) => format = f;
+
+        var csv = viewer.GetVisualDescendants().OfType<PeldevioButton>().Single(b => b.Text == "CSV");
+        Assert.True(csv.IsEffectivelyVisible && csv.Bounds.Width > 0);
+        csv.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+        Assert.Equal("CSV", format);
+
+        viewer.ExportFormats.Add("PDF");
+        Assert.Equal(2, other.ExportFormats.Count);
+    }
+
+    [AvaloniaFact]
+    public void Pdf_viewer_opens_a_file_pages_forward_and_reports_a_missing_file()
+    {
+        var builder = new PdfDocumentBuilder();
+        var font = builder.AddStandard14Font(Standard14Font.Helvetica);
+        builder.AddPage(PageSize.A4).AddText("Uno", 12, new PdfPoint(50, 700), font);
+        builder.AddPage(PageSize.A4).AddText("Dos", 12, new PdfPoint(50, 700), font);
+        var path = Path.Combine(Path.GetTempPath(), $"peldevio-{Guid.NewGuid():N}.pdf");
+        File.WriteAllBytes(path, builder.Build());
+
+        var viewer = new PeldevioPdfViewer();
+        var window = Show(viewer);
+        viewer.Source = path;
+        window.UpdateLayout();
+        Assert.Contains("/ 2", Texts(viewer));
+        Assert.Equal("1", viewer.GetVisualDescendants().OfType<TextBox>().Single().Text);
+        var image = viewer.GetVisualDescendants().OfType<Image>().Single();
+        Assert.True(image.IsEffectivelyVisible && image.Source is not null && image.Bounds.Width > 0);
+
+        var next = viewer.GetVisualDescendants().OfType<PeldevioIconButton>().Single(b => b.Title == "Página siguiente");
+        next.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+        Assert.Equal(2, viewer.CurrentPage);
+        Assert.False(next.IsEnabled);
+
+        viewer.Source = path + ".missing";
+        window.UpdateLayout();
+        Assert.Contains(Texts(viewer), t => t?.StartsWith("Archivo no encontrado") == true);
+        File.Delete(path);
+    }
+
+    [AvaloniaFact]
+    public void Split_view_resizes_clamps_resets_and_restores_the_persisted_size()
+    {
+        var dataHome = Directory.CreateTempSubdirectory().FullName;
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+        var split = new PeldevioSplitView
+        {
+            PrimaryContent = new TextBlock { Text = "A" },
+            SecondaryContent = new TextBlock { Text = "B" },
+            MinPrimarySize = 200,
+            ShowResetButton = true,
+            PersistStateKey = "orders"
+        };
+        var window = Show(split);
+        var grid = split.GetVisualDescendants().OfType<Grid>().First(g => g.ColumnDefinitions.Count == 3);
+        var divider = split.GetVisualDescendants().OfType<Border>().Single(b => b.Cursor is not null && b.Child is Grid);
+        var start = divider.TranslatePoint(new Point(divider.Bounds.Width / 2, 100), window)!.Value;
+
+        void Drag(double dx)
+        {
+            window.MouseDown(start, MouseButton.Left);
+            window.MouseMove(start + new Point(dx, 0));
+            window.MouseUp(start + new Point(dx, 0), MouseButton.Left);
+            window.UpdateLayout();
+        }
+
+        var before = grid.ColumnDefinitions[0].ActualWidth;
+        Drag(-100);
+        Assert.Equal(before - 100, grid.ColumnDefinitions[0].ActualWidth, 1.0);
+        start = divider.TranslatePoint(new Point(divider.Bounds.Width / 2, 100), window)!.Value;
+        Drag(-500);
+        Assert.Equal(200, grid.ColumnDefinitions[0].ActualWidth, 1.0);
+
+        var restored = new PeldevioSplitView { PersistStateKey = "orders" };
+        Show(restored);
+        Assert.Equal("200", restored.PrimarySize);
+        Assert.Contains("orders\t200\t", File.ReadAllText(Path.Combine(dataHome, "SolleVo.UiKit.Avalonia", "PeldevioSplitView.state")));
+
+        split.GetVisualDescendants().OfType<PeldevioIconButton>().Single().RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+        Assert.Equal("0.5*", split.PrimarySize);
     }
 }
