@@ -262,6 +262,13 @@ public class PeldevioLookupDialog : PeldevioOverlayBase
             return;
         }
 
+        if (change.Property == SelectedItemProperty)
+        {
+            if (!Equals(_grid.SelectedItem, SelectedItem))
+                _grid.SelectedItem = SelectedItem;
+            return;
+        }
+
         if (change.Property == ShowCreateButtonProperty)
         {
             _createButton.IsVisible = ShowCreateButton;
