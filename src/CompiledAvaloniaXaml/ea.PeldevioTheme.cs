@@ -21,6 +21,14 @@ namespace CompiledAvaloniaXaml
 
             // issue 3: theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
+
+            // issue 9: form fields, cards, badges, timeline, accordion, panels, headers
+            resources[typeof(PeldevioField)] = new PeldevioFieldChromeTemplateControlTheme();
+            resources["PeldevioFieldTheme"] = new PeldevioFieldTheme();
+            resources[typeof(PeldevioFieldGroup)] = new PeldevioFieldGroupTheme();
+            resources[typeof(PeldevioFormHeader)] = ControlThemeOf<PeldevioFormHeader>(Template(&XamlClosure_4.Build_390, context));
+            resources[typeof(PeldevioFormFooter)] = ControlThemeOf<PeldevioFormFooter>(Template(&XamlClosure_4.Build_392, context));
+            resources[typeof(PeldevioSectionHeader)] = ControlThemeOf<PeldevioSectionHeader>(Template(&XamlClosure_4.Build_394, context));
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))

@@ -98,28 +98,45 @@ public sealed class PeldevioFieldChromeTemplateControlTheme : ControlTheme
             new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ContentControl>((__, scope) =>
             {
                 var stack = new StackPanel { Spacing = 4 };
-                var labelRow = new StackPanel { Name = "PART_LabelRow", Orientation = Orientation.Horizontal, Spacing = 3, IsVisible = false };
+                var labelRow = new StackPanel { Name = "PART_LabelRow", Orientation = Orientation.Horizontal, Spacing = 3 };
+                labelRow.Bind(Visual.IsVisibleProperty, new TemplateBinding(PeldevioField.LabelProperty) { Converter = global::Avalonia.Data.Converters.StringConverters.IsNotNullOrEmpty });
                 scope.Register("PART_LabelRow", labelRow);
                 var label = new TextBlock { Name = "PART_Label", FontSize = 13, FontWeight = FontWeight.Normal, Foreground = new ImmutableSolidColorBrush(0xFF201F1Eu) };
                 label.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioField.LabelProperty));
                 scope.Register("PART_Label", label);
                 labelRow.Children.Add(label);
-                var requiredMark = new TextBlock { Name = "PART_RequiredMark", Text = "*", FontSize = 12, FontWeight = FontWeight.Normal, Foreground = new ImmutableSolidColorBrush(0xFFC50F1Fu), VerticalAlignment = VerticalAlignment.Center, IsVisible = false };
+                var requiredMark = new TextBlock { Name = "PART_RequiredMark", Text = "*", FontSize = 12, FontWeight = FontWeight.Normal, Foreground = new ImmutableSolidColorBrush(0xFFC50F1Fu), VerticalAlignment = VerticalAlignment.Center };
+                requiredMark.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
                 scope.Register("PART_RequiredMark", requiredMark);
                 labelRow.Children.Add(requiredMark);
                 stack.Children.Add(labelRow);
                 var presenter = new ContentPresenter();
                 presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
                 stack.Children.Add(presenter);
-                var helper = new TextBlock { Name = "PART_Helper", FontSize = 12, Foreground = new ImmutableSolidColorBrush(0xFF605E5Cu), TextWrapping = TextWrapping.Wrap, IsVisible = false };
+                var helper = new TextBlock { Name = "PART_Helper", FontSize = 12, Foreground = new ImmutableSolidColorBrush(0xFF605E5Cu), TextWrapping = TextWrapping.Wrap };
+                helper.Bind(Visual.IsVisibleProperty, new TemplateBinding(PeldevioField.HelperTextProperty) { Converter = global::Avalonia.Data.Converters.StringConverters.IsNotNullOrEmpty });
                 helper.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioField.HelperTextProperty));
                 scope.Register("PART_Helper", helper);
                 stack.Children.Add(helper);
-                var validation = new TextBlock { Name = "PART_Validation", FontSize = 12, Foreground = new ImmutableSolidColorBrush(0xFFC50F1Fu), TextWrapping = TextWrapping.Wrap, IsVisible = false };
+                var validation = new TextBlock { Name = "PART_Validation", FontSize = 12, Foreground = new ImmutableSolidColorBrush(0xFFC50F1Fu), TextWrapping = TextWrapping.Wrap };
+                validation.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
                 validation.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioField.ValidationMessageProperty));
                 scope.Register("PART_Validation", validation);
                 stack.Children.Add(validation);
                 return stack;
             })));
+    }
+}
+
+/// <summary>Keeps the :invalid and :required pseudo classes in step with IsInvalid and IsRequired.</summary>
+internal static class PseudoClassesSyncHost
+{
+    public static void Sync(Control control)
+    {
+        control.PropertyChanged += (_, e) =>
+        {
+            if (e.Property.Name is "IsInvalid" or "IsRequired" && e.NewValue is bool on)
+                ((IPseudoClasses)control.Classes).Set(e.Property.Name == "IsInvalid" ? ":invalid" : ":required", on);
+        };
     }
 }

@@ -41,14 +41,16 @@ public sealed class PeldevioFieldGroupTheme : ControlTheme
             new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<PeldevioFieldGroup>((__, scope) =>
             {
                 var stack = new StackPanel { Spacing = 8 };
-                var header = new StackPanel { Name = "PART_Header", Spacing = 4, IsVisible = false };
+                var header = new StackPanel { Name = "PART_Header", Spacing = 4 };
+                header.Bind(Visual.IsVisibleProperty, new TemplateBinding(PeldevioFieldGroup.TitleProperty) { Converter = global::Avalonia.Data.Converters.StringConverters.IsNotNullOrEmpty });
                 scope.Register("PART_Header", header);
                 var title = new TextBlock { Name = "PART_Title", FontSize = 15, FontWeight = FontWeight.SemiBold };
                 title.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioFieldGroup.TitleProperty));
                 title.Bind(TextBlock.ForegroundProperty, title.GetResourceObservable("PeldevioQuickActionsHeaderForeground"));
                 scope.Register("PART_Title", title);
                 header.Children.Add(title);
-                var desc = new TextBlock { Name = "PART_Description", FontSize = 13, TextWrapping = TextWrapping.Wrap, IsVisible = false };
+                var desc = new TextBlock { Name = "PART_Description", FontSize = 13, TextWrapping = TextWrapping.Wrap };
+                desc.Bind(Visual.IsVisibleProperty, new TemplateBinding(PeldevioFieldGroup.DescriptionProperty) { Converter = global::Avalonia.Data.Converters.StringConverters.IsNotNullOrEmpty });
                 desc.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioFieldGroup.DescriptionProperty));
                 desc.Bind(TextBlock.ForegroundProperty, desc.GetResourceObservable("PeldevioQuickActionsDescriptionForeground"));
                 scope.Register("PART_Description", desc);
