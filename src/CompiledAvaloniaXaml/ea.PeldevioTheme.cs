@@ -28,6 +28,10 @@ namespace CompiledAvaloniaXaml
             resources[typeof(PeldevioFieldGroup)] = new PeldevioFieldGroupTheme();
             resources[typeof(PeldevioFormHeader)] = ControlThemeOf<PeldevioFormHeader>(Template(&XamlClosure_4.Build_390, context));
             resources[typeof(PeldevioFormFooter)] = ControlThemeOf<PeldevioFormFooter>(Template(&XamlClosure_4.Build_392, context));
+            resources[typeof(PeldevioStatusBadge)] = ControlThemeOf<PeldevioStatusBadge>(PeldevioStatusBadgeTemplate.Build());
+            resources[typeof(PeldevioStatCard)] = ControlThemeOf<PeldevioStatCard>(Template(&CompiledTemplates.StatCardTemplates.BuildStatCard, context));
+            resources[typeof(PeldevioSummaryCard)] = ControlThemeOf<PeldevioSummaryCard>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildSummaryCardTemplate, context));
+            resources[typeof(PeldevioSummaryGroup)] = ControlThemeOf<PeldevioSummaryGroup>(Template(&StyleResources.TemplateBuilders.BuildSummaryGroupTemplate, context));
             resources[typeof(PeldevioSectionHeader)] = ControlThemeOf<PeldevioSectionHeader>(Template(&XamlClosure_4.Build_394, context));
         }
 

@@ -12,7 +12,7 @@ namespace SolleVo.UiKit.Avalonia.Controls;
 
 public partial class CompiledTemplates
 {
-    private partial class StatCardTemplates
+    internal partial class StatCardTemplates
     {
         public static object BuildTextBorder(IServiceProvider serviceProvider)
         {
@@ -102,6 +102,7 @@ public partial class CompiledTemplates
             var delta = new TextBlock { Name = "PART_Delta" };
             footer.Children.Add(delta);
             nameScope?.Register("PART_Delta", delta);
+            delta.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioStatCard.DeltaTextProperty));
             delta.SetValue(TextBlock.FontSizeProperty, 13d, BindingPriority.Template);
             delta.SetValue(TextBlock.FontWeightProperty, FontWeight.SemiBold, BindingPriority.Template);
             BindResource(delta, TextBlock.ForegroundProperty, "PeldevioBrushSuccess");

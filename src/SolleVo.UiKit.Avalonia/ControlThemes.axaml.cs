@@ -14,7 +14,7 @@ namespace SolleVo.UiKit.Avalonia
     [EditorBrowsable(EditorBrowsableState.Never)]
     public partial class ControlThemes
     {
-        private partial class TemplateBuilders
+        internal partial class TemplateBuilders
         {
             public static object BuildSummaryCardTemplate(IServiceProvider serviceProvider)
             {
@@ -58,6 +58,7 @@ namespace SolleVo.UiKit.Avalonia
                 valueRow.Children.Add(delta);
                 delta.Name = "PART_Delta";
                 nameScope.Register("PART_Delta", delta);
+                delta.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioSummaryCard.DeltaTextProperty).ProvideValue());
                 delta.SetValue(TextBlock.FontSizeProperty, 13.0, BindingPriority.Template);
                 delta.SetValue(TextBlock.FontWeightProperty, FontWeight.SemiBold, BindingPriority.Template);
                 delta.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);

@@ -1,4 +1,8 @@
+using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
+using Avalonia.Headless;
+using Avalonia.Input;
 using Avalonia.Headless.XUnit;
 using Avalonia.VisualTree;
 using SolleVo.UiKit.Avalonia.Controls;
@@ -44,5 +48,82 @@ public class FormAndCardTests
         Assert.False(section.GetVisualDescendants().OfType<TextBlock>().Single(t => t.Name == "PART_Description").IsVisible);
         Assert.True(Shows(form, "Factura") && Shows(form, "Borrador"));
         Assert.True(Shows(footer, "Guardado") && Shows(footer, "Aceptar"));
+    }
+
+    [AvaloniaFact]
+    public void Checkbox_shows_a_box_and_three_state_cycles_check_state()
+    {
+        var box = new PeldevioCheckbox { Content = "Activo", ThreeState = true, CheckState = false };
+        var window = Show(box);
+        Assert.Contains(box.GetVisualDescendants().OfType<Border>(), b => b.Name == "NormalRectangle" && b.Bounds.Width > 0);
+        var states = new List<bool?>();
+        var point = box.Bounds.Center;
+        for (var i = 0; i < 3; i++)
+        {
+            window.MouseDown(point, MouseButton.Left);
+            window.MouseUp(point, MouseButton.Left);
+            states.Add(box.CheckState);
+        }
+        Assert.Equal(new bool?[] { true, null, false }, states);
+        Assert.False(box.Value);
+    }
+
+    [AvaloniaFact]
+    public void Toggle_switches_and_shows_its_messages()
+    {
+        var toggle = new PeldevioToggle { CheckedMessage = "Sí", UncheckedMessage = "No" };
+        var window = Show(toggle);
+        Assert.True(Shows(toggle, "No"));
+        toggle.Value = true;
+        window.UpdateLayout();
+        Assert.True(toggle.IsChecked);
+        Assert.True(Shows(toggle, "Sí"));
+    }
+
+    [AvaloniaFact]
+    public void Date_range_picker_takes_the_dates_picked_in_its_two_pickers()
+    {
+        var range = new PeldevioDateRangePicker();
+        Show(range);
+        Assert.True(Shows(range, "Desde") && Shows(range, "Hasta"));
+        var pickers = range.GetVisualDescendants().OfType<PeldevioDatePicker>().ToList();
+        pickers[0].SelectedDate = new DateTime(2024, 3, 1);
+        pickers[1].SelectedDate = new DateTime(2024, 3, 31);
+        Assert.Equal(new DateTime(2024, 3, 1), range.StartValue?.Date);
+        Assert.Equal(new DateTime(2024, 3, 31), range.EndValue?.Date);
+    }
+
+    [AvaloniaFact]
+    public void Card_shows_title_subtitle_footer_and_raises_click_when_clickable()
+    {
+        var card = new PeldevioCard { Title = "Ventas", Subtitle = "Marzo", Footer = new TextBlock { Text = "Ver más" }, Content = new TextBlock { Text = "Cuerpo" }, IsClickable = true, Background = global::Avalonia.Media.Brushes.Gray };
+        var window = Show(card);
+        Assert.True(Shows(card, "Ventas") && Shows(card, "Marzo") && Shows(card, "Ver más") && Shows(card, "Cuerpo"));
+        var clicks = 0;
+        card.Click += (_, _) => clicks++;
+        var title = card.GetVisualDescendants().OfType<TextBlock>().Single(t => t.Text == "Ventas");
+        var point = title.TranslatePoint(new Point(5, 5), window)!.Value;
+        window.MouseDown(point, MouseButton.Left);
+        window.MouseUp(point, MouseButton.Left);
+        card.IsClickable = false;
+        window.MouseDown(point, MouseButton.Left);
+        window.MouseUp(point, MouseButton.Left);
+        Assert.Equal(1, clicks);
+    }
+
+    [AvaloniaFact]
+    public void Stat_card_shows_value_and_delta_and_badge_shows_status_text()
+    {
+        var stat = new PeldevioStatCard { Title = "Ingresos", Value = "1.200", DeltaText = "+5%" };
+        var summary = new PeldevioSummaryCard { Title = "Pedidos", Value = "30", DeltaText = "-2%" };
+        var badge = new PeldevioStatusBadge();
+        Show(new StackPanel { Children = { stat, summary, badge } });
+        Assert.True(Shows(stat, "Ingresos") && Shows(stat, "1.200") && Shows(stat, "+5%"));
+        Assert.True(Shows(summary, "Pedidos") && Shows(summary, "-2%"));
+        Assert.True(Shows(badge, "Completado"));
+        badge.Status = PeldevioTransactionStatus.Failed;
+        Assert.Equal("Rechazado", badge.Text);
+        badge.Text = "chip-Revisar";
+        Assert.Equal("Revisar", badge.Text);
     }
 }

@@ -7,7 +7,7 @@ using global::Avalonia.VisualTree;
 
 namespace SolleVo.UiKit.Avalonia.Controls
 {
-    public class PeldevioCard : ContentControl
+    public partial class PeldevioCard : ContentControl
     {
         public static readonly StyledProperty<string?> TitleProperty =
             AvaloniaProperty.Register<PeldevioCard, string?>(nameof(Title));

@@ -16,6 +16,8 @@ namespace SolleVo.UiKit.Avalonia.Controls
 
         private bool _syncing;
 
+        protected override System.Type StyleKeyOverride => typeof(CheckBox);
+
         public bool Value
         {
             get => GetValue(ValueProperty);

@@ -165,7 +165,7 @@ public class PeldevioStatCard : ContentControl
         Classes.Set("delta-stable", DeltaDirection == PeldevioDeltaDirection.Stable);
     }
 
-    private void OnRootPointerPressed(object? sender, Avalonia.Input.PointerPressedEventArgs e)
+    private void OnRootPointerPressed(object? sender, PointerPressedEventArgs e)
     {
         if (IsClickable)
         {

@@ -3,7 +3,7 @@ using Avalonia.Controls;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
-public class PeldevioStatusBadge : ContentControl
+public partial class PeldevioStatusBadge : ContentControl
 {
     public static readonly StyledProperty<PeldevioTransactionStatus> StatusProperty =
         AvaloniaProperty.Register<PeldevioStatusBadge, PeldevioTransactionStatus>(nameof(Status), PeldevioTransactionStatus.Completed);

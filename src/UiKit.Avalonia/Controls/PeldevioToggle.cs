@@ -21,6 +21,8 @@ public class PeldevioToggle : ToggleSwitch
 
     private bool _syncing;
 
+    protected override Type StyleKeyOverride => typeof(ToggleSwitch);
+
     public PeldevioToggle()
     {
         RefreshVisualState();

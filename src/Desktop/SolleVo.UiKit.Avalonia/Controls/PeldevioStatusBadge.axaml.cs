@@ -5,20 +5,8 @@ using Avalonia.Media;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
-public partial class PeldevioStatusBadge : TemplatedControl
+public partial class PeldevioStatusBadge
 {
-    #region AvaloniaProperty
-    public static readonly StyledProperty<string> TextProperty = AvaloniaProperty.Register<PeldevioStatusBadge, string>(nameof(Text), string.Empty);
-    #endregion
-
-    #region Properties
-    public string Text
-    {
-        get => GetValue(TextProperty);
-        set => SetValue(TextProperty, value);
-    }
-    #endregion
-
     #region Constructors
     static PeldevioStatusBadge()
     {

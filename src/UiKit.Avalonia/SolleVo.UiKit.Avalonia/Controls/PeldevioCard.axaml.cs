@@ -10,41 +10,10 @@ namespace SolleVo.UiKit.Avalonia.Controls
 {
     public partial class PeldevioCard : ContentControl
     {
-        public static readonly StyledProperty<object?> HeaderActionsProperty =
-            AvaloniaProperty.Register<PeldevioCard, object?>(nameof(HeaderActions));
-
-        public static readonly StyledProperty<object?> FooterProperty =
-            AvaloniaProperty.Register<PeldevioCard, object?>(nameof(Footer));
-
-        public static readonly StyledProperty<string?> TitleProperty =
-            AvaloniaProperty.Register<PeldevioCard, string?>(nameof(Title));
-
-        public static readonly StyledProperty<string?> SubtitleProperty =
-            AvaloniaProperty.Register<PeldevioCard, string?>(nameof(Subtitle));
-
-        public object? HeaderActions
-        {
-            get => GetValue(HeaderActionsProperty);
-            set => SetValue(HeaderActionsProperty, value);
-        }
-
-        public object? Footer
-        {
-            get => GetValue(FooterProperty);
-            set => SetValue(FooterProperty, value);
-        }
-
-        public string? Title
-        {
-            get => GetValue(TitleProperty);
-            set => SetValue(TitleProperty, value);
-        }
-
-        public string? Subtitle
-        {
-            get => GetValue(SubtitleProperty);
-            set => SetValue(SubtitleProperty, value);
-        }
+        private Control? TitleVisibleHost;
+        private TextBlock? TitleText;
+        private TextBlock? SubtitleText;
+        private ContentPresenter? ActionPresenter;
 
         static PeldevioCard()
         {
@@ -81,27 +50,14 @@ namespace SolleVo.UiKit.Avalonia.Controls
             }
         }
 
-        protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
+        protected override void OnApplyTemplate(global::Avalonia.Controls.Primitives.TemplateAppliedEventArgs e)
         {
-            base.OnPropertyChanged(change);
-
-            if (change.Property == TitleProperty)
-            {
-                RefreshTitleLayoutVisibility();
-                return;
-            }
-
-            if (change.Property == SubtitleProperty)
-            {
-                RefreshTitleLayoutVisibility();
-                return;
-            }
-
-            if (change.Property == HeaderActionsProperty)
-            {
-                RefreshTitleLayoutVisibility();
-                return;
-            }
+            base.OnApplyTemplate(e);
+            TitleVisibleHost = e.NameScope.Find<Control>("PART_Header");
+            TitleText = e.NameScope.Find<TextBlock>("PART_Title");
+            SubtitleText = e.NameScope.Find<TextBlock>("PART_Subtitle");
+            ActionPresenter = e.NameScope.Find<ContentPresenter>("PART_HeaderActions");
+            RefreshTitleLayoutVisibility();
         }
     }
 }

@@ -8,7 +8,7 @@ using SolleVo.UiKit.Avalonia.Controls;
 
 namespace CompiledAvaloniaXaml {
     public partial class StyleResources {
-        private class TemplateBuilders {
+        internal class TemplateBuilders {
             public static object BuildSummaryGroupTemplate(IServiceProvider p) {
                 var panel = new StackPanel();
                 panel.SetValue(StackPanel.SpacingProperty, 12d, BindingPriority.Template);
