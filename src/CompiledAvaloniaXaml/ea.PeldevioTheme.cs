@@ -1,5 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Templates;
 using Avalonia.Styling;
 using SolleVo.UiKit.Avalonia.Controls;
 
@@ -32,6 +33,8 @@ namespace CompiledAvaloniaXaml
             resources[typeof(PeldevioStatCard)] = ControlThemeOf<PeldevioStatCard>(Template(&CompiledTemplates.StatCardTemplates.BuildStatCard, context));
             resources[typeof(PeldevioSummaryCard)] = ControlThemeOf<PeldevioSummaryCard>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildSummaryCardTemplate, context));
             resources[typeof(PeldevioSummaryGroup)] = ControlThemeOf<PeldevioSummaryGroup>(Template(&StyleResources.TemplateBuilders.BuildSummaryGroupTemplate, context));
+            resources[typeof(PeldevioItemsControl)] = ControlThemeOf<PeldevioItemsControl>(Template(&XamlClosure_4.Build_380, context));
+            resources[typeof(PeldevioTimelineItem)] = ControlThemeOf<PeldevioTimelineItem>(new FuncControlTemplate((_, scope) => UiKitStyles.TimelineItemTemplate.Build(scope)));
             resources[typeof(PeldevioSectionHeader)] = ControlThemeOf<PeldevioSectionHeader>(Template(&XamlClosure_4.Build_394, context));
         }
 

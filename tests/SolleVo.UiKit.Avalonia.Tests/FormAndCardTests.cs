@@ -126,4 +126,19 @@ public class FormAndCardTests
         badge.Text = "chip-Revisar";
         Assert.Equal("Revisar", badge.Text);
     }
+
+    [AvaloniaFact]
+    public void Timeline_item_shows_title_and_timestamp_and_items_control_its_empty_text()
+    {
+        var item = new PeldevioTimelineItem { Title = "Factura emitida", Timestamp = "10:45" };
+        var list = new PeldevioItemsControl { EmptyText = "Nada por aquí", Height = 200 };
+        var window = Show(new StackPanel { Children = { item, list } });
+        Assert.True(Shows(item, "Factura emitida") && Shows(item, "10:45"));
+        Assert.True(Shows(list, "Nada por aquí"));
+
+        list.ItemsSource = new[] { "Uno" };
+        window.UpdateLayout();
+        Assert.False(Shows(list, "Nada por aquí"));
+        Assert.True(Shows(list, "Uno"));
+    }
 }

@@ -1,6 +1,7 @@
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Shapes;
 using Avalonia.Media;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
@@ -8,7 +9,7 @@ namespace SolleVo.UiKit.Avalonia.Controls;
 /// <summary>
 /// Cada elemento en un objeto <see cref="PeldevioTimeline"/> con título, descripción, marca de tiempo y un marcador circular.
 /// </summary>
-public class PeldevioTimelineItem : ContentControl
+public partial class PeldevioTimelineItem : ContentControl
 {
     public static readonly StyledProperty<string?> TitleProperty = AvaloniaProperty.Register<PeldevioTimelineItem, string?>(
         nameof(Title));
@@ -121,6 +122,9 @@ public class PeldevioTimelineItem : ContentControl
         {
             iconText.FontFamily = FluentIconGlyphs.FontFamily;
         }
+
+        _connector = e.NameScope.Find<Rectangle>("PART_Connector");
+        SetEdges(HasPrevious, HasNext);
 
         ApplyIconKey();
         RefreshState();

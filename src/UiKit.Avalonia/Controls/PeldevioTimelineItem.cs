@@ -3,6 +3,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Shapes;
 using Avalonia.Layout;
 using Avalonia.Media;
 using Avalonia.Markup.Xaml.MarkupExtensions;
@@ -22,15 +23,6 @@ namespace SolleVo.UiKit.Avalonia.Controls;
 /// </remarks>
 public partial class PeldevioTimelineItem : ContentControl, ITimelineAware
 {
-    public static readonly StyledProperty<string?> TitleProperty =
-        AvaloniaProperty.Register<PeldevioTimelineItem, string?>(nameof(Title));
-
-    public static readonly StyledProperty<string?> DescriptionProperty =
-        AvaloniaProperty.Register<PeldevioTimelineItem, string?>(nameof(Description));
-
-    public static readonly StyledProperty<string?> TimestampProperty =
-        AvaloniaProperty.Register<PeldevioTimelineItem, string?>(nameof(Timestamp));
-
     /// <summary>
     /// Optional Bootstrap-icons glyph to render inside the timeline dot circle.
     /// Setting this replaces the default round dot with an icon-stamped circle.
@@ -38,7 +30,7 @@ public partial class PeldevioTimelineItem : ContentControl, ITimelineAware
     public static readonly StyledProperty<string?> IconProperty =
         AvaloniaProperty.Register<PeldevioTimelineItem, string?>(nameof(Icon));
 
-    private Border? _connector;
+    private Rectangle? _connector;
 
     /// <inheritdoc />
     public bool    HasPrevious { get; private set; } = true;
@@ -47,24 +39,6 @@ public partial class PeldevioTimelineItem : ContentControl, ITimelineAware
     public bool    HasNext     { get; private set; } = true;
     
     protected override Type StyleKeyOverride => typeof(PeldevioTimelineItem);
-
-    public string? Title
-    {
-        get => GetValue(TitleProperty);
-        set => SetValue(TitleProperty, value);
-    }
-
-    public string? Description
-    {
-        get => GetValue(DescriptionProperty);
-        set => SetValue(DescriptionProperty, value);
-    }
-
-    public string? Timestamp
-    {
-        get => GetValue(TimestampProperty);
-        set => SetValue(TimestampProperty, value);
-    }
 
     public string? Icon
     {

@@ -16,7 +16,7 @@ public partial class UiKitStyles
     /// Control template of <see cref="PeldevioTimelineItem"/>: icon badge and connector
     /// on the left, title, description, timestamp and content on the right.
     /// </summary>
-    private static class TimelineItemTemplate
+    internal static class TimelineItemTemplate
     {
         public static Control Build(INameScope nameScope)
         {
