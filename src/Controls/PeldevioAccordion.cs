@@ -498,6 +498,9 @@ public class PeldevioAccordion : StackPanel
                 };
             }
 
+            if (!ReferenceEquals(generated, dataItem))
+                generated.DataContext = dataItem;
+
             generated.PropertyChanged += OnAccordionItemPropertyChanged;
             _generatedItems.Add(generated);
             Children.Add(generated);

@@ -141,4 +141,25 @@ public class FormAndCardTests
         Assert.False(Shows(list, "Nada por aquí"));
         Assert.True(Shows(list, "Uno"));
     }
+
+    [AvaloniaFact]
+    public void Accordion_in_single_mode_keeps_one_item_open_and_items_get_their_own_data_context()
+    {
+        var accordion = new PeldevioAccordion
+        {
+            SelectionMode = AccordionSelectionMode.Single,
+            ItemsSource = new[] { "Datos", "Pagos" },
+            ItemTemplate = new global::Avalonia.Controls.Templates.FuncDataTemplate<string>((_, _) => new TextBlock(), true)
+        };
+        var window = Show(accordion);
+        var items = accordion.Children.OfType<PeldevioAccordionItem>().ToList();
+        Assert.Equal(new object[] { "Datos", "Pagos" }, items.Select(i => i.DataContext));
+        Assert.True(Shows(items[0], "Datos"));
+
+        items[0].IsExpanded = true;
+        items[1].IsExpanded = true;
+        window.UpdateLayout();
+        Assert.False(items[0].IsExpanded);
+        Assert.True(items[1].IsExpanded);
+    }
 }

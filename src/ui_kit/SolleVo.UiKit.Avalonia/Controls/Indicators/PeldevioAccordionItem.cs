@@ -15,7 +15,7 @@ using Avalonia.Styling;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
-public class PeldevioAccordionItem : ContentControl
+public partial class PeldevioAccordionItem : ContentControl
 {
     private const double ExpandedContentMaxHeight = 480;
 
