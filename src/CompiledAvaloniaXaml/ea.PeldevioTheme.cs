@@ -35,6 +35,7 @@ namespace CompiledAvaloniaXaml
             resources[typeof(PeldevioSummaryGroup)] = ControlThemeOf<PeldevioSummaryGroup>(Template(&StyleResources.TemplateBuilders.BuildSummaryGroupTemplate, context));
             resources[typeof(PeldevioItemsControl)] = ControlThemeOf<PeldevioItemsControl>(Template(&XamlClosure_4.Build_380, context));
             resources[typeof(PeldevioTimelineItem)] = ControlThemeOf<PeldevioTimelineItem>(new FuncControlTemplate((_, scope) => UiKitStyles.TimelineItemTemplate.Build(scope)));
+            resources[typeof(PeldevioSummarySurface)] = ControlThemeOf<PeldevioSummarySurface>(new FuncControlTemplate<PeldevioSummarySurface>(PeldevioSummarySurface.BuildTemplate));
             resources[typeof(PeldevioSectionHeader)] = ControlThemeOf<PeldevioSectionHeader>(Template(&XamlClosure_4.Build_394, context));
         }
 

@@ -162,4 +162,29 @@ public class FormAndCardTests
         Assert.False(items[0].IsExpanded);
         Assert.True(items[1].IsExpanded);
     }
+
+    [AvaloniaFact]
+    public void Text_field_takes_typed_text_and_numeric_mode_rejects_letters()
+    {
+        var field = new PeldevioTextField { Label = "Importe" };
+        var window = Show(field);
+        Assert.True(Shows(field, "Importe"));
+        var box = field.GetVisualDescendants().OfType<TextBox>().First();
+        box.Focus();
+        window.KeyTextInput("12a");
+        Assert.Equal("12a", field.Value);
+
+        field.NumericMode = "Integer";
+        box.Text = "";
+        window.KeyTextInput("4b5");
+        Assert.Equal("45", field.Value);
+    }
+
+    [AvaloniaFact]
+    public void Summary_surface_shows_title_and_footer_texts()
+    {
+        var surface = new PeldevioSummarySurface { Title = "Resumen", SourceText = "ERP", Content = new TextBlock { Text = "Total" } };
+        Show(surface);
+        Assert.True(Shows(surface, "Resumen") && Shows(surface, "ERP") && Shows(surface, "Total"));
+    }
 }
