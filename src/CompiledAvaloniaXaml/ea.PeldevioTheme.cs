@@ -37,6 +37,10 @@ namespace CompiledAvaloniaXaml
             resources[typeof(PeldevioTimelineItem)] = ControlThemeOf<PeldevioTimelineItem>(new FuncControlTemplate((_, scope) => UiKitStyles.TimelineItemTemplate.Build(scope)));
             resources[typeof(PeldevioSummarySurface)] = ControlThemeOf<PeldevioSummarySurface>(new FuncControlTemplate<PeldevioSummarySurface>(PeldevioSummarySurface.BuildTemplate));
             resources[typeof(PeldevioSectionHeader)] = ControlThemeOf<PeldevioSectionHeader>(Template(&XamlClosure_4.Build_394, context));
+
+            // issue 5: ribbon split and drop-down buttons
+            resources[typeof(PeldevioRibbonSplitButton)] = ControlThemeOf<PeldevioRibbonSplitButton>(Template(&XamlClosure_4.Build_449, context));
+            resources[typeof(PeldevioRibbonDropDownButton)] = ControlThemeOf<PeldevioRibbonDropDownButton>(Template(&XamlClosure_4.Build_450, context));
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))
