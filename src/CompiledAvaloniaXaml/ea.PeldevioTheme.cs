@@ -1,5 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Templates;
 using Avalonia.Styling;
 using SolleVo.UiKit.Avalonia.Controls;
 
@@ -24,6 +25,21 @@ namespace CompiledAvaloniaXaml
 
             // issue 8: editable grid
             resources[typeof(PeldevioEditableGrid)] = ControlThemeOf<PeldevioEditableGrid>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildDataGridTemplate, context));
+
+            // issue 9: form fields, cards, badges, timeline, accordion, panels, headers
+            resources[typeof(PeldevioField)] = new PeldevioFieldChromeTemplateControlTheme();
+            resources["PeldevioFieldTheme"] = new PeldevioFieldTheme();
+            resources[typeof(PeldevioFieldGroup)] = new PeldevioFieldGroupTheme();
+            resources[typeof(PeldevioFormHeader)] = ControlThemeOf<PeldevioFormHeader>(Template(&XamlClosure_4.Build_390, context));
+            resources[typeof(PeldevioFormFooter)] = ControlThemeOf<PeldevioFormFooter>(Template(&XamlClosure_4.Build_392, context));
+            resources[typeof(PeldevioStatusBadge)] = ControlThemeOf<PeldevioStatusBadge>(PeldevioStatusBadgeTemplate.Build());
+            resources[typeof(PeldevioStatCard)] = ControlThemeOf<PeldevioStatCard>(Template(&CompiledTemplates.StatCardTemplates.BuildStatCard, context));
+            resources[typeof(PeldevioSummaryCard)] = ControlThemeOf<PeldevioSummaryCard>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildSummaryCardTemplate, context));
+            resources[typeof(PeldevioSummaryGroup)] = ControlThemeOf<PeldevioSummaryGroup>(Template(&StyleResources.TemplateBuilders.BuildSummaryGroupTemplate, context));
+            resources[typeof(PeldevioItemsControl)] = ControlThemeOf<PeldevioItemsControl>(Template(&XamlClosure_4.Build_380, context));
+            resources[typeof(PeldevioTimelineItem)] = ControlThemeOf<PeldevioTimelineItem>(new FuncControlTemplate((_, scope) => UiKitStyles.TimelineItemTemplate.Build(scope)));
+            resources[typeof(PeldevioSummarySurface)] = ControlThemeOf<PeldevioSummarySurface>(new FuncControlTemplate<PeldevioSummarySurface>(PeldevioSummarySurface.BuildTemplate));
+            resources[typeof(PeldevioSectionHeader)] = ControlThemeOf<PeldevioSectionHeader>(Template(&XamlClosure_4.Build_394, context));
 
             // issue 5: ribbon split and drop-down buttons
             resources[typeof(PeldevioRibbonSplitButton)] = ControlThemeOf<PeldevioRibbonSplitButton>(Template(&XamlClosure_4.Build_449, context));

@@ -58,6 +58,7 @@ namespace SolleVo.UiKit.Avalonia
                 valueRow.Children.Add(delta);
                 delta.Name = "PART_Delta";
                 nameScope.Register("PART_Delta", delta);
+                delta.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioSummaryCard.DeltaTextProperty).ProvideValue());
                 delta.SetValue(TextBlock.FontSizeProperty, 13.0, BindingPriority.Template);
                 delta.SetValue(TextBlock.FontWeightProperty, FontWeight.SemiBold, BindingPriority.Template);
                 delta.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
