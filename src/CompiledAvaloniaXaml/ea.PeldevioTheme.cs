@@ -1,5 +1,8 @@
 using Avalonia.Controls;
+using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Templates;
+using Avalonia.Data;
 using Avalonia.Styling;
 using SolleVo.UiKit.Avalonia.Controls;
 
@@ -21,6 +24,23 @@ namespace CompiledAvaloniaXaml
 
             // issue 3: theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
+
+            // issue 7: alert, notice bar, context panel and pane, drawer host
+            var alertTemplate = new FuncControlTemplate(SolleVo.UiKit.Avalonia.Themes.PeldevioThemeTemplates.AlertTemplates.BuildAlertTemplate);
+            resources[typeof(PeldevioAlert)] = ControlThemeOf<PeldevioAlert>(alertTemplate);
+            resources[typeof(PeldevioNoticeBar)] = ControlThemeOf<PeldevioNoticeBar>(alertTemplate);
+            resources[typeof(PeldevioContextPanel)] = ControlThemeOf<PeldevioContextPanel>(
+                new FuncControlTemplate((_, scope) => SolleVo.UiKit.Avalonia.Themes.ControlStyles.BuildContextPanelTemplate(scope)));
+            resources[typeof(PeldevioDrawerHost)] = ControlThemeOf<PeldevioDrawerHost>(new FuncControlTemplate<PeldevioDrawerHost>((host, scope) =>
+            {
+                var presenter = new ContentPresenter { Name = "PART_ContentPresenter" };
+                presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
+                scope.Register(presenter.Name, presenter);
+                return new Panel { Children = { presenter, host.Stack } };
+            }));
+            var contextPaneStyles = new Styles();
+            alc(context, contextPaneStyles);
+            theme.Add(contextPaneStyles);
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))

@@ -118,6 +118,13 @@ public class PeldevioDrawer : PeldevioOverlayBase
             }
         };
         _backdrop.Classes.Add("peldevio-overlay-scrim");
+        _backdrop.PointerPressed += (_, _) =>
+        {
+            if (CloseOnClickOutside)
+            {
+                IsOpen = false;
+            }
+        };
 
         _layoutGrid.Children.Add(_backdrop);
         _layoutGrid.Children.Add(_panelBorder);
@@ -491,9 +498,15 @@ public sealed class PeldevioDrawerCloseConfirmationEventArgs : EventArgs
     public string Message { get; }
 }
 
+/// <summary>Shows its content with a <see cref="PeldevioDrawerStack"/> above it, opened through <see cref="DrawerService"/>.</summary>
 public class PeldevioDrawerHost : ContentControl
 {
     public PeldevioDrawerHost()
     {
+        DrawerService = new PeldevioDrawerService(Stack);
     }
+
+    public PeldevioDrawerStack Stack { get; } = new();
+
+    public PeldevioDrawerService DrawerService { get; }
 }

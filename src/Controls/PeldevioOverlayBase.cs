@@ -43,6 +43,12 @@ public class PeldevioOverlayBase : ContentControl
         AvaloniaProperty.Register<PeldevioOverlayBase, ScrollBarVisibility>(nameof(HorizontalScrollBarVisibility),
             defaultValue: ScrollBarVisibility.Disabled);
 
+    public static new readonly StyledProperty<double> WidthProperty =
+        AvaloniaProperty.Register<PeldevioOverlayBase, double>(nameof(Width), double.NaN);
+
+    public static new readonly StyledProperty<double> HeightProperty =
+        AvaloniaProperty.Register<PeldevioOverlayBase, double>(nameof(Height), double.NaN);
+
     private readonly Border _backdrop;
     private readonly Border _card;
     private readonly Border _headerContainer;
@@ -102,6 +108,18 @@ public class PeldevioOverlayBase : ContentControl
     {
         get => GetValue(HorizontalScrollBarVisibilityProperty);
         set => SetValue(HorizontalScrollBarVisibilityProperty, value);
+    }
+
+    public new double Width
+    {
+        get => GetValue(WidthProperty);
+        set => SetValue(WidthProperty, value);
+    }
+
+    public new double Height
+    {
+        get => GetValue(HeightProperty);
+        set => SetValue(HeightProperty, value);
     }
 
     public bool IsOpen
@@ -277,8 +295,9 @@ public class PeldevioOverlayBase : ContentControl
         SetRootContent(_backdrop);
         BindFooter();
         RefreshState();
-        SyncCardSize();
     }
+
+    protected override Type StyleKeyOverride => typeof(ContentControl);
 
     public void Show() => IsOpen = true;
 
@@ -350,7 +369,7 @@ public class PeldevioOverlayBase : ContentControl
                  change.Property == MinHeightProperty ||
                  change.Property == MaxHeightProperty)
         {
-            SyncCardSize();
+            SyncCardSize(change.Property);
         }
     }
 
@@ -383,15 +402,15 @@ public class PeldevioOverlayBase : ContentControl
         }
     }
 
-    private void SyncCardSize()
+    private void SyncCardSize(AvaloniaProperty property)
     {
-        _card.Width = Width;
-        _card.MinWidth = MinWidth;
-        _card.MaxWidth = MaxWidth;
-        _card.Height = Height;
-        _card.MinHeight = MinHeight;
-        _card.MaxHeight = MaxHeight;
-        _bodyScrollViewer.MaxHeight = MaxHeight;
+        var cardProperty = property == WidthProperty ? Layoutable.WidthProperty
+            : property == HeightProperty ? Layoutable.HeightProperty : property;
+        _card.SetValue(cardProperty, GetValue(property));
+        if (property == MaxHeightProperty)
+        {
+            _bodyScrollViewer.MaxHeight = MaxHeight;
+        }
     }
 
     protected virtual void OnIsOpenChanged(bool isOpen)
@@ -482,6 +501,6 @@ public class PeldevioOverlayBase : ContentControl
     private void BindFooter()
     {
         _footerPresenter.Bind(ContentPresenter.ContentProperty,
-            GetObservable(FooterContentProperty));
+            this.GetObservable(FooterContentProperty));
     }
 }

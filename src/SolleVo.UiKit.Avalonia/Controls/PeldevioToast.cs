@@ -87,6 +87,8 @@ public class PeldevioToast : ContentControl
         UpdateIntent();
     }
 
+    protected override Type StyleKeyOverride => typeof(ContentControl);
+
     public async void Show()
     {
         _hideTokenSource?.Cancel();

@@ -2,6 +2,7 @@ using System;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Data;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml;
 using Avalonia.Markup.Xaml.Styling;
@@ -17,7 +18,7 @@ namespace CompiledAvaloniaXaml
         {
             target.Add(new Avalonia.Styling.Style
             {
-                Setters = { new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.FontFamilyProperty, Value = new Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"AppFontFamily").ProvideValue(ip)}, new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.BackgroundProperty, Value = new Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"PeldevioBrushSurfaceSubtle").ProvideValue(ip)}, new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.BorderBrushProperty, Value = new Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"PeldevioBrushBorder").ProvideValue(ip)}, new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.BorderThicknessProperty, Value = new Avalonia.Thickness(1, 1, 1, 1)}, new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty, Value = new Avalonia.Thickness(0, 0, 0, 0)}, new Avalonia.Styling.Setter(){Property = Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, Value = Avalonia.Layout.HorizontalAlignment.Stretch}, new Avalonia.Styling.Setter(){Property = Avalonia.Layout.Layoutable.VerticalAlignmentProperty, Value = Avalonia.Layout.VerticalAlignment.Stretch}, new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.TemplateProperty, Value = new Avalonia.Markup.Xaml.Templates.ControlTemplate(){Content = global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<global::Avalonia.Controls.Control>((nint)(delegate*<IServiceProvider, object>)&XamlClosure_5.Build_1, ip)}}},
+                Setters = { new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.FontFamilyProperty, Value = new Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"AppFontFamily").ProvideValue(ip)}, new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.BackgroundProperty, Value = new Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"PeldevioBrushSurfaceSubtle").ProvideValue(ip)}, new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.BorderBrushProperty, Value = new Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"PeldevioBrushBorder").ProvideValue(ip)}, new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.BorderThicknessProperty, Value = new Avalonia.Thickness(1, 1, 1, 1)}, new Avalonia.Styling.Setter(){Property = Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty, Value = new Avalonia.Thickness(0, 0, 0, 0)}, new Avalonia.Styling.Setter(){Property = Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, Value = Avalonia.Layout.HorizontalAlignment.Stretch}, new Avalonia.Styling.Setter(){Property = Avalonia.Layout.Layoutable.VerticalAlignmentProperty, Value = Avalonia.Layout.VerticalAlignment.Stretch}},
                 Selector = Avalonia.Styling.Selectors.Is(null, typeof(global::SolleVo.UiKit.Avalonia.Controls.PeldevioContextPane))
             });
             target.Add(new Avalonia.Styling.Style
@@ -88,6 +89,29 @@ namespace CompiledAvaloniaXaml
                 Selector = Avalonia.Styling.Selectors.Is(null, typeof(global::SolleVo.UiKit.Avalonia.Controls.PeldevioContextPaneAction))
             });
             target.Add(new Avalonia.Styling.Style{Setters = {new Avalonia.Styling.Setter(){Property = global::SolleVo.UiKit.Avalonia.Controls.PeldevioButton.VariantProperty, Value = @"Accent"}}, Selector = Avalonia.Styling.Selectors.PropertyEquals(Avalonia.Styling.Selectors.Is(null, typeof(global::SolleVo.UiKit.Avalonia.Controls.PeldevioContextPaneAction)), global::SolleVo.UiKit.Avalonia.Controls.PeldevioContextPaneAction.IsPrimaryProperty, true)});
+        }
+
+        private partial class XamlClosure_5
+        {
+            // PeldevioContextPaneSection: title, description (shown by has-title / has-description), content.
+            public static object Build_2(IServiceProvider serviceProvider)
+            {
+                var context = CreateContext(serviceProvider);
+                var root = new StackPanel { Spacing = 6 };
+                var title = new TextBlock { Name = "PART_Title", FontSize = 13, FontWeight = FontWeight.SemiBold, IsVisible = false };
+                title.Bind(TextBlock.ForegroundProperty, title.GetResourceObservable("PeldevioBrushTextHeading"));
+                var description = new TextBlock { Name = "PART_Description", FontSize = 12, TextWrapping = TextWrapping.Wrap, IsVisible = false };
+                description.Bind(TextBlock.ForegroundProperty, description.GetResourceObservable("PeldevioBrushTextSecondary"));
+                var presenter = new Avalonia.Controls.Presenters.ContentPresenter { Name = "PART_ContentPresenter" };
+                presenter.Bind(Avalonia.Controls.Presenters.ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
+                foreach (var part in new Control[] { title, description, presenter })
+                {
+                    root.Children.Add(part);
+                    context.AvaloniaNameScope.Register(part.Name!, part);
+                }
+
+                return root;
+            }
         }
     }
 }

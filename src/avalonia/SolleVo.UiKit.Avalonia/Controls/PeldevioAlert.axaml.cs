@@ -1,6 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Metadata;
 using Avalonia.Controls.Primitives;
 using Avalonia.Input;
 using SolleVo.UiKit.Avalonia;
@@ -27,4 +28,67 @@ public class PeldevioAlert : global::Avalonia.Controls.Primitives.TemplatedContr
     public const string PART_Message = "PART_Message";
 
     public const string PART_ActionContent = "PART_ActionContent";
+
+    public static readonly StyledProperty<string?> TitleProperty =
+        AvaloniaProperty.Register<PeldevioAlert, string?>(nameof(Title));
+
+    public static readonly StyledProperty<string?> MessageProperty =
+        AvaloniaProperty.Register<PeldevioAlert, string?>(nameof(Message));
+
+    public static readonly StyledProperty<object?> ActionContentProperty =
+        AvaloniaProperty.Register<PeldevioAlert, object?>(nameof(ActionContent));
+
+    public static readonly StyledProperty<PeldevioAlertIntent> IntentProperty =
+        AvaloniaProperty.Register<PeldevioAlert, PeldevioAlertIntent>(nameof(Intent));
+
+    public string? Title
+    {
+        get => GetValue(TitleProperty);
+        set => SetValue(TitleProperty, value);
+    }
+
+    public string? Message
+    {
+        get => GetValue(MessageProperty);
+        set => SetValue(MessageProperty, value);
+    }
+
+    public object? ActionContent
+    {
+        get => GetValue(ActionContentProperty);
+        set => SetValue(ActionContentProperty, value);
+    }
+
+    public PeldevioAlertIntent Intent
+    {
+        get => GetValue(IntentProperty);
+        set => SetValue(IntentProperty, value);
+    }
+
+    public PeldevioAlert()
+    {
+        UpdateState();
+    }
+
+    protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
+    {
+        base.OnPropertyChanged(change);
+
+        if (change.Property == TitleProperty || change.Property == MessageProperty ||
+            change.Property == ActionContentProperty || change.Property == IntentProperty)
+        {
+            UpdateState();
+        }
+    }
+
+    private void UpdateState()
+    {
+        Classes.Set("has-title", !string.IsNullOrWhiteSpace(Title));
+        Classes.Set("has-message", !string.IsNullOrWhiteSpace(Message));
+        Classes.Set("has-action", ActionContent is not null);
+        PseudoClasses.Set(":info", Intent == PeldevioAlertIntent.Info);
+        PseudoClasses.Set(":warning", Intent == PeldevioAlertIntent.Warning);
+        PseudoClasses.Set(":danger", Intent == PeldevioAlertIntent.Error);
+        PseudoClasses.Set(":success", Intent == PeldevioAlertIntent.Success);
+    }
 }

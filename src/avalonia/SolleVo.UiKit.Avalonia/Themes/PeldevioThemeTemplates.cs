@@ -12,7 +12,7 @@ namespace SolleVo.UiKit.Avalonia.Themes;
 
 public partial class PeldevioThemeTemplates
 {
-    private partial class AlertTemplates
+    internal partial class AlertTemplates
     {
         public static Control BuildAlertTemplate(TemplatedControl owner, INameScope nameScope)
         {
