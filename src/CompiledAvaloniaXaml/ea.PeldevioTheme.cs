@@ -26,9 +26,8 @@ namespace CompiledAvaloniaXaml
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
 
             // issue 7: alert, notice bar, context panel and pane, drawer host
-            var alertTemplate = new FuncControlTemplate(SolleVo.UiKit.Avalonia.Themes.PeldevioThemeTemplates.AlertTemplates.BuildAlertTemplate);
-            resources[typeof(PeldevioAlert)] = ControlThemeOf<PeldevioAlert>(alertTemplate);
-            resources[typeof(PeldevioNoticeBar)] = ControlThemeOf<PeldevioNoticeBar>(alertTemplate);
+            resources[typeof(PeldevioAlert)] = ControlThemeOf<PeldevioAlert>(
+                new FuncControlTemplate(SolleVo.UiKit.Avalonia.Themes.PeldevioThemeTemplates.AlertTemplates.BuildAlertTemplate));
             resources[typeof(PeldevioContextPanel)] = ControlThemeOf<PeldevioContextPanel>(
                 new FuncControlTemplate((_, scope) => SolleVo.UiKit.Avalonia.Themes.ControlStyles.BuildContextPanelTemplate(scope)));
             resources[typeof(PeldevioDrawerHost)] = ControlThemeOf<PeldevioDrawerHost>(new FuncControlTemplate<PeldevioDrawerHost>((host, scope) =>

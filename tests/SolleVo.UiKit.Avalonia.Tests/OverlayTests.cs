@@ -114,6 +114,7 @@ public class OverlayTests
         Assert.True(Part<TextBlock>(drawer, t => t.Text == "datos").IsEffectivelyVisible);
 
         window.MouseDown(new Point(600, 300), MouseButton.Left);
+        window.MouseUp(new Point(600, 300), MouseButton.Left);
         Assert.True(drawer.IsOpen);
         window.MouseDown(new Point(100, 300), MouseButton.Left);
         Assert.False(drawer.IsOpen);
@@ -270,6 +271,6 @@ public class OverlayTests
             Assert.True(Part<TextBlock>(panel, t => t.Text == text).IsEffectivelyVisible, text);
         }
 
-        Assert.Equal(320, panel.Bounds.Width);
+        Assert.Equal(320, Assert.IsType<Border>(panel.GetVisualChildren().Single()).Bounds.Width);
     }
 }

@@ -98,15 +98,16 @@ namespace CompiledAvaloniaXaml
             {
                 var context = CreateContext(serviceProvider);
                 var root = new StackPanel { Spacing = 6 };
-                var title = new TextBlock { Name = "PART_Title", FontSize = 13, FontWeight = FontWeight.SemiBold, IsVisible = false };
+                var title = new TextBlock { Name = "PART_Title", FontSize = 13, FontWeight = FontWeight.SemiBold };
                 title.Bind(TextBlock.ForegroundProperty, title.GetResourceObservable("PeldevioBrushTextHeading"));
-                var description = new TextBlock { Name = "PART_Description", FontSize = 12, TextWrapping = TextWrapping.Wrap, IsVisible = false };
+                var description = new TextBlock { Name = "PART_Description", FontSize = 12, TextWrapping = TextWrapping.Wrap };
                 description.Bind(TextBlock.ForegroundProperty, description.GetResourceObservable("PeldevioBrushTextSecondary"));
                 var presenter = new Avalonia.Controls.Presenters.ContentPresenter { Name = "PART_ContentPresenter" };
                 presenter.Bind(Avalonia.Controls.Presenters.ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
                 foreach (var part in new Control[] { title, description, presenter })
                 {
                     root.Children.Add(part);
+                    part.SetValue(Visual.IsVisibleProperty, part == presenter, BindingPriority.Template);
                     context.AvaloniaNameScope.Register(part.Name!, part);
                 }
 

@@ -18,5 +18,7 @@ public class PeldevioNoticeBar : PeldevioAlert
 
     public const string PART_Progress = "PART_Progress";
 
+    protected override Type StyleKeyOverride => typeof(PeldevioAlert);
+
     public new const string PART_ActionContent = "PART_ActionContent";
 }
