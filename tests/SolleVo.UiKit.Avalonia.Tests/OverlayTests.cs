@@ -177,7 +177,7 @@ public class OverlayTests
     {
         var toasts = new ObservableCollection<PeldevioToastMessage>
         {
-            new() { Id = "a", Message = "Guardado", Intent = PeldevioToastIntent.Success, Duration = 100 },
+            new() { Id = "a", Message = "Guardado", Intent = PeldevioToastIntent.Success, Duration = 400 },
             new() { Id = "b", Message = "Sin conexión", Intent = PeldevioToastIntent.Error, Duration = 0 },
         };
         var host = new PeldevioToastHost { ItemsSource = toasts };
@@ -191,13 +191,12 @@ public class OverlayTests
         Assert.True(Part<TextBlock>(host, t => t.Text == "Guardado").IsEffectivelyVisible);
         Assert.True(Part<TextBlock>(host, t => t.Text == "Sin conexión").IsEffectivelyVisible);
 
-        Pump(250);
+        Assert.Empty(dismissed);
+        Pump(600);
         Assert.Equal(new[] { "a" }, dismissed);
         Assert.DoesNotContain(host.GetVisualDescendants().OfType<TextBlock>(), t => t.Text == "Guardado");
 
         var close = Part<PeldevioIconButton>(host, _ => true);
-        host.IsEnabled = true;
-        host.Focus();
         Click(close);
         Assert.Equal(new[] { "a", "b" }, dismissed);
 
@@ -236,7 +235,11 @@ public class OverlayTests
             Header = "Filtros",
             Badge = 2,
             MainContent = new TextBlock { Text = "lista" },
-            Content = new PeldevioContextPaneSection { Title = "Estado", Description = "Activos", Content = new TextBlock { Text = "opciones" } }
+            Content = new PeldevioContextPaneSection
+            {
+                Title = "Estado", Description = "Activos",
+                Content = new StackPanel { Children = { new TextBlock { Text = "opciones" }, new PeldevioContextPaneAction { Text = "Aplicar", IsPrimary = true } } }
+            }
         };
         Show(pane);
 
@@ -245,6 +248,7 @@ public class OverlayTests
         Assert.True(Part<TextBlock>(pane, t => t.Text == "opciones").IsEffectivelyVisible);
         Assert.Equal(300, Part<Border>(pane, b => b.Name == "PART_PaneSlot").Bounds.Width);
         Assert.True(Part<TextBlock>(pane, t => t.Text == "lista").Bounds.Width > 0);
+        Assert.Equal("Accent", Part<PeldevioContextPaneAction>(pane, _ => true).Variant);
 
         Click(Part<Button>(pane, b => b.Name == "PART_CloseButton"));
         Dispatcher.UIThread.RunJobs();
