@@ -25,7 +25,7 @@ namespace CompiledAvaloniaXaml
             // issue 3: theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
 
-            // issue 7: alert, notice bar, context panel and pane, drawer host
+            // issue 7: alert (notice bar reuses it by style key), context panel and pane styles, drawer host
             resources[typeof(PeldevioAlert)] = ControlThemeOf<PeldevioAlert>(
                 new FuncControlTemplate(SolleVo.UiKit.Avalonia.Themes.PeldevioThemeTemplates.AlertTemplates.BuildAlertTemplate));
             resources[typeof(PeldevioContextPanel)] = ControlThemeOf<PeldevioContextPanel>(
@@ -40,6 +40,10 @@ namespace CompiledAvaloniaXaml
             var contextPaneStyles = new Styles();
             alc(context, contextPaneStyles);
             theme.Add(contextPaneStyles);
+
+            // issue 5: ribbon split and drop-down buttons
+            resources[typeof(PeldevioRibbonSplitButton)] = ControlThemeOf<PeldevioRibbonSplitButton>(Template(&XamlClosure_4.Build_449, context));
+            resources[typeof(PeldevioRibbonDropDownButton)] = ControlThemeOf<PeldevioRibbonDropDownButton>(Template(&XamlClosure_4.Build_450, context));
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))
