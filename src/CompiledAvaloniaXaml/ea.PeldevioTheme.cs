@@ -1,6 +1,9 @@
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Markup.Xaml.Templates;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Styling;
+using SolleVo.UiKit.Avalonia.Styles.Thanh_phan;
 using SolleVo.UiKit.Avalonia.Controls;
 
 namespace CompiledAvaloniaXaml
@@ -21,6 +24,15 @@ namespace CompiledAvaloniaXaml
 
             // issue 3: theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
+
+            // issue 10: compliance panel, audit panel, log console line
+            resources[typeof(PeldevioCompliancePanel)] = ControlThemeOf<PeldevioCompliancePanel>(Template(&XamlClosure_4.Build_431, context));
+            resources[typeof(PeldevioAuditPanel)] = ControlThemeOf<PeldevioAuditPanel>(PeldevioAuditPanelTemplate.Create());
+            resources[typeof(LogConsoleLineItem)] = new DataTemplate
+            {
+                DataType = typeof(LogConsoleLineItem),
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<IServiceProvider, object>)&XamlClosure_4.Build_430, context)
+            };
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))

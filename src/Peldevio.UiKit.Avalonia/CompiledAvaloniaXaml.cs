@@ -14,7 +14,7 @@ using SolleVo.UiKit.Avalonia.Controls;
 
 namespace CompiledAvaloniaXaml;
 
-public partial class AvaloniaResources
+public partial class ea
 {
     private partial class XamlClosure_4
     {

@@ -63,4 +63,28 @@ public sealed class PeldevioAuditPanel : ItemsControl
     }
 
     #endregion
+
+    public PeldevioAuditPanel()
+    {
+        RefreshState();
+    }
+
+    protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
+    {
+        base.OnPropertyChanged(change);
+
+        if (change.Property == TitleProperty || change.Property == DescriptionProperty ||
+            change.Property == FooterTextProperty || change.Property == ItemCountProperty)
+        {
+            RefreshState();
+        }
+    }
+
+    private void RefreshState()
+    {
+        Classes.Set("has-title", !string.IsNullOrWhiteSpace(Title));
+        Classes.Set("has-description", !string.IsNullOrWhiteSpace(Description));
+        Classes.Set("has-footer", !string.IsNullOrWhiteSpace(FooterText));
+        Classes.Set("is-empty", ItemCount == 0);
+    }
 }

@@ -45,6 +45,7 @@ public class PeldevioCompliancePanel : ItemsControl
     private int _failedCount;
     private int _warningCount;
     private int _pendingCount;
+    private List<PeldevioComplianceCheck> _watchedChecks = new();
 
     public string? Title
     {
@@ -103,11 +104,24 @@ public class PeldevioCompliancePanel : ItemsControl
     public PeldevioCompliancePanel()
     {
         Items.CollectionChanged += OnItemsCollectionChanged;
+        RefreshState();
+        UpdateCounts();
     }
 
     private void OnItemsCollectionChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
     {
+        _watchedChecks.ForEach(c => c.PropertyChanged -= OnCheckPropertyChanged);
+        _watchedChecks = Items.OfType<PeldevioComplianceCheck>().ToList();
+        _watchedChecks.ForEach(c => c.PropertyChanged += OnCheckPropertyChanged);
         UpdateCounts();
+    }
+
+    private void OnCheckPropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+    {
+        if (e.PropertyName == nameof(PeldevioComplianceCheck.Status))
+        {
+            UpdateCounts();
+        }
     }
 
     protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
@@ -119,6 +133,10 @@ public class PeldevioCompliancePanel : ItemsControl
             || change.Property == ShowHeaderProperty)
         {
             RefreshState();
+        }
+        else if (change.Property == ShowSummaryProperty)
+        {
+            UpdateCounts();
         }
     }
 

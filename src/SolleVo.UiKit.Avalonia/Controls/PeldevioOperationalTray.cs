@@ -127,6 +127,16 @@ public class PeldevioOperationalTray : TemplatedControl
         set => SetValue(HasItemsProperty, value);
     }
 
+    public static readonly DirectProperty<PeldevioOperationalTray, IReadOnlyList<PeldevioOperationalTrayItem>> FilteredItemsProperty =
+        AvaloniaProperty.RegisterDirect<PeldevioOperationalTray, IReadOnlyList<PeldevioOperationalTrayItem>>(nameof(FilteredItems), o => o.FilteredItems);
+
+    private IReadOnlyList<PeldevioOperationalTrayItem> _filteredItems = Array.Empty<PeldevioOperationalTrayItem>();
+    public IReadOnlyList<PeldevioOperationalTrayItem> FilteredItems
+    {
+        get => _filteredItems;
+        private set => SetAndRaise(FilteredItemsProperty, ref _filteredItems, value);
+    }
+
     public PeldevioOperationalTray()
     {
         FilterCategory = "Todas";
@@ -196,11 +206,7 @@ public class PeldevioOperationalTray : TemplatedControl
         Classes.Set("has-items", hasItems);
         Classes.Set("no-items", !hasItems);
         HasItems = hasItems;
-        
-        if (hasItems && items is not null)
-        {
-            ItemCount = items.Count;
-        }
+        ItemCount = items?.Count ?? 0;
 
         var hasFilter = FilterCategory != null && FilterCategory != "Todas";
         Classes.Set("has-filter", hasFilter);
@@ -215,6 +221,7 @@ public class PeldevioOperationalTray : TemplatedControl
         {
             HasFilteredItems = false;
             FilteredCount = 0;
+            FilteredItems = Array.Empty<PeldevioOperationalTrayItem>();
             return;
         }
 
@@ -223,12 +230,14 @@ public class PeldevioOperationalTray : TemplatedControl
         {
             HasFilteredItems = true;
             FilteredCount = items.Count;
+            FilteredItems = items.ToList();
         }
         else
         {
-            var filtered = items.Count(i => i.Category == filter);
-            HasFilteredItems = filtered > 0;
-            FilteredCount = filtered;
+            var filtered = items.Where(i => i.Category == filter).ToList();
+            HasFilteredItems = filtered.Count > 0;
+            FilteredCount = filtered.Count;
+            FilteredItems = filtered;
         }
     }
 }

@@ -19,7 +19,12 @@ public class Tray : Control
     public ObservableCollection<object> List
     {
         get => _list;
-        set => SetAndRaise(ListProperty, ref _list, value);
+        set
+        {
+            _list.CollectionChanged -= ListOnCollectionChanged;
+            SetAndRaise(ListProperty, ref _list, value);
+            _list.CollectionChanged += ListOnCollectionChanged;
+        }
     }
     public DataTemplate? ItemTemplate
     {
@@ -47,13 +52,14 @@ public class Tray : Control
     {
         base.Render(context);
         var s = Bounds.Size;
+        var pen = new Pen(Brushes.White);
         var topLeft = new Point(0, 0);
         var topRight = new Point(s.Width, 0);
         var bottomLeft = new Point(0, s.Height);
         var bottomRight = new Point(s.Width, s.Height);
-        context.DrawLine(Pens.White, topLeft, topRight);
-        context.DrawLine(Pens.White, topRight, bottomRight);
-        context.DrawLine(Pens.White, bottomRight, bottomLeft);
-        context.DrawLine(Pens.White, bottomLeft, topLeft);
+        context.DrawLine(pen, topLeft, topRight);
+        context.DrawLine(pen, topRight, bottomRight);
+        context.DrawLine(pen, bottomRight, bottomLeft);
+        context.DrawLine(pen, bottomLeft, topLeft);
     }
 }

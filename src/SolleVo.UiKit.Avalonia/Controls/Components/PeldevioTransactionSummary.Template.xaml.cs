@@ -86,7 +86,7 @@ namespace CompiledAvaloniaXaml
                 itemsHost.SetValue(ItemsControl.ItemTemplateProperty, new DataTemplate
                 {
                     DataType = typeof(PeldevioTransactionItem),
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<IServiceProvider, object>)&Build_425, b)
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<IServiceProvider, object>)&Build_434, b)
                 }, BindingPriority.Style);
 
                 // Empty state

@@ -85,6 +85,7 @@ namespace SolleVo.UiKit.Avalonia.Styles.Thanh_phan
             // Footer
             var footerText = new TextBlock { Name = "PART_FooterText" };
             scope.Register("PART_FooterText", footerText);
+            footerText[!TextBlock.TextProperty] = new TemplateBinding(PeldevioAuditPanel.FooterTextProperty);
             footerText.SetValue(TextBlock.FontSizeProperty, 12d, BindingPriority.Template);
             footerText.Bind(TextBlock.ForegroundProperty, footerText.GetResourceObservable("PeldevioBrushTextDisabled"), BindingPriority.Template);
             footerText.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Right, BindingPriority.Template);

@@ -11,7 +11,6 @@
 #nullable enable
 namespace CompiledAvaloniaXaml
 {
-    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
     public partial class ea
     {
         private partial class XamlClosure_4
