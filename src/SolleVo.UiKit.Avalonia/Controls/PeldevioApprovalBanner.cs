@@ -359,6 +359,11 @@ public class PeldevioApprovalBanner : ContentControl
         {
             _resolvedDetailsButton.Click += OnDetailsClick;
         }
+
+        if (_commentInput is not null)
+        {
+            _commentInput.TextChanged += OnCommentTextChanged;
+        }
     }
 
     private void UnwireButtons()
@@ -381,6 +386,11 @@ public class PeldevioApprovalBanner : ContentControl
         if (_resolvedDetailsButton is not null)
         {
             _resolvedDetailsButton.Click -= OnDetailsClick;
+        }
+
+        if (_commentInput is not null)
+        {
+            _commentInput.TextChanged -= OnCommentTextChanged;
         }
     }
 
@@ -441,7 +451,7 @@ public class PeldevioApprovalBanner : ContentControl
             _commentField.Label = IsCommentRequired
                 ? CommentLabel + " *"
                 : CommentLabel;
-            _commentField.Required = IsCommentRequired;
+            _commentField.IsRequired = IsCommentRequired;
         }
 
         if (_commentInput is not null)
@@ -567,6 +577,11 @@ public class PeldevioApprovalBanner : ContentControl
             parts.Add(time);
 
         return string.Join(" · ", parts);
+    }
+
+    private void OnCommentTextChanged(object? sender, TextChangedEventArgs e)
+    {
+        Comment = _commentInput?.Text;
     }
 
     private void OnApproveClick(object? sender, RoutedEventArgs e)
