@@ -45,9 +45,10 @@ namespace CompiledAvaloniaXaml
             resources[typeof(PeldevioRibbonSplitButton)] = ControlThemeOf<PeldevioRibbonSplitButton>(Template(&XamlClosure_4.Build_449, context));
             resources[typeof(PeldevioRibbonDropDownButton)] = ControlThemeOf<PeldevioRibbonDropDownButton>(Template(&XamlClosure_4.Build_450, context));
 
-            // issue 10: compliance panel, audit panel, log console line
+            // issue 10: compliance panel, audit panel, transaction summary, log console line
             resources[typeof(PeldevioCompliancePanel)] = ControlThemeOf<PeldevioCompliancePanel>(Template(&XamlClosure_4.Build_431, context));
             resources[typeof(PeldevioAuditPanel)] = ControlThemeOf<PeldevioAuditPanel>(PeldevioAuditPanelTemplate.Create());
+            resources[typeof(PeldevioTransactionSummary)] = ControlThemeOf<PeldevioTransactionSummary>(Template(&XamlClosure_4.Build_424, context));
             resources[typeof(LogConsoleLineItem)] = new DataTemplate
             {
                 DataType = typeof(LogConsoleLineItem),

@@ -8,6 +8,7 @@ using Avalonia.Headless.XUnit;
 using Avalonia.Interactivity;
 using Avalonia.LogicalTree;
 using Avalonia.Media;
+using Avalonia.Threading;
 using Avalonia.VisualTree;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
@@ -26,6 +27,30 @@ public class OperationsTests
 
     private static bool Shows(Control root, string text) =>
         root.GetVisualDescendants().OfType<TextBlock>().Any(t => t.Text == text && t.IsEffectivelyVisible && t.Bounds.Width > 0);
+
+    [AvaloniaFact]
+    public void Approval_banner_shows_its_state_and_approves_with_the_typed_comment()
+    {
+        string? approvedWith = null;
+        var banner = new PeldevioApprovalBanner { Title = "Orden OC-12", Description = "Compra de equipos", RequestedByText = "Ana" };
+        banner.ApproveCommand = new CommunityToolkit.Mvvm.Input.RelayCommand(() => approvedWith = banner.Comment);
+        var window = Show(banner);
+
+        Assert.True(Shows(banner, "Orden OC-12") && Shows(banner, "Compra de equipos") && Shows(banner, "Pendiente"));
+        Assert.True(Shows(banner, "Solicitado por Ana"));
+        var input = banner.GetVisualDescendants().OfType<TextBox>().Single(t => t.Name == "PART_CommentInput");
+        Assert.True(input.IsEffectivelyVisible);
+        input.Text = "Conforme";
+        Dispatcher.UIThread.RunJobs();
+        var approve = banner.GetVisualDescendants().OfType<Button>().Single(b => b.Name == "PART_ApproveButton");
+        approve.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+        Assert.Equal("Conforme", approvedWith);
+
+        banner.Status = PeldevioApprovalStatus.Approved;
+        window.UpdateLayout();
+        Assert.True(Shows(banner, "Aprobado") && Shows(banner, "Conforme"));
+        Assert.False(approve.IsEffectivelyVisible || input.IsEffectivelyVisible);
+    }
 
     [AvaloniaFact]
     public void Approval_guard_hides_or_replaces_its_content_until_approved()
@@ -130,6 +155,23 @@ public class OperationsTests
         window.UpdateLayout();
         Assert.Equal(0, tray.ItemCount);
         Assert.True(Shows(tray, tray.EmptyText));
+    }
+
+    [AvaloniaFact]
+    public void Transaction_summary_shows_its_rows_and_total_or_its_empty_text()
+    {
+        var items = new ObservableCollection<PeldevioTransactionItem>();
+        var summary = new PeldevioTransactionSummary { Title = "Movimientos", TransactionItems = items, TotalAmountText = "S/ 250.00" };
+        var window = Show(summary);
+
+        Assert.True(Shows(summary, "Movimientos") && Shows(summary, summary.EmptyText!));
+
+        items.Add(new PeldevioTransactionItem { Label = "Pago proveedor", FirstDetail = "OP-88", Amount = "S/ 250.00", Status = PeldevioTransactionStatus.Pending });
+        window.UpdateLayout();
+        Assert.True(Shows(summary, "Pago proveedor") && Shows(summary, "OP-88"));
+        Assert.True(Shows(summary, "Total") && Shows(summary, "S/ 250.00"));
+        Assert.False(Shows(summary, summary.EmptyText!));
+        Assert.Equal(PeldevioTransactionStatus.Pending, summary.GetVisualDescendants().OfType<PeldevioStatusBadge>().Single().Status);
     }
 
     [AvaloniaFact]
