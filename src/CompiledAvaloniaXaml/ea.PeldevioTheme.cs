@@ -26,6 +26,9 @@ namespace CompiledAvaloniaXaml
             // issue 3: theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
 
+            // issue 8: editable grid
+            resources[typeof(PeldevioEditableGrid)] = ControlThemeOf<PeldevioEditableGrid>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildDataGridTemplate, context));
+
             // issue 9: form fields, cards, badges, timeline, accordion, panels, headers
             resources[typeof(PeldevioField)] = new PeldevioFieldChromeTemplateControlTheme();
             resources["PeldevioFieldTheme"] = new PeldevioFieldTheme();
