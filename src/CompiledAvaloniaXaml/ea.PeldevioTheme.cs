@@ -3,7 +3,10 @@ using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Templates;
 using Avalonia.Data;
+using Avalonia.Markup.Xaml.Templates;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Styling;
+using SolleVo.UiKit.Avalonia.Styles.Thanh_phan;
 using SolleVo.UiKit.Avalonia.Controls;
 
 namespace CompiledAvaloniaXaml
@@ -61,6 +64,16 @@ namespace CompiledAvaloniaXaml
             // issue 5: ribbon split and drop-down buttons
             resources[typeof(PeldevioRibbonSplitButton)] = ControlThemeOf<PeldevioRibbonSplitButton>(Template(&XamlClosure_4.Build_449, context));
             resources[typeof(PeldevioRibbonDropDownButton)] = ControlThemeOf<PeldevioRibbonDropDownButton>(Template(&XamlClosure_4.Build_450, context));
+
+            // issue 10: compliance panel, audit panel, transaction summary, log console line
+            resources[typeof(PeldevioCompliancePanel)] = ControlThemeOf<PeldevioCompliancePanel>(Template(&XamlClosure_4.Build_431, context));
+            resources[typeof(PeldevioAuditPanel)] = ControlThemeOf<PeldevioAuditPanel>(PeldevioAuditPanelTemplate.Create());
+            resources[typeof(PeldevioTransactionSummary)] = ControlThemeOf<PeldevioTransactionSummary>(Template(&XamlClosure_4.Build_424, context));
+            resources[typeof(LogConsoleLineItem)] = new DataTemplate
+            {
+                DataType = typeof(LogConsoleLineItem),
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<IServiceProvider, object>)&XamlClosure_4.Build_430, context)
+            };
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))
