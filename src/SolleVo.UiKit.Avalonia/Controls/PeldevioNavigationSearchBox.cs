@@ -8,7 +8,7 @@ using System.Windows.Input;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
-public class PeldevioNavigationSearchBox : TemplatedControl
+public partial class PeldevioNavigationSearchBox : TemplatedControl
 {
     public static readonly StyledProperty<string?> TitleProperty =
         AvaloniaProperty.Register<PeldevioNavigationSearchBox, string?>(nameof(Title));

@@ -3,7 +3,7 @@ using Avalonia.Controls;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
-public class PeldevioNavigationSection : ContentControl
+public partial class PeldevioNavigationSection : ContentControl
 {
     public static readonly StyledProperty<string?> TitleProperty =
         AvaloniaProperty.Register<PeldevioNavigationSection, string?>(nameof(Title));

@@ -6,11 +6,10 @@ using Avalonia.Interactivity;
 using Avalonia.Layout;
 using Avalonia.Media;
 using Avalonia.Markup.Xaml.Styling;
-using SolleVo.Systems.Avalonia.Behaviors;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
-public class PeldevioNavigationRecentItems : TemplatedControl
+public class PeldevioNavigationRecentItems : ItemsControl
 {
     public static readonly StyledProperty<object?> TitleProperty =
         AvaloniaProperty.Register<PeldevioNavigationRecentItems, object?>(nameof(Title));
@@ -73,5 +72,34 @@ public class PeldevioNavigationRecentItems : TemplatedControl
     {
         get => GetValue(CloseOnClickProperty);
         set => SetValue(CloseOnClickProperty, value);
+    }
+
+    static PeldevioNavigationRecentItems()
+    {
+        Button.ClickEvent.AddClassHandler<PeldevioNavigationRecentItems>((items, _) => PeldevioAutoCloseFlyout.CloseIfEnabled(items));
+    }
+
+    public PeldevioNavigationRecentItems()
+    {
+        RefreshState();
+    }
+
+    protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
+    {
+        base.OnPropertyChanged(change);
+
+        if (change.Property == TitleProperty ||
+            change.Property == DescriptionProperty ||
+            change.Property == ItemCountProperty)
+        {
+            RefreshState();
+        }
+    }
+
+    private void RefreshState()
+    {
+        Classes.Set("has-title", Title is not null);
+        Classes.Set("has-description", Description is not null);
+        Classes.Set("has-items", ItemCount > 0);
     }
 }
