@@ -125,6 +125,8 @@ public class PeldevioNavigationItem : Button
       public static readonly StyledProperty<bool> IsRecentProperty =
           AvaloniaProperty.Register<PeldevioNavigationItem, bool>(nameof(IsRecent));
 
+      protected override Type StyleKeyOverride => typeof(Button);
+
       public PeldevioNavigationItem()
       {
             RefreshState();

@@ -118,6 +118,12 @@ public partial class PeldevioNavigationSearchBox : TemplatedControl
     {
         base.OnApplyTemplate(e);
 
+        if (_searchBox is not null)
+        {
+            _searchBox.SearchClicked -= OnSearchClicked;
+            _searchBox.ClearClicked -= OnClearClicked;
+        }
+
         _searchBox = e.NameScope.Find<PeldevioSearchBox>("PART_SearchBox");
         if (_searchBox is null)
         {
@@ -127,8 +133,8 @@ public partial class PeldevioNavigationSearchBox : TemplatedControl
         _searchBox.SearchClicked += OnSearchClicked;
         _searchBox.ClearClicked += OnClearClicked;
 
-        _searchBox[!PeldevioSearchBox.TextProperty] =
-            this[!SearchTextProperty];
+        _searchBox[!!PeldevioSearchBox.TextProperty] =
+            this[!!SearchTextProperty];
 
         _searchBox[!PeldevioSearchBox.PlaceholderTextProperty] =
             this[!PlaceholderTextProperty];

@@ -117,6 +117,7 @@ public static class PeldevioSearchResultItemTemplate
         badge.SetValue(Visual.IsVisibleProperty, false, Priority);
 
         var badgeText = Named(new TextBlock(), "PART_BadgeText", scope);
+        BindTemplate(badgeText, TextBlock.TextProperty, PeldevioSearchResultItem.BadgeTextProperty);
         badgeText.SetValue(TextBlock.FontSizeProperty, 10d, Priority);
         badgeText.SetValue(TextBlock.FontWeightProperty, FontWeight.SemiBold, Priority);
         BindResource(badgeText, TextBlock.ForegroundProperty, "PeldevioBrushTextOnAccent");

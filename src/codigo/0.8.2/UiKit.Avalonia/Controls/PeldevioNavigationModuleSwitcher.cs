@@ -69,7 +69,7 @@ public class PeldevioNavigationModuleSwitcher : ItemsControl
 
     public PeldevioNavigationModuleSwitcher()
     {
-        _emptyState = new PeldevioEmptyState();
+        _emptyState = new PeldevioEmptyState { Title = EmptyText };
         RefreshState();
     }
 
