@@ -27,6 +27,7 @@ namespace CompiledAvaloniaXaml
             var favorites = ControlThemeOf<PeldevioNavigationFavorites>(Template(&XamlClosure_4.Build_416, context));
             favorites.Setters.Add(new Setter(ItemsControl.ItemsPanelProperty, new FuncTemplate<Panel?>(() => (Panel)XamlClosure_4.Build_417(context))));
             resources[typeof(PeldevioNavigationFavorites)] = favorites;
+            resources[typeof(PeldevioNavigationModuleSwitcher)] = ControlThemeOf<PeldevioNavigationModuleSwitcher>(Template(&XamlClosure_4.Build_420, context));
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))

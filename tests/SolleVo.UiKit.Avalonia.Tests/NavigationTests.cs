@@ -1,6 +1,12 @@
+using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Presenters;
+using Avalonia.Input;
+using Avalonia.Headless;
+using CommunityToolkit.Mvvm.Input;
 using Avalonia.Controls.Primitives;
 using Avalonia.Headless.XUnit;
+using Avalonia.Media;
 using Avalonia.Interactivity;
 using Avalonia.VisualTree;
 using SolleVo.UiKit.Avalonia.Controls;
@@ -122,5 +128,96 @@ public class NavigationTests
         recent.CloseOnClick = true;
         item.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         Assert.False(flyout.IsOpen);
+    }
+
+    [AvaloniaFact]
+    public void Item_shows_text_badge_and_selected_state_and_raises_click()
+    {
+        var item = Show(new PeldevioNavigationItem { Text = "Clientes", BadgeText = "3", IconKey = "people", Level = 1, Width = 300 });
+        var clicks = 0;
+        item.Click += (_, _) => clicks++;
+
+        Assert.True(Shows(item, "Clientes"));
+        Assert.True(item.GetVisualDescendants().OfType<PeldevioBadge>().Single().IsEffectivelyVisible);
+        Assert.True(Shows(item, "3"));
+        Assert.True(FluentIconGlyphs.TryResolve("people", out var glyph) && Shows(item, glyph!));
+        var presenter = (ContentPresenter)Part(item, "PART_ContentPresenter");
+        Assert.Equal(Colors.Transparent, ((ISolidColorBrush)presenter.Background!).Color);
+
+        item.IsSelected = true;
+        item.UpdateLayout();
+        Assert.Same(item.FindResource("PeldevioNavigationPaneItemSelected"), presenter.Background);
+        Assert.Same(item.FindResource("PeldevioNavigationPaneItemIconSelectedBackground"),
+            item.GetVisualDescendants().OfType<Border>().Single(b => b.Classes.Contains("peldevio-navigation-item-icon")).Background);
+
+        var window = (Window)TopLevel.GetTopLevel(item)!;
+        var center = item.TranslatePoint(new Point(item.Bounds.Width / 2, item.Bounds.Height / 2), window)!.Value;
+        window.MouseDown(center, MouseButton.Left);
+        window.MouseUp(center, MouseButton.Left);
+        Assert.Equal(1, clicks);
+    }
+
+    [AvaloniaFact]
+    public void Item_with_children_shows_chevron_and_compact_item_shows_only_icon_with_tooltip()
+    {
+        var item = Show(new PeldevioNavigationItem { Text = "Ventas", HasChildren = true, IsExpanded = true });
+        FluentIconGlyphs.TryResolve("chevrondown", out var down);
+        Assert.True(Shows(item, down!));
+
+        item.IsCompact = true;
+        item.BadgeText = "5";
+        item.UpdateLayout();
+        Assert.False(Shows(item, "Ventas"));
+        Assert.Equal("Ventas — 5", ToolTip.GetTip(item));
+    }
+
+    [AvaloniaFact]
+    public void Search_box_typing_updates_SearchText_and_runs_SearchCommand_with_it()
+    {
+        string? searched = null;
+        var search = Show(new PeldevioNavigationSearchBox
+        {
+            Title = "Buscar",
+            ResultText = "2 resultados",
+            ShowHeader = true,
+            SearchCommand = new RelayCommand<string?>(t => searched = t)
+        });
+        Assert.True(Shows(search, "Buscar"));
+        Assert.True(Shows(search, "2 resultados"));
+
+        var box = search.GetVisualDescendants().OfType<TextBox>().Single();
+        box.Focus();
+        ((Window)TopLevel.GetTopLevel(search)!).KeyTextInput("clientes");
+        Assert.Equal("clientes", search.SearchText);
+
+        box.RaiseEvent(new KeyEventArgs { RoutedEvent = InputElement.KeyDownEvent, Key = Key.Enter });
+        Assert.Equal("clientes", searched);
+
+        search.SearchText = "ventas";
+        Assert.Equal("ventas", box.Text);
+    }
+
+    [AvaloniaFact]
+    public void Module_switcher_expands_on_header_click_runs_ToggleCommand_and_shows_empty_state()
+    {
+        bool? toggled = null;
+        var switcher = Show(new PeldevioNavigationModuleSwitcher
+        {
+            CurrentModuleText = "Contabilidad",
+            ToggleCommand = new RelayCommand<bool>(v => toggled = v)
+        });
+        Assert.True(Shows(switcher, "Contabilidad"));
+        Assert.False(Shows(switcher, "No hay módulos disponibles."));
+
+        Part(switcher, "PART_HeaderButton").RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+        switcher.UpdateLayout();
+        Assert.True(switcher.IsExpanded);
+        Assert.True(toggled);
+        Assert.True(Shows(switcher, "No hay módulos disponibles."));
+
+        switcher.ItemsSource = new[] { "Ventas" };
+        switcher.UpdateLayout();
+        Assert.True(Shows(switcher, "Ventas"));
+        Assert.False(Shows(switcher, "No hay módulos disponibles."));
     }
 }

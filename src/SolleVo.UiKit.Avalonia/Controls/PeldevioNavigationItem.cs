@@ -125,8 +125,6 @@ public class PeldevioNavigationItem : Button
       public static readonly StyledProperty<bool> IsRecentProperty =
           AvaloniaProperty.Register<PeldevioNavigationItem, bool>(nameof(IsRecent));
 
-      protected override Type StyleKeyOverride => typeof(Button);
-
       public PeldevioNavigationItem()
       {
             RefreshState();
