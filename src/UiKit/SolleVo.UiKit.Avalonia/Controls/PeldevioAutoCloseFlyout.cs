@@ -13,10 +13,6 @@ public class PeldevioAutoCloseFlyout
     public static readonly AttachedProperty<bool> CloseOnClickProperty =
         AvaloniaProperty.RegisterAttached<PeldevioAutoCloseFlyout, Control, bool>("CloseOnClick", true);
 
-    public static bool GetCloseOnClick(Control control) => control.GetValue(CloseOnClickProperty);
-
-    public static void SetCloseOnClick(Control control, bool value) => control.SetValue(CloseOnClickProperty, value);
-
     internal static void CloseIfEnabled(Control control)
     {
         if (control.GetValue(CloseOnClickProperty))
