@@ -29,6 +29,9 @@ namespace CompiledAvaloniaXaml
             resources[typeof(PeldevioNavigationFavorites)] = favorites;
             resources[typeof(PeldevioNavigationModuleSwitcher)] = ControlThemeOf<PeldevioNavigationModuleSwitcher>(Template(&XamlClosure_4.Build_420, context));
 
+            // issue 8: editable grid
+            resources[typeof(PeldevioEditableGrid)] = ControlThemeOf<PeldevioEditableGrid>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildDataGridTemplate, context));
+
             // issue 9: form fields, cards, badges, timeline, accordion, panels, headers
             resources[typeof(PeldevioField)] = new PeldevioFieldChromeTemplateControlTheme();
             resources["PeldevioFieldTheme"] = new PeldevioFieldTheme();
