@@ -28,6 +28,12 @@ namespace CompiledAvaloniaXaml
             // issue 3: theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
 
+            // issue 6: navigation
+            var favorites = ControlThemeOf<PeldevioNavigationFavorites>(Template(&XamlClosure_4.Build_416, context));
+            favorites.Setters.Add(new Setter(ItemsControl.ItemsPanelProperty, new FuncTemplate<Panel?>(() => (Panel)XamlClosure_4.Build_417(context))));
+            resources[typeof(PeldevioNavigationFavorites)] = favorites;
+            resources[typeof(PeldevioNavigationModuleSwitcher)] = ControlThemeOf<PeldevioNavigationModuleSwitcher>(Template(&XamlClosure_4.Build_420, context));
+
             // issue 8: editable grid
             resources[typeof(PeldevioEditableGrid)] = ControlThemeOf<PeldevioEditableGrid>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildDataGridTemplate, context));
             // issue 7: alert (notice bar reuses it by style key), context panel and pane styles, drawer host
