@@ -1,5 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Templates;
 using Avalonia.Styling;
 using SolleVo.UiKit.Avalonia.Controls;
 
@@ -21,6 +22,10 @@ namespace CompiledAvaloniaXaml
 
             // issue 3: theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
+
+            // issue 11: attachments and search panel
+            resources[typeof(PeldevioAttachmentItem)] = ControlThemeOf<PeldevioAttachmentItem>(
+                new FuncControlTemplate((_, scope) => SolleVo.UiKit.Avalonia.Themes.PeldevioThemeStyles.TemplateBuilders.BuildAttachmentItemTemplate(scope)));
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))

@@ -13,7 +13,7 @@ namespace SolleVo.UiKit.Avalonia.Themes;
 
 public partial class PeldevioThemeStyles
 {
-    private static partial class TemplateBuilders
+    internal static partial class TemplateBuilders
     {
         /// <summary>
         /// Builds the visual tree of a single attachment row.
@@ -206,7 +206,7 @@ public partial class PeldevioThemeStyles
             Set(deleteItem, HeaderedSelectingItemsControl.HeaderProperty, "Eliminar");
             BindResource(deleteItem, TemplatedControl.ForegroundProperty, "PeldevioBrushDanger");
 
-            var replaceItem = new MenuItem();
+            var replaceItem = Named(new MenuItem(), "PART_ReplaceMenuItem");
             menu.Items.Add(replaceItem);
             Set(replaceItem, HeaderedSelectingItemsControl.HeaderProperty, "Reemplazar");
 

@@ -1,6 +1,7 @@
 using System.Windows.Input;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
 using Avalonia.Media;
 
 namespace SolleVo.UiKit.Avalonia.Controls
@@ -67,6 +68,13 @@ namespace SolleVo.UiKit.Avalonia.Controls
             AvaloniaProperty.Register<PeldevioAttachmentItem, ICommand?>(nameof(ReplaceCommand), null);
 
         private string? _autoStatusText;
+        private PeldevioFileType _autoFileType;
+        private TextBlock? _fileIcon;
+        private Button? _previewButton;
+        private Button? _downloadButton;
+        private Button? _moreButton;
+        private MenuItem? _deleteMenuItem;
+        private MenuItem? _replaceMenuItem;
 
         /// <summary>Nome do arquivo com extensao.</summary>
         public string? FileName
@@ -193,6 +201,26 @@ namespace SolleVo.UiKit.Avalonia.Controls
             RefreshState();
         }
 
+        protected override void OnApplyTemplate(TemplateAppliedEventArgs e)
+        {
+            base.OnApplyTemplate(e);
+
+            _fileIcon = e.NameScope.Find<TextBlock>("PART_FileIcon");
+            _previewButton = e.NameScope.Find<Button>("PART_PreviewBtn");
+            _downloadButton = e.NameScope.Find<Button>("PART_DownloadBtn");
+            _moreButton = e.NameScope.Find<Button>("PART_MoreBtn");
+            _deleteMenuItem = e.NameScope.Find<MenuItem>("PART_DeleteMenuItem");
+            _replaceMenuItem = e.NameScope.Find<MenuItem>("PART_ReplaceMenuItem");
+
+            if (_previewButton != null) _previewButton[!Button.CommandProperty] = this[!PreviewCommandProperty];
+            if (_downloadButton != null) _downloadButton[!Button.CommandProperty] = this[!DownloadCommandProperty];
+            if (_deleteMenuItem != null) _deleteMenuItem[!MenuItem.CommandProperty] = this[!DeleteCommandProperty];
+            if (_replaceMenuItem != null) _replaceMenuItem[!MenuItem.CommandProperty] = this[!ReplaceCommandProperty];
+            if (_moreButton != null) _moreButton.Click += (_, _) => _moreButton.ContextMenu?.Open(_moreButton);
+
+            RefreshState();
+        }
+
         protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
         {
             base.OnPropertyChanged(change);
@@ -210,7 +238,8 @@ namespace SolleVo.UiKit.Avalonia.Controls
                 change.Property == UploadedAtTextProperty ||
                 change.Property == CanPreviewProperty ||
                 change.Property == CanDownloadProperty ||
-                change.Property == CanDeleteProperty)
+                change.Property == CanDeleteProperty ||
+                change.Property == CanReplaceProperty)
             {
                 RefreshState();
             }
@@ -218,46 +247,58 @@ namespace SolleVo.UiKit.Avalonia.Controls
 
         private void DetectFileTypeFromName()
         {
-            var fileName = FileName?.ToLowerInvariant() ?? string.Empty;
+            // A FileType set by the app stays; only the detected one follows FileName.
+            if (FileType != _autoFileType)
+                return;
 
+            _autoFileType = DetectFileType(FileName?.ToLowerInvariant() ?? string.Empty);
+            FileType = _autoFileType;
+        }
+
+        private static PeldevioFileType DetectFileType(string fileName)
+        {
             if (fileName.EndsWith(".pdf"))
             {
-                FileType = PeldevioFileType.Pdf;
-                return;
+                return PeldevioFileType.Pdf;
             }
 
             if (fileName.EndsWith(".jpg") || fileName.EndsWith(".jpeg") || fileName.EndsWith(".png") ||
                 fileName.EndsWith(".gif") || fileName.EndsWith(".bmp") || fileName.EndsWith(".webp") || fileName.EndsWith(".svg"))
             {
-                FileType = PeldevioFileType.Image;
-                return;
+                return PeldevioFileType.Image;
             }
 
             if (fileName.EndsWith(".doc") || fileName.EndsWith(".docx") || fileName.EndsWith(".rtf"))
             {
-                FileType = PeldevioFileType.Word;
-                return;
+                return PeldevioFileType.Word;
             }
 
             if (fileName.EndsWith(".xls") || fileName.EndsWith(".xlsx") || fileName.EndsWith(".csv"))
             {
-                FileType = PeldevioFileType.Excel;
-                return;
+                return PeldevioFileType.Excel;
             }
 
             if (fileName.EndsWith(".txt"))
             {
-                FileType = PeldevioFileType.Text;
-                return;
+                return PeldevioFileType.Text;
             }
 
             if (fileName.EndsWith(".zip") || fileName.EndsWith(".rar") || fileName.EndsWith(".7z"))
             {
-                FileType = PeldevioFileType.Zip;
-                return;
+                return PeldevioFileType.Zip;
             }
 
-            FileType = PeldevioFileType.Unknown;
+            if (fileName.EndsWith(".mp4") || fileName.EndsWith(".avi") || fileName.EndsWith(".mov") || fileName.EndsWith(".mkv") || fileName.EndsWith(".webm"))
+            {
+                return PeldevioFileType.Video;
+            }
+
+            if (fileName.EndsWith(".mp3") || fileName.EndsWith(".wav") || fileName.EndsWith(".ogg") || fileName.EndsWith(".m4a") || fileName.EndsWith(".flac"))
+            {
+                return PeldevioFileType.Audio;
+            }
+
+            return PeldevioFileType.Unknown;
         }
 
         private void RefreshState()
@@ -289,6 +330,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
             {
                 _autoStatusText = Status switch
                 {
+                    PeldevioAttachmentStatus.Pending => "Pendiente",
                     PeldevioAttachmentStatus.Uploading => "Subiendo...",
                     PeldevioAttachmentStatus.Uploaded => "Subido",
                     PeldevioAttachmentStatus.PendingValidation => "Pendiente",
@@ -300,20 +342,31 @@ namespace SolleVo.UiKit.Avalonia.Controls
                 };
                 StatusText = _autoStatusText;
             }
+
+            if (_fileIcon != null) _fileIcon.Text = GetFileIconGlyph(fileType);
+            if (_previewButton != null) _previewButton.IsVisible = CanPreview;
+            if (_downloadButton != null) _downloadButton.IsVisible = CanDownload;
+            if (_moreButton != null) _moreButton.IsVisible = CanDelete || CanReplace;
+            if (_deleteMenuItem != null) _deleteMenuItem.IsVisible = CanDelete;
+            if (_replaceMenuItem != null) _replaceMenuItem.IsVisible = CanReplace;
         }
 
         public static string GetFileIconGlyph(PeldevioFileType fileType)
         {
-            return fileType switch
+            // Icon names of the kit's icon font (FluentIconGlyphs).
+            var key = fileType switch
             {
-                PeldevioFileType.Pdf => "\uF3AC",
-                PeldevioFileType.Image => "\uF489",
-                PeldevioFileType.Word => "\uE158",
-                PeldevioFileType.Excel => "\uF75D",
-                PeldevioFileType.Zip => "\uF24A",
-                PeldevioFileType.Text => "\uE158",
-                _ => "\uF3AC"
+                PeldevioFileType.Pdf => "DocumentPdf",
+                PeldevioFileType.Image => "Image",
+                PeldevioFileType.Word => "DocumentText",
+                PeldevioFileType.Excel => "DocumentTable",
+                PeldevioFileType.Zip => "FolderZip",
+                PeldevioFileType.Text => "DocumentText",
+                PeldevioFileType.Video => "Video",
+                PeldevioFileType.Audio => "MusicNote2",
+                _ => "Document"
             };
+            return FluentIconGlyphs.TryResolve(key, out var glyph) ? glyph : string.Empty;
         }
 
         public static Color GetFileIconBackground(PeldevioFileType fileType)

@@ -3,6 +3,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
     public enum PeldevioAttachmentStatus
     {
         None,
+        Pending,
         Uploading,
         Uploaded,
         PendingValidation,

@@ -1,0 +1,144 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Headless;
+using Avalonia.Headless.XUnit;
+using Avalonia.Input;
+using Avalonia.Interactivity;
+using Avalonia.LogicalTree;
+using Avalonia.Platform.Storage;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using CommunityToolkit.Mvvm.Input;
+using SolleVo.UiKit.Avalonia.Controls;
+using Xunit;
+
+namespace SolleVo.UiKit.Avalonia.Tests;
+
+public class AttachmentSearchTests
+{
+    private static T Show<T>(T control) where T : Control
+    {
+        new Window { Content = control, Width = 1200, Height = 800 }.Show();
+        Dispatcher.UIThread.RunJobs();
+        return control;
+    }
+
+    private static TPart Part<TPart>(Visual root, string name) where TPart : Control =>
+        root.GetVisualDescendants().OfType<TPart>().First(c => c.Name == name);
+
+    private static void Click(Control c)
+    {
+        var window = (Window)TopLevel.GetTopLevel(c)!;
+        window.UpdateLayout();
+        var at = c.TranslatePoint(new Point(c.Bounds.Width / 2, c.Bounds.Height / 2), window)!.Value;
+        window.MouseDown(at, MouseButton.Left);
+        window.MouseUp(at, MouseButton.Left);
+        Dispatcher.UIThread.RunJobs();
+    }
+
+    private static bool Shown(Control c) => c.IsEffectivelyVisible && c.Bounds.Width > 0;
+
+    // A real file on disk as the platform's storage layer hands it over (IStorageFile is not implementable by user code).
+    private static IStorageItem File(string name, int size)
+    {
+        var path = System.IO.Path.Combine(Directory.CreateTempSubdirectory().FullName, name);
+        System.IO.File.WriteAllBytes(path, new byte[size]);
+        var type = typeof(IStorageFile).Assembly.GetTypes().Single(t => t.Name == "BclStorageFile");
+        return (IStorageItem)Activator.CreateInstance(type, new FileInfo(path))!;
+    }
+
+    [AvaloniaFact]
+    public void Attachment_item_shows_pdf_icon_and_size_and_runs_delete_from_its_menu()
+    {
+        object? deleted = null;
+        var item = Show(new PeldevioAttachmentItem
+        {
+            FileName = "report.pdf", FileSizeText = "1.2 MB", Status = PeldevioAttachmentStatus.Uploaded,
+            CanPreview = false, CanDownload = false, // headless text is wide: Ver/Descargar push the menu button out of its column
+            DeleteCommand = new RelayCommand(() => deleted = true),
+        });
+
+        var icon = Part<TextBlock>(item, "PART_FileIcon");
+        FluentIconGlyphs.TryResolve("DocumentPdf", out var pdfGlyph);
+        Assert.Equal(pdfGlyph, icon.Text);
+        Assert.True(Shown(icon));
+        Assert.True(Shown(Part<TextBlock>(item, "PART_FileSize")) && Part<TextBlock>(item, "PART_FileSize").Text == "1.2 MB");
+        Assert.True(Shown(Part<TextBlock>(item, "PART_StatusText")) && Part<TextBlock>(item, "PART_StatusText").Text == "Subido");
+
+        var more = Part<Button>(item, "PART_MoreBtn");
+        Assert.True(Shown(more));
+        Click(more);
+        Assert.True(more.ContextMenu!.IsOpen);
+        var delete = more.ContextMenu.Items.OfType<MenuItem>().First(m => m.Name == "PART_DeleteMenuItem");
+        delete.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent));
+        Assert.Equal(true, deleted);
+    }
+
+    [AvaloniaFact]
+    public void Attachment_item_keeps_an_explicit_type_detects_media_and_follows_CanX_and_status()
+    {
+        var item = Show(new PeldevioAttachmentItem { FileType = PeldevioFileType.Excel, FileName = "data.pdf", CanPreview = false });
+        Assert.Equal(PeldevioFileType.Excel, item.FileType);
+        Assert.False(Part<Button>(item, "PART_PreviewBtn").IsVisible);
+        Assert.True(Shown(Part<Button>(item, "PART_DownloadBtn")));
+        Assert.False(Part<ProgressBar>(item, "PART_Progress").IsEffectivelyVisible);
+
+        var media = Show(new PeldevioAttachmentItem { FileName = "clip.mp4", CanDelete = false, Status = PeldevioAttachmentStatus.Uploading });
+        Assert.Equal(PeldevioFileType.Video, media.FileType);
+        media.FileName = "song.mp3";
+        Assert.Equal(PeldevioFileType.Audio, media.FileType);
+        Assert.False(Part<Button>(media, "PART_MoreBtn").IsVisible);
+        Assert.True(Shown(Part<ProgressBar>(media, "PART_Progress")));
+    }
+
+    [AvaloniaFact]
+    public async Task Attachment_panel_lists_processed_files_and_hands_them_to_the_app_on_upload()
+    {
+        var panel = Show(new PeldevioAttachmentPanel { FilterExtensions = ".pdf|.png" });
+        Assert.True(Shown(Part<Border>(panel, "PART_EmptyState")));
+        Assert.True(panel.IsEmpty);
+
+        await panel.ProcessFilesAsync([File("report.pdf", 2048), File("photo.png", 100), File("notes.exe", 10)]);
+        Assert.Equal(2, panel.Attachments.Count);
+        panel.UpdateLayout();
+
+        Assert.False(Part<Border>(panel, "PART_EmptyState").IsVisible);
+        var rows = panel.GetVisualDescendants().OfType<PeldevioAttachmentItem>().ToList();
+        Assert.Equal(["report.pdf", "photo.png"], rows.Select(r => r.FileName));
+        Assert.Equal(["2 KB", "100 B"], rows.Select(r => Part<TextBlock>(r, "PART_FileSize").Text));
+        Assert.All(rows, r => Assert.Equal("Pendiente", Part<TextBlock>(r, "PART_StatusText").Text));
+        Assert.Equal("Pendiente(s) para cargar: 2", Part<TextBlock>(panel, "PART_FooterPending").Text);
+
+        var handed = new List<string>();
+        panel.ItemsChanged += (_, _) => handed.AddRange(panel.Attachments.Where(a => a.Status == PeldevioAttachmentStatus.Uploading).Select(a => a.FileName));
+        Click(Part<Button>(panel, "PART_Footer_PRIMARY"));
+        Assert.Equal(["report.pdf", "photo.png"], handed);
+
+        panel.Attachments[0].Status = PeldevioAttachmentStatus.Uploaded;
+        Assert.Equal(1, panel.LoadedCount);
+        Click(Part<Button>(panel, "PART_Footer_SECONDARY"));
+        Assert.True(panel.IsEmpty && Shown(Part<Border>(panel, "PART_EmptyState")));
+    }
+
+    [AvaloniaFact]
+    public void Attachment_panel_states_and_items_source()
+    {
+        var source = new System.Collections.ObjectModel.ObservableCollection<PeldevioAttachment> { new() { FileName = "a.pdf", FileSize = 10 } };
+        var panel = Show(new PeldevioAttachmentPanel { ItemsSource = source, Title = "Adjuntos" });
+        var other = new PeldevioAttachmentPanel();
+        Assert.NotSame(panel.Attachments, other.Attachments);
+        Assert.Single(panel.Attachments);
+        Assert.True(Shown(Part<Grid>(panel, "PART_HeaderRow")));
+
+        source.Add(new PeldevioAttachment { FileName = "b.pdf" });
+        Assert.Equal(2, panel.Attachments.Count);
+        Assert.Empty(other.Attachments);
+
+        panel.State = PeldevioAttachmentPanelState.Loading;
+        Dispatcher.UIThread.RunJobs();
+        Assert.True(Shown(Part<Border>(panel, "PART_Loading")));
+        Assert.False(Part<Border>(panel, "PART_DropZone").IsVisible);
+        panel.State = PeldevioAttachmentPanelState.Readonly;
+        Assert.False(Part<Border>(panel, "PART_DropZone").IsVisible || Part<Border>(panel, "PART_Loading").IsVisible);
+    }
+}
