@@ -23,6 +23,10 @@ namespace CompiledAvaloniaXaml
             // issue 3: theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
 
+            // issue 5: ribbon split and drop-down buttons
+            resources[typeof(PeldevioRibbonSplitButton)] = ControlThemeOf<PeldevioRibbonSplitButton>(Template(&XamlClosure_4.Build_449, context));
+            resources[typeof(PeldevioRibbonDropDownButton)] = ControlThemeOf<PeldevioRibbonDropDownButton>(Template(&XamlClosure_4.Build_450, context));
+
             // issue 11: attachments and search panel
             resources[typeof(PeldevioAttachmentItem)] = ControlThemeOf<PeldevioAttachmentItem>(
                 new FuncControlTemplate((_, scope) => SolleVo.UiKit.Avalonia.Themes.PeldevioThemeStyles.TemplateBuilders.BuildAttachmentItemTemplate(scope)));
