@@ -141,4 +141,79 @@ public class AttachmentSearchTests
         panel.State = PeldevioAttachmentPanelState.Readonly;
         Assert.False(Part<Border>(panel, "PART_DropZone").IsVisible || Part<Border>(panel, "PART_Loading").IsVisible);
     }
+
+    private static void Pump(Func<bool> done)
+    {
+        for (var i = 0; i < 200 && !done(); i++)
+        {
+            Dispatcher.UIThread.RunJobs();
+            Thread.Sleep(5);
+        }
+    }
+
+    private static PeldevioSearchPanel SearchPanel(List<object?> searched, List<object?>? cleared = null) => Show(new PeldevioSearchPanel
+    {
+        Title = "Empleados", SearchMode = PeldevioSearchMode.Debounced, DebounceMs = 10, MinSearchLength = 3,
+        SearchCommand = new RelayCommand<object?>(searched.Add), ClearCommand = new RelayCommand(() => cleared?.Add(null)),
+        Content = new TextBlock { Text = "Resultados" }, FooterContent = new TextBlock { Text = "pie" },
+    });
+
+    [AvaloniaFact]
+    public void Search_panel_runs_search_after_typing_past_min_length_and_shows_result_count()
+    {
+        var searched = new List<object?>();
+        var panel = SearchPanel(searched);
+        Assert.True(Shown(Part<TextBlock>(panel, "PART_Title")));
+        var input = Part<PeldevioSearchBox>(panel, "PART_SearchBox").GetVisualDescendants().OfType<TextBox>().First();
+        input.Focus();
+        var window = (Window)TopLevel.GetTopLevel(panel)!;
+
+        window.KeyTextInput("ab");
+        Pump(() => false);
+        Assert.Empty(searched);
+        Assert.Equal("ab", panel.SearchText);
+        Assert.True(Part<TextBlock>(panel, "PART_MinLengthMessage").IsVisible);
+
+        window.KeyTextInput("c");
+        Pump(() => searched.Count > 0);
+        Assert.Equal(["abc"], searched);
+        panel.ResultCount = 5;
+        panel.UpdateLayout();
+        var count = Part<TextBlock>(panel, "PART_ResultCount");
+        Assert.True(Shown(count));
+        Assert.Equal("5 resultados encontrados", count.Text);
+        Assert.True(Shown(Part<Border>(panel, "PART_ContentArea")));
+        Assert.False(Part<Border>(panel, "PART_EmptyState").IsVisible);
+    }
+
+    [AvaloniaFact]
+    public void Search_panel_shows_empty_and_error_states_and_clear_empties_it()
+    {
+        var cleared = new List<object?>();
+        var panel = SearchPanel([], cleared);
+        var raised = 0;
+        panel.AddHandler(PeldevioSearchPanel.ClearRequestedEvent, (_, _) => raised++);
+
+        panel.SearchText = "zzz";
+        panel.UpdateLayout();
+        Assert.True(Shown(Part<Border>(panel, "PART_EmptyState")));
+        Assert.False(Part<Border>(panel, "PART_ContentArea").IsEffectivelyVisible);
+
+        panel.IsLoading = true;
+        Assert.False(Part<Border>(panel, "PART_EmptyState").IsVisible || Part<Border>(panel, "PART_ContentArea").IsVisible);
+        panel.IsLoading = false;
+        panel.ErrorMessage = "Servicio no disponible";
+        panel.UpdateLayout();
+        Assert.True(Shown(Part<Border>(panel, "PART_ErrorState")));
+        Assert.Equal("Servicio no disponible", Part<TextBlock>(panel, "PART_ErrorMessage").Text);
+        Assert.False(Part<Border>(panel, "PART_EmptyState").IsVisible || Part<Border>(panel, "PART_ContentArea").IsVisible);
+
+        Click(Part<Button>(panel, "PART_ClearAllButton"));
+        Assert.Null(panel.ErrorMessage);
+        Assert.True(string.IsNullOrEmpty(Part<PeldevioSearchBox>(panel, "PART_SearchBox").Text));
+        Assert.Equal(1, raised);
+        Assert.Single(cleared);
+        Assert.False(Part<Border>(panel, "PART_ErrorState").IsVisible || Part<Border>(panel, "PART_EmptyState").IsVisible);
+        Assert.True(Shown(Part<Border>(panel, "PART_ContentArea")));
+    }
 }

@@ -11,8 +11,20 @@ using Avalonia.Interactivity;
 namespace SolleVo.UiKit.Avalonia.Controls
 {
     [PseudoClasses(PseudoClassState, PseudoClassLoading, PseudoClassEmpty, PseudoClassError, PseudoClassDisabled)]
-    public partial class PeldevioSearchPanel : TemplatedControl
+    public partial class PeldevioSearchPanel : ContentControl
     {
+        public const string PseudoClassState = ":has-filters";
+        public const string PseudoClassLoading = ":loading";
+        public const string PseudoClassEmpty = ":empty-state";
+        public const string PseudoClassError = ":error";
+        public const string PseudoClassDisabled = ":disabled";
+
+        public static readonly RoutedEvent<RoutedEventArgs> ClearRequestedEvent =
+            RoutedEvent.Register<PeldevioSearchPanel, RoutedEventArgs>(nameof(ClearRequestedEvent), RoutingStrategies.Bubble);
+
+        public static readonly RoutedEvent<RoutedEventArgs> ClearAllRequestedEvent =
+            RoutedEvent.Register<PeldevioSearchPanel, RoutedEventArgs>(nameof(ClearAllRequestedEvent), RoutingStrategies.Bubble);
+
         public static readonly StyledProperty<string> TitleProperty =
             AvaloniaProperty.Register<PeldevioSearchPanel, string>(nameof(Title), string.Empty);
 
@@ -66,9 +78,6 @@ namespace SolleVo.UiKit.Avalonia.Controls
 
         public static readonly StyledProperty<bool> ShowQuickCriteriaWhenEmptyProperty =
             AvaloniaProperty.Register<PeldevioSearchPanel, bool>(nameof(ShowQuickCriteriaWhenEmpty), true);
-
-        public static readonly StyledProperty<object?> ContentProperty =
-            AvaloniaProperty.Register<PeldevioSearchPanel, object?>(nameof(Content));
 
         public string Title
         {
@@ -178,11 +187,12 @@ namespace SolleVo.UiKit.Avalonia.Controls
             set => SetValue(ShowQuickCriteriaWhenEmptyProperty, value);
         }
 
-        public object? Content
-        {
-            get => GetValue(ContentProperty);
-            set => SetValue(ContentProperty, value);
-        }
+        /// <summary>There is a search text to filter by.</summary>
+        public bool HasFilters => !string.IsNullOrWhiteSpace(SearchText);
+
+        /// <summary>A search long enough to run came back with no results.</summary>
+        public bool ShouldShowEmptyState =>
+            HasFilters && SearchText!.Length >= MinSearchLength && ResultCount == 0 && !IsLoading && string.IsNullOrEmpty(ErrorMessage);
 
         private PeldevioSearchBox? _searchBox;
         private Border? _contentArea;
@@ -199,6 +209,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
         private TextBlock? _titleBlock;
         private TextBlock? _descriptionBlock;
         private TextBlock? _minLengthMessageBlock;
+        private global::Avalonia.Controls.StackPanel? _header;
         private IDisposable? _itemsCollectionSubscription;
 
         static PeldevioSearchPanel()
@@ -211,8 +222,21 @@ namespace SolleVo.UiKit.Avalonia.Controls
                 panel.UpdatePseudoClasses();
                 panel.UpdateStateVisibility();
             });
-            ResultCountProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
-            IsLoadingProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdatePseudoClasses());
+            ResultCountProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) =>
+            {
+                panel.UpdatePseudoClasses();
+                panel.UpdateStateVisibility();
+            });
+            IsLoadingProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) =>
+            {
+                panel.UpdatePseudoClasses();
+                panel.UpdateStateVisibility();
+            });
+            SearchTextProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) =>
+            {
+                panel.UpdatePseudoClasses();
+                panel.UpdateStateVisibility();
+            });
             ErrorMessageProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) =>
             {
                 panel.UpdatePseudoClasses();
@@ -226,6 +250,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
         public PeldevioSearchPanel()
         {
             SubscribeToItemsSource();
+            RefreshState();
         }
 
         protected override void OnApplyTemplate(TemplateAppliedEventArgs e)
@@ -233,6 +258,14 @@ namespace SolleVo.UiKit.Avalonia.Controls
             base.OnApplyTemplate(e);
 
             _searchBox = e.NameScope.Find<PeldevioSearchBox>("PART_SearchBox");
+            if (_searchBox != null)
+            {
+                _searchBox.SearchClicked += (_, _) => ExecuteSearch();
+                _searchBox.ClearClicked += (_, _) => ClearSearch();
+                _searchBox[!!PeldevioSearchBox.TextProperty] = this[!!SearchTextProperty];
+                _searchBox[!PeldevioSearchBox.PlaceholderTextProperty] = this[!PlaceholderProperty];
+            }
+
             _contentArea = e.NameScope.Find<Border>("PART_ContentArea");
             _emptyState = e.NameScope.Find<Border>("PART_EmptyState");
             _errorState = e.NameScope.Find<Border>("PART_ErrorState");
@@ -252,10 +285,10 @@ namespace SolleVo.UiKit.Avalonia.Controls
             if (clearAllButton != null)
                 clearAllButton.Click += ClearAllButton_Click;
 
-            var header = e.NameScope.Find<global::Avalonia.Controls.StackPanel>("PART_Header");
-            if (header != null)
-                header.IsVisible = !string.IsNullOrEmpty(Title) || !string.IsNullOrEmpty(Description);
+            _header = e.NameScope.Find<global::Avalonia.Controls.StackPanel>("PART_Header");
 
+            RefreshState();
+            UpdatePseudoClasses();
             UpdateStateVisibility();
         }
 
@@ -300,13 +333,13 @@ namespace SolleVo.UiKit.Avalonia.Controls
             PseudoClasses.Set(PseudoClassEmpty, ShouldShowEmptyState);
             PseudoClasses.Set(PseudoClassError, !string.IsNullOrEmpty(ErrorMessage));
             PseudoClasses.Set(PseudoClassDisabled, !IsEnabled);
+
+            if (_header != null)
+                _header.IsVisible = !string.IsNullOrEmpty(Title) || !string.IsNullOrEmpty(Description) || HeaderActions != null;
         }
 
         private void UpdateStateVisibility()
         {
-            if (_contentArea != null)
-                _contentArea.IsVisible = !IsLoading && string.IsNullOrEmpty(ErrorMessage) && !ShouldShowEmptyState;
-
             if (_emptyState != null)
             {
                 _emptyState.IsVisible = ShouldShowEmptyState;
@@ -420,8 +453,14 @@ namespace SolleVo.UiKit.Avalonia.Controls
         {
             if (_searchBox != null)
                 _searchBox.Text = string.Empty;
+            SearchText = null;
+            HasResults = false;
+            HasError = false;
+            ErrorMessage = null;
             UpdateMinLengthMessageVisibility();
             RaiseEvent(new RoutedEventArgs(ClearRequestedEvent));
+            ClearClicked?.Invoke(this, new RoutedEventArgs());
+            ClearCommand?.Execute(null);
         }
 
         public void ClearFilters()

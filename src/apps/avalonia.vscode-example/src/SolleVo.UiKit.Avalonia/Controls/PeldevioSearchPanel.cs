@@ -9,32 +9,17 @@ using Avalonia.Interactivity;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
-public class PeldevioSearchPanel : ContentControl
+public partial class PeldevioSearchPanel : ContentControl
 {
-    private PeldevioSearchBox? _searchBox;
     private System.Threading.CancellationTokenSource? _debounceCts;
-
-    public static readonly StyledProperty<string?> TitleProperty =
-        AvaloniaProperty.Register<PeldevioSearchPanel, string?>(nameof(Title));
-
-    public static readonly StyledProperty<string?> DescriptionProperty =
-        AvaloniaProperty.Register<PeldevioSearchPanel, string?>(nameof(Description));
 
     public static readonly StyledProperty<string?> SearchTextProperty =
         AvaloniaProperty.Register<PeldevioSearchPanel, string?>(
             nameof(SearchText), defaultBindingMode: BindingMode.TwoWay);
 
-    public static readonly StyledProperty<string> PlaceholderProperty =
-        AvaloniaProperty.Register<PeldevioSearchPanel, string>(
-            nameof(Placeholder), defaultValue: "Buscar por DNI, nombre o código…");
-
     public static readonly StyledProperty<bool> IsSearchingProperty =
         AvaloniaProperty.Register<PeldevioSearchPanel, bool>(
             nameof(IsSearching), defaultValue: false);
-
-    public static readonly StyledProperty<bool> IsLoadingProperty =
-        AvaloniaProperty.Register<PeldevioSearchPanel, bool>(
-            nameof(IsLoading), defaultValue: false);
 
     public static readonly StyledProperty<bool> ShowRecentSearchesProperty =
         AvaloniaProperty.Register<PeldevioSearchPanel, bool>(
@@ -48,14 +33,6 @@ public class PeldevioSearchPanel : ContentControl
         AvaloniaProperty.Register<PeldevioSearchPanel, bool>(
             nameof(ShowResultCount), defaultValue: true);
 
-    public static readonly StyledProperty<int> ResultCountProperty =
-        AvaloniaProperty.Register<PeldevioSearchPanel, int>(
-            nameof(ResultCount), defaultValue: 0);
-
-    public static readonly StyledProperty<int> MinSearchLengthProperty =
-        AvaloniaProperty.Register<PeldevioSearchPanel, int>(
-            nameof(MinSearchLength), defaultValue: 2);
-
     public static readonly StyledProperty<bool> HasResultsProperty =
         AvaloniaProperty.Register<PeldevioSearchPanel, bool>(
             nameof(HasResults), defaultValue: false);
@@ -63,9 +40,6 @@ public class PeldevioSearchPanel : ContentControl
     public static readonly StyledProperty<bool> HasErrorProperty =
         AvaloniaProperty.Register<PeldevioSearchPanel, bool>(
             nameof(HasError), defaultValue: false);
-
-    public static readonly StyledProperty<string?> ErrorMessageProperty =
-        AvaloniaProperty.Register<PeldevioSearchPanel, string?>(nameof(ErrorMessage));
 
     public static readonly StyledProperty<PeldevioSearchPanelVariant> VariantProperty =
         AvaloniaProperty.Register<PeldevioSearchPanel, PeldevioSearchPanelVariant>(
@@ -88,62 +62,22 @@ public class PeldevioSearchPanel : ContentControl
     public static readonly StyledProperty<ICommand?> SelectCommandProperty =
         AvaloniaProperty.Register<PeldevioSearchPanel, ICommand?>(nameof(SelectCommand));
 
-    public static readonly StyledProperty<object?> HeaderActionsProperty =
-        AvaloniaProperty.Register<PeldevioSearchPanel, object?>(nameof(HeaderActions));
-
-    public static readonly StyledProperty<object?> FooterContentProperty =
-        AvaloniaProperty.Register<PeldevioSearchPanel, object?>(nameof(FooterContent));
-
-    public static readonly StyledProperty<object?> QuickCriteriaProperty =
-        AvaloniaProperty.Register<PeldevioSearchPanel, object?>(nameof(QuickCriteria));
-
-    public string? Title { get => GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
-    public string? Description { get => GetValue(DescriptionProperty); set => SetValue(DescriptionProperty, value); }
     public string? SearchText { get => GetValue(SearchTextProperty); set => SetValue(SearchTextProperty, value); }
-    public string Placeholder { get => GetValue(PlaceholderProperty); set => SetValue(PlaceholderProperty, value); }
     public bool IsSearching { get => GetValue(IsSearchingProperty); set => SetValue(IsSearchingProperty, value); }
-    public bool IsLoading { get => GetValue(IsLoadingProperty); set => SetValue(IsLoadingProperty, value); }
     public bool ShowRecentSearches { get => GetValue(ShowRecentSearchesProperty); set => SetValue(ShowRecentSearchesProperty, value); }
     public bool ShowQuickCriteria { get => GetValue(ShowQuickCriteriaProperty); set => SetValue(ShowQuickCriteriaProperty, value); }
     public bool ShowResultCount { get => GetValue(ShowResultCountProperty); set => SetValue(ShowResultCountProperty, value); }
-    public int ResultCount { get => GetValue(ResultCountProperty); set => SetValue(ResultCountProperty, value); }
-    public int MinSearchLength { get => GetValue(MinSearchLengthProperty); set => SetValue(MinSearchLengthProperty, value); }
     public bool HasResults { get => GetValue(HasResultsProperty); set => SetValue(HasResultsProperty, value); }
     public bool HasError { get => GetValue(HasErrorProperty); set => SetValue(HasErrorProperty, value); }
-    public string? ErrorMessage { get => GetValue(ErrorMessageProperty); set => SetValue(ErrorMessageProperty, value); }
     public PeldevioSearchPanelVariant Variant { get => GetValue(VariantProperty); set => SetValue(VariantProperty, value); }
     public PeldevioSearchMode SearchMode { get => GetValue(SearchModeProperty); set => SetValue(SearchModeProperty, value); }
     public int DebounceMs { get => GetValue(DebounceMsProperty); set => SetValue(DebounceMsProperty, value); }
     public ICommand? SearchCommand { get => GetValue(SearchCommandProperty); set => SetValue(SearchCommandProperty, value); }
     public ICommand? ClearCommand { get => GetValue(ClearCommandProperty); set => SetValue(ClearCommandProperty, value); }
     public ICommand? SelectCommand { get => GetValue(SelectCommandProperty); set => SetValue(SelectCommandProperty, value); }
-    public object? HeaderActions { get => GetValue(HeaderActionsProperty); set => SetValue(HeaderActionsProperty, value); }
-    public object? FooterContent { get => GetValue(FooterContentProperty); set => SetValue(FooterContentProperty, value); }
-    public object? QuickCriteria { get => GetValue(QuickCriteriaProperty); set => SetValue(QuickCriteriaProperty, value); }
 
     public event EventHandler<RoutedEventArgs>? SearchClicked;
     public event EventHandler<RoutedEventArgs>? ClearClicked;
-
-    public PeldevioSearchPanel()
-    {
-        RefreshState();
-    }
-
-    protected override void OnApplyTemplate(TemplateAppliedEventArgs e)
-    {
-        base.OnApplyTemplate(e);
-        _searchBox = e.NameScope.Find<PeldevioSearchBox>("PART_SearchBox");
-
-        if (_searchBox != null)
-        {
-            _searchBox.SearchClicked += (_, _) => ExecuteSearch();
-            _searchBox.ClearClicked += (_, _) => ClearSearch();
-            _searchBox[!PeldevioSearchBox.TextProperty] = this[!SearchTextProperty];
-            _searchBox[!PeldevioSearchBox.PlaceholderTextProperty] = this[!PlaceholderProperty];
-        }
-
-        RefreshState();
-    }
 
     protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
     {
@@ -227,16 +161,6 @@ public class PeldevioSearchPanel : ContentControl
                 catch (System.Threading.Tasks.TaskCanceledException) { }
             }, global::Avalonia.Threading.DispatcherPriority.Background);
         }
-    }
-
-    private void ClearSearch()
-    {
-        SearchText = null;
-        HasResults = false;
-        HasError = false;
-        ErrorMessage = null;
-        ClearClicked?.Invoke(this, new RoutedEventArgs());
-        ClearCommand?.Execute(null);
     }
 
     private void ExecuteSearch()
