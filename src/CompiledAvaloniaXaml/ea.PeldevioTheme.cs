@@ -48,6 +48,7 @@ namespace CompiledAvaloniaXaml
             // issue 11: attachments and search panel
             resources[typeof(PeldevioAttachmentItem)] = ControlThemeOf<PeldevioAttachmentItem>(
                 new FuncControlTemplate((_, scope) => SolleVo.UiKit.Avalonia.Themes.PeldevioThemeStyles.TemplateBuilders.BuildAttachmentItemTemplate(scope)));
+            resources[typeof(PeldevioSection)] = ControlThemeOf<PeldevioSection>(Template(&XamlClosure_4.Build_393, context));
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))

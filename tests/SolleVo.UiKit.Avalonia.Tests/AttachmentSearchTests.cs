@@ -216,4 +216,14 @@ public class AttachmentSearchTests
         Assert.False(Part<Border>(panel, "PART_ErrorState").IsVisible || Part<Border>(panel, "PART_EmptyState").IsVisible);
         Assert.True(Shown(Part<Border>(panel, "PART_ContentArea")));
     }
+
+    [AvaloniaFact]
+    public void Section_shows_its_header_title_and_content()
+    {
+        var section = Show(new PeldevioSection { Title = "Datos generales", Content = new TextBlock { Text = "cuerpo" } });
+        var header = section.GetVisualDescendants().OfType<PeldevioSectionHeader>().Single();
+        Assert.Equal("Datos generales", header.Title);
+        Assert.True(Shown(section.GetVisualDescendants().OfType<TextBlock>().First(t => t.Text == "Datos generales")));
+        Assert.True(Shown(section.GetVisualDescendants().OfType<TextBlock>().First(t => t.Text == "cuerpo")));
+    }
 }
