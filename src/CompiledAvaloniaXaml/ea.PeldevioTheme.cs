@@ -1,6 +1,8 @@
 using Avalonia.Controls;
+using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Templates;
+using Avalonia.Data;
 using Avalonia.Styling;
 using SolleVo.UiKit.Avalonia.Controls;
 
@@ -25,6 +27,21 @@ namespace CompiledAvaloniaXaml
 
             // issue 8: editable grid
             resources[typeof(PeldevioEditableGrid)] = ControlThemeOf<PeldevioEditableGrid>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildDataGridTemplate, context));
+            // issue 7: alert (notice bar reuses it by style key), context panel and pane styles, drawer host
+            resources[typeof(PeldevioAlert)] = ControlThemeOf<PeldevioAlert>(
+                new FuncControlTemplate(SolleVo.UiKit.Avalonia.Themes.PeldevioThemeTemplates.AlertTemplates.BuildAlertTemplate));
+            resources[typeof(PeldevioContextPanel)] = ControlThemeOf<PeldevioContextPanel>(
+                new FuncControlTemplate((_, scope) => SolleVo.UiKit.Avalonia.Themes.ControlStyles.BuildContextPanelTemplate(scope)));
+            resources[typeof(PeldevioDrawerHost)] = ControlThemeOf<PeldevioDrawerHost>(new FuncControlTemplate<PeldevioDrawerHost>((host, scope) =>
+            {
+                var presenter = new ContentPresenter { Name = "PART_ContentPresenter" };
+                presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
+                scope.Register(presenter.Name, presenter);
+                return new Panel { Children = { presenter, host.Stack } };
+            }));
+            var contextPaneStyles = new Styles();
+            alc(context, contextPaneStyles);
+            theme.Add(contextPaneStyles);
 
             // issue 9: form fields, cards, badges, timeline, accordion, panels, headers
             resources[typeof(PeldevioField)] = new PeldevioFieldChromeTemplateControlTheme();

@@ -231,4 +231,36 @@ public class DataViewTests
         split.GetVisualDescendants().OfType<PeldevioIconButton>().Single().RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         Assert.Equal("0.5*", split.PrimarySize);
     }
+
+    [AvaloniaFact]
+    public void Lookup_dialog_shows_the_app_filtered_rows_and_confirms_the_picked_row()
+    {
+        var all = new[] { new Line { Name = "Cafe" }, new Line { Name = "Te" }, new Line { Name = "Cacao" } };
+        var dialog = new PeldevioLookupDialog { ItemsSource = all };
+        dialog.PropertyChanged += (_, e) =>
+        {
+            if (e.Property == PeldevioLookupDialog.SearchTextProperty)
+                dialog.ItemsSource = all.Where(l => l.Name.StartsWith(dialog.SearchText ?? "", StringComparison.OrdinalIgnoreCase)).ToList();
+        };
+        var confirmed = 0;
+        dialog.Confirmed += (_, _) => confirmed++;
+        var window = Show(dialog);
+        dialog.Show();
+        Dispatcher.UIThread.RunJobs();
+
+        dialog.SearchBox.Text = "ca";
+        window.UpdateLayout();
+        var rows = dialog.ResultsGrid.GetVisualDescendants().OfType<DataGridRow>().Where(r => r.IsEffectivelyVisible).ToList();
+        Assert.Equal(2, rows.Count);
+        Assert.Contains("Cacao", Texts(dialog.ResultsGrid));
+
+        dialog.SelectedItem = all[2];
+        Assert.Same(all[2], dialog.ResultsGrid.SelectedItem);
+        dialog.ResultsGrid.SelectedIndex = 0;
+        Assert.Same(all[0], dialog.SelectedItem);
+
+        dialog.GetVisualDescendants().OfType<PeldevioButton>().Single(b => b.Text == "Aceptar").RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+        Assert.Equal(1, confirmed);
+        Assert.False(dialog.IsOpen);
+    }
 }
