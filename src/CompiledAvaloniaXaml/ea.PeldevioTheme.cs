@@ -29,6 +29,7 @@ namespace CompiledAvaloniaXaml
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
 
             // issue 6: navigation
+            resources[typeof(PeldevioSearchResultItem)] = ControlThemeOf<PeldevioSearchResultItem>(PeldevioSearchResultItemTemplate.Create());
             var favorites = ControlThemeOf<PeldevioNavigationFavorites>(Template(&XamlClosure_4.Build_416, context));
             favorites.Setters.Add(new Setter(ItemsControl.ItemsPanelProperty, new FuncTemplate<Panel?>(() => (Panel)XamlClosure_4.Build_417(context))));
             resources[typeof(PeldevioNavigationFavorites)] = favorites;
@@ -80,6 +81,10 @@ namespace CompiledAvaloniaXaml
                 DataType = typeof(LogConsoleLineItem),
                 Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<IServiceProvider, object>)&XamlClosure_4.Build_430, context)
             };
+            // issue 11: attachments and search panel
+            resources[typeof(PeldevioAttachmentItem)] = ControlThemeOf<PeldevioAttachmentItem>(
+                new FuncControlTemplate((_, scope) => SolleVo.UiKit.Avalonia.Themes.PeldevioThemeStyles.TemplateBuilders.BuildAttachmentItemTemplate(scope)));
+            resources[typeof(PeldevioSection)] = ControlThemeOf<PeldevioSection>(Template(&XamlClosure_4.Build_393, context));
         }
 
         internal static ControlTheme ControlThemeOf<T>(object template) => new(typeof(T))

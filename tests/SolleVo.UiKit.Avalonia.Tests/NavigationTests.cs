@@ -220,4 +220,14 @@ public class NavigationTests
         Assert.True(Shows(switcher, "Ventas"));
         Assert.False(Shows(switcher, "No hay módulos disponibles."));
     }
+
+    [AvaloniaFact]
+    public void Search_result_item_shows_title_and_badge_through_its_template()
+    {
+        var item = Show(new PeldevioSearchResultItem { Title = "Cliente 42", BadgeText = "Nuevo" });
+
+        Assert.True(Shows(item, "Cliente 42"));
+        Assert.True(Shows(item, "Nuevo"));
+        Assert.False(Part(item, "PART_Subtitle").IsVisible);
+    }
 }
