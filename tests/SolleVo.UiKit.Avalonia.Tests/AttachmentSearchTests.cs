@@ -11,6 +11,7 @@ using Avalonia.VisualTree;
 using CommunityToolkit.Mvvm.Input;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
+using static SolleVo.UiKit.Avalonia.Tests.TestUi;
 
 namespace SolleVo.UiKit.Avalonia.Tests;
 
@@ -18,8 +19,7 @@ public class AttachmentSearchTests
 {
     private static T Show<T>(T control) where T : Control
     {
-        new Window { Content = control, Width = 1200, Height = 800 }.Show();
-        Dispatcher.UIThread.RunJobs();
+        ShowInWindow(control, 1200, 800);
         return control;
     }
 

@@ -10,19 +10,13 @@ using Avalonia.VisualTree;
 using CommunityToolkit.Mvvm.Input;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
+using static SolleVo.UiKit.Avalonia.Tests.TestUi;
 
 namespace SolleVo.UiKit.Avalonia.Tests;
 
 public class CommandSurfaceTests
 {
-    private static Window Show(Control content, double width = 800)
-    {
-        var window = new Window { Content = content, Width = width, Height = 300 };
-        window.Show();
-        Dispatcher.UIThread.RunJobs();
-        window.UpdateLayout();
-        return window;
-    }
+    private static Window Show(Control content, double width = 800) => ShowInWindow(content, width, 300);
 
     private static void Click(TopLevel window, Control target)
     {
@@ -31,9 +25,6 @@ public class CommandSurfaceTests
         window.MouseUp(p, MouseButton.Left);
         Dispatcher.UIThread.RunJobs();
     }
-
-    private static bool Shows(Visual root, string text) =>
-        root.GetVisualDescendants().OfType<TextBlock>().Any(t => t.Text == text && t.IsEffectivelyVisible && t.Bounds.Width > 0);
 
     [AvaloniaFact]
     public void Kit_buttons_draw_their_chrome_and_run_their_command_on_click()

@@ -14,6 +14,7 @@ using UglyToad.PdfPig.Core;
 using UglyToad.PdfPig.Fonts.Standard14Fonts;
 using UglyToad.PdfPig.Writer;
 using Xunit;
+using static SolleVo.UiKit.Avalonia.Tests.TestUi;
 
 namespace SolleVo.UiKit.Avalonia.Tests;
 
@@ -26,13 +27,7 @@ public class DataViewTests
         public int Qty { get; set; }
     }
 
-    private static Window Show(Control content)
-    {
-        var window = new Window { Content = content, Width = 900, Height = 600 };
-        window.Show();
-        window.UpdateLayout();
-        return window;
-    }
+    private static Window Show(Control content) => ShowInWindow(content, 900, 600);
 
     // Lets delayed work (the footer's 16 ms width sync) run.
     private static void Settle(Window window)

@@ -7,21 +7,13 @@ using Avalonia.Headless.XUnit;
 using Avalonia.VisualTree;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
+using static SolleVo.UiKit.Avalonia.Tests.TestUi;
 
 namespace SolleVo.UiKit.Avalonia.Tests;
 
 public class FormAndCardTests
 {
-    private static Window Show(Control content)
-    {
-        var window = new Window { Content = content, Width = 800, Height = 600 };
-        window.Show();
-        window.UpdateLayout();
-        return window;
-    }
-
-    private static bool Shows(Control root, string text) =>
-        root.GetVisualDescendants().OfType<TextBlock>().Any(t => t.Text == text && t.IsEffectivelyVisible && t.Bounds.Width > 0);
+    private static Window Show(Control content) => ShowInWindow(content, 800, 600);
 
     [AvaloniaFact]
     public void Field_shows_label_required_mark_and_validation_message_when_invalid()

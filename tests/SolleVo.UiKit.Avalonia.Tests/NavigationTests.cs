@@ -11,6 +11,7 @@ using Avalonia.Interactivity;
 using Avalonia.VisualTree;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
+using static SolleVo.UiKit.Avalonia.Tests.TestUi;
 
 namespace SolleVo.UiKit.Avalonia.Tests;
 
@@ -18,14 +19,9 @@ public class NavigationTests
 {
     private static T Show<T>(T control) where T : Control
     {
-        var window = new Window { Content = control, Width = 400, Height = 600 };
-        window.Show();
-        window.UpdateLayout();
+        ShowInWindow(control, 400, 600);
         return control;
     }
-
-    private static bool Shows(Control root, string text) =>
-        root.GetVisualDescendants().OfType<TextBlock>().Any(t => t.Text == text && t.IsEffectivelyVisible && t.Bounds.Width > 0);
 
     private static Control Part(Control root, string name) =>
         root.GetVisualDescendants().OfType<Control>().First(c => c.Name == name);

@@ -12,21 +12,13 @@ using Avalonia.Threading;
 using Avalonia.VisualTree;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
+using static SolleVo.UiKit.Avalonia.Tests.TestUi;
 
 namespace SolleVo.UiKit.Avalonia.Tests;
 
 public class OperationsTests
 {
-    private static Window Show(Control content)
-    {
-        var window = new Window { Content = content, Width = 700, Height = 900 };
-        window.Show();
-        window.UpdateLayout();
-        return window;
-    }
-
-    private static bool Shows(Control root, string text) =>
-        root.GetVisualDescendants().OfType<TextBlock>().Any(t => t.Text == text && t.IsEffectivelyVisible && t.Bounds.Width > 0);
+    private static Window Show(Control content) => ShowInWindow(content, 700, 900);
 
     [AvaloniaFact]
     public void Approval_banner_shows_its_state_and_approves_with_the_typed_comment()

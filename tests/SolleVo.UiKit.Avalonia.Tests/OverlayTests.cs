@@ -11,18 +11,13 @@ using Avalonia.VisualTree;
 using CommunityToolkit.Mvvm.Input;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
+using static SolleVo.UiKit.Avalonia.Tests.TestUi;
 
 namespace SolleVo.UiKit.Avalonia.Tests;
 
 public class OverlayTests
 {
-    private static Window Show(Control content)
-    {
-        var window = new Window { Width = 1000, Height = 700, Content = content };
-        window.Show();
-        Dispatcher.UIThread.RunJobs();
-        return window;
-    }
+    private static Window Show(Control content) => ShowInWindow(content, 1000, 700);
 
     private static void Pump(int milliseconds)
     {

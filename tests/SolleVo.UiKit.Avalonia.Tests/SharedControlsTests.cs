@@ -9,18 +9,13 @@ using Avalonia.Media;
 using Avalonia.VisualTree;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
+using static SolleVo.UiKit.Avalonia.Tests.TestUi;
 
 namespace SolleVo.UiKit.Avalonia.Tests;
 
 public class SharedControlsTests
 {
-    private static Window Show(Control control)
-    {
-        var window = new Window { Content = control, Width = 500, Height = 300 };
-        window.Show();
-        window.UpdateLayout();
-        return window;
-    }
+    private static Window Show(Control control) => ShowInWindow(control, 500, 300);
 
     private static IEnumerable<T> Shown<T>(Visual root) where T : Visual =>
         root.GetVisualDescendants().OfType<T>().Where(v => v.IsEffectivelyVisible && v.Bounds.Width > 0 && v.Bounds.Height > 0);
