@@ -122,7 +122,7 @@ public partial class CompiledTemplates
             nameScope?.Register("PART_Content", content);
             content.SetValue(Grid.RowProperty, 3, BindingPriority.Template);
             content.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
-            content.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
+            content.Bind(Visual.IsVisibleProperty, new TemplateBinding(ContentControl.ContentProperty) { Converter = global::Avalonia.Data.Converters.ObjectConverters.IsNotNull });
 
             return root;
         }

@@ -78,7 +78,7 @@ namespace SolleVo.UiKit.Avalonia
                 content.Name = "PART_Content";
                 nameScope.Register("PART_Content", content);
                 content.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty).ProvideValue());
-                content.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
+                content.Bind(Visual.IsVisibleProperty, new TemplateBinding(ContentControl.ContentProperty) { Converter = global::Avalonia.Data.Converters.ObjectConverters.IsNotNull }.ProvideValue());
 
                 return root;
             }
