@@ -328,8 +328,8 @@ public class PeldevioAccordion : StackPanel
         {
             _isBuilding = true;
             
-            // Only capture state if PreserveExpandedState is enabled AND we're not loading
-            if (PreserveExpandedState && !IsLoading)
+            // Only capture state if PreserveExpandedState is enabled AND there are items (a loading cycle leaves none)
+            if (PreserveExpandedState && _generatedItems.Count > 0)
             {
                 CaptureExpandedState();
             }

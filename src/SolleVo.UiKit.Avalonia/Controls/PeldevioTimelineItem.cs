@@ -86,10 +86,10 @@ public partial class PeldevioTimelineItem : ContentControl
             || change.Property == DescriptionProperty
             || change.Property == TimestampProperty
             || change.Property == IconTextProperty
-            || change.Property == IconKeyProperty
+            || change.Property == IconKeyProperty || change.Property == IconProperty
             || change.Property == IconBackgroundProperty)
         {
-            if (change.Property == IconKeyProperty)
+            if (change.Property == IconKeyProperty || change.Property == IconProperty)
             {
                 ApplyIconKey();
             }
@@ -100,7 +100,7 @@ public partial class PeldevioTimelineItem : ContentControl
 
     private void ApplyIconKey()
     {
-        if (FluentIconGlyphs.TryResolve(IconKey, out var glyph))
+        if (FluentIconGlyphs.TryResolve(IconKey ?? Icon, out var glyph))
         {
             SetCurrentValue(IconTextProperty, glyph);
         }
@@ -111,7 +111,7 @@ public partial class PeldevioTimelineItem : ContentControl
         Classes.Set("has-title", !string.IsNullOrWhiteSpace(Title));
         Classes.Set("has-description", !string.IsNullOrWhiteSpace(Description));
         Classes.Set("has-timestamp", !string.IsNullOrWhiteSpace(Timestamp));
-        Classes.Set("has-icon", !string.IsNullOrWhiteSpace(IconText) || !string.IsNullOrWhiteSpace(IconKey));
+        Classes.Set("has-icon", !string.IsNullOrWhiteSpace(IconText) || !string.IsNullOrWhiteSpace(IconKey ?? Icon));
     }
 
     protected override void OnApplyTemplate(TemplateAppliedEventArgs e)

@@ -29,28 +29,28 @@ namespace SolleVo.UiKit.Avalonia.Controls
             accentTop.SetValue(Layoutable.HeightProperty, 4d, BindingPriority.Template);
             accentTop.Bind(Border.BackgroundProperty, new TemplateBinding(AccentColorProperty));
             accentTop.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Top, BindingPriority.Template);
-            accentTop.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
+            accentTop.Bind(Visual.IsVisibleProperty, new TemplateBinding(AccentColorProperty) { Converter = global::Avalonia.Data.Converters.ObjectConverters.IsNotNull });
             layers.Children.Add(accentTop);
 
             var accentBottom = Register(new Border(), "PART_AccentBottom", nameScope);
             accentBottom.SetValue(Layoutable.HeightProperty, 4d, BindingPriority.Template);
             accentBottom.Bind(Border.BackgroundProperty, new TemplateBinding(AccentColorProperty));
             accentBottom.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Bottom, BindingPriority.Template);
-            accentBottom.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
+            accentBottom.Bind(Visual.IsVisibleProperty, new TemplateBinding(AccentColorProperty) { Converter = global::Avalonia.Data.Converters.ObjectConverters.IsNotNull });
             layers.Children.Add(accentBottom);
 
             var accentLeft = Register(new Border(), "PART_AccentLeft", nameScope);
             accentLeft.SetValue(Layoutable.WidthProperty, 4d, BindingPriority.Template);
             accentLeft.Bind(Border.BackgroundProperty, new TemplateBinding(AccentColorProperty));
             accentLeft.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Left, BindingPriority.Template);
-            accentLeft.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
+            accentLeft.Bind(Visual.IsVisibleProperty, new TemplateBinding(AccentColorProperty) { Converter = global::Avalonia.Data.Converters.ObjectConverters.IsNotNull });
             layers.Children.Add(accentLeft);
 
             var accentRight = Register(new Border(), "PART_AccentRight", nameScope);
             accentRight.SetValue(Layoutable.WidthProperty, 4d, BindingPriority.Template);
             accentRight.Bind(Border.BackgroundProperty, new TemplateBinding(AccentColorProperty));
             accentRight.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Right, BindingPriority.Template);
-            accentRight.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
+            accentRight.Bind(Visual.IsVisibleProperty, new TemplateBinding(AccentColorProperty) { Converter = global::Avalonia.Data.Converters.ObjectConverters.IsNotNull });
             layers.Children.Add(accentRight);
 
             var contentPadding = Register(new Border(), "PART_ContentPadding", nameScope);
