@@ -684,7 +684,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
                 animateExpansion = _hasAppliedVisualState && _lastAnimatedFocusState != _hasFocus;
             }
 
-            SetIndicatorVisual(indicatorBrush, indicatorHeight, animateExpansion);
+            SetIndicatorVisual(HasError ? ResolveBrush("PeldevioBrushDanger", Brushes.Red) : indicatorBrush, indicatorHeight, animateExpansion);
             _lastAnimatedFocusState = _hasFocus && ShowFocusIndicator;
             _hasAppliedVisualState = true;
 

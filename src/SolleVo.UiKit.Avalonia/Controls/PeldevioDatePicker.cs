@@ -8,7 +8,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
     public class PeldevioDatePicker : CalendarDatePicker
     {
         public static readonly StyledProperty<DateTimeOffset?> ValueProperty =
-            AvaloniaProperty.Register<PeldevioDatePicker, DateTimeOffset?>(nameof(Value));
+            AvaloniaProperty.Register<PeldevioDatePicker, DateTimeOffset?>(nameof(Value), defaultBindingMode: global::Avalonia.Data.BindingMode.TwoWay);
 
         protected override Type StyleKeyOverride => typeof(CalendarDatePicker);
 

@@ -46,8 +46,8 @@ namespace SolleVo.UiKit.Avalonia.Controls
             _startLabelBlock = CreateLabelBlock();
             _endLabelBlock = CreateLabelBlock();
 
-            _startPicker = new PeldevioDatePicker();
-            _endPicker = new PeldevioDatePicker();
+            _startPicker = new PeldevioDatePicker { HorizontalAlignment = HorizontalAlignment.Stretch };
+            _endPicker = new PeldevioDatePicker { HorizontalAlignment = HorizontalAlignment.Stretch };
             _startPicker.PropertyChanged += OnInnerPickerPropertyChanged;
             _endPicker.PropertyChanged += OnInnerPickerPropertyChanged;
 
