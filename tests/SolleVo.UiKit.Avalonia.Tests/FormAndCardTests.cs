@@ -76,25 +76,28 @@ public class FormAndCardTests
     public void Date_range_picker_takes_the_dates_picked_in_its_two_pickers()
     {
         var range = new PeldevioDateRangePicker();
-        Show(range);
+        var bound = new PeldevioDatePicker();
+        bound.Bind(PeldevioDatePicker.ValueProperty, new global::Avalonia.Data.Binding(nameof(Control.Tag)) { Source = range });
+        Show(new StackPanel { Children = { range, bound } });
         Assert.True(Shows(range, "Desde") && Shows(range, "Hasta"));
         var pickers = range.GetVisualDescendants().OfType<PeldevioDatePicker>().ToList();
         pickers[0].SelectedDate = new DateTime(2024, 3, 1);
         pickers[1].SelectedDate = new DateTime(2024, 3, 31);
         Assert.Equal(new DateTime(2024, 3, 1), range.StartValue?.Date);
         Assert.Equal(new DateTime(2024, 3, 31), range.EndValue?.Date);
+        bound.SelectedDate = new DateTime(2024, 5, 2);
+        Assert.Equal(new DateTime(2024, 5, 2), (range.Tag as DateTimeOffset?)?.Date);
     }
 
     [AvaloniaFact]
     public void Card_shows_title_subtitle_footer_and_raises_click_when_clickable()
     {
-        var card = new PeldevioCard { Title = "Ventas", Subtitle = "Marzo", Footer = new TextBlock { Text = "Ver más" }, Content = new TextBlock { Text = "Cuerpo" }, IsClickable = true, Background = global::Avalonia.Media.Brushes.Gray };
+        var card = new PeldevioCard { Title = "Ventas", Subtitle = "Marzo", Footer = new TextBlock { Text = "Ver más" }, Content = new TextBlock { Text = "Cuerpo" }, IsClickable = true };
         var window = Show(card);
         Assert.True(Shows(card, "Ventas") && Shows(card, "Marzo") && Shows(card, "Ver más") && Shows(card, "Cuerpo"));
         var clicks = 0;
         card.Click += (_, _) => clicks++;
-        var title = card.GetVisualDescendants().OfType<TextBlock>().Single(t => t.Text == "Ventas");
-        var point = title.TranslatePoint(new Point(5, 5), window)!.Value;
+        var point = card.TranslatePoint(new Point(20, 20), window)!.Value; // the card's padding, nothing else there
         window.MouseDown(point, MouseButton.Left);
         window.MouseUp(point, MouseButton.Left);
         card.IsClickable = false;
@@ -106,15 +109,19 @@ public class FormAndCardTests
     [AvaloniaFact]
     public void Stat_card_shows_value_and_delta_and_badge_shows_status_text()
     {
-        var stat = new PeldevioStatCard { Title = "Ingresos", Value = "1.200", DeltaText = "+5%" };
+        var stat = new PeldevioStatCard { Title = "Ingresos", Value = "1.200", DeltaText = "+5%", DeltaDirection = PeldevioDeltaDirection.Down };
         var summary = new PeldevioSummaryCard { Title = "Pedidos", Value = "30", DeltaText = "-2%" };
         var badge = new PeldevioStatusBadge();
         Show(new StackPanel { Children = { stat, summary, badge } });
         Assert.True(Shows(stat, "Ingresos") && Shows(stat, "1.200") && Shows(stat, "+5%"));
         Assert.True(Shows(summary, "Pedidos") && Shows(summary, "-2%"));
         Assert.True(Shows(badge, "Completado"));
+        var delta = stat.GetVisualDescendants().OfType<TextBlock>().Single(t => t.Name == "PART_Delta");
+        Assert.NotEqual(stat.FindResource("PeldevioBrushSuccess"), delta.Foreground);
+        var completed = badge.Background;
         badge.Status = PeldevioTransactionStatus.Failed;
         Assert.Equal("Rechazado", badge.Text);
+        Assert.NotEqual(completed, badge.Background);
         badge.Text = "chip-Revisar";
         Assert.Equal("Revisar", badge.Text);
     }
@@ -147,6 +154,9 @@ public class FormAndCardTests
         var items = accordion.Children.OfType<PeldevioAccordionItem>().ToList();
         Assert.Equal(new object[] { "Datos", "Pagos" }, items.Select(i => i.DataContext));
         Assert.True(Shows(items[0], "Datos"));
+        items[1].Subtitle = "Tarjeta";
+        window.UpdateLayout();
+        Assert.True(Shows(items[1], "Tarjeta"));
 
         items[0].IsExpanded = true;
         items[1].IsExpanded = true;
