@@ -80,7 +80,7 @@ public partial class PeldevioRibbonTopBar : TemplatedControl
 
     /// <summary>Placeholder / label del cajetín central defecto (ej: "Buscar en Matrix", "Buscar en Sendero", "Buscar")</summary>
     public static readonly StyledProperty<string?> SearchPlaceholderProperty =
-        AvaloniaProperty.Register<PeldevioRibbonTopBar, string?>(nameof(SearchPlaceholder));
+        AvaloniaProperty.Register<PeldevioRibbonTopBar, string?>(nameof(SearchPlaceholder), "Buscar herramientas, comandos y ayuda");
 
     /// <summary>Mostrar botón ← que redirige al shell de Aleph</summary>
     public static readonly StyledProperty<bool> ShowBackProperty =

@@ -8,7 +8,7 @@ public class PeldevioCommandSearchBox : PeldevioSearchBox
 {
     public PeldevioCommandSearchBox()
     {
-        PlaceholderText = "Buscar herramientas, comandos y ayuda";
+        SetCurrentValue(PlaceholderTextProperty, "Buscar herramientas, comandos y ayuda");
         Density = "Compact";
     }
 

@@ -120,6 +120,7 @@ public partial class PeldevioIconButton : Button
             || change.Property == TitleProperty
             || change.Property == IconKeyProperty
             || change.Property == IconTypeProperty
+            || change.Property == SizeProperty
             || change.Property == ShowToolTipProperty)
         {
             UpdateContent();

@@ -21,7 +21,7 @@ public class PeldevioSplitButton : ContentControl
         AvaloniaProperty.Register<PeldevioSplitButton, string>(nameof(Variant), "Accent");
 
     public static readonly StyledProperty<string?> AppearanceProperty =
-        AvaloniaProperty.Register<PeldevioSplitButton, string?>(nameof(Appearance), "Primary");
+        AvaloniaProperty.Register<PeldevioSplitButton, string?>(nameof(Appearance));
 
     public static readonly StyledProperty<string?> IntentProperty =
         AvaloniaProperty.Register<PeldevioSplitButton, string?>(nameof(Intent), "Neutral");
@@ -302,7 +302,7 @@ public class PeldevioSplitButton : ContentControl
         {
             if (!_isSyncingOpenState)
             {
-                UpdateOpenState(IsOpen || IsFlyoutOpen);
+                UpdateOpenState(change.GetNewValue<bool>());
             }
         }
     }
@@ -347,6 +347,7 @@ public class PeldevioSplitButton : ContentControl
             _rootBorder.HorizontalAlignment = global::Avalonia.Layout.HorizontalAlignment.Stretch;
             _layoutGrid.HorizontalAlignment = global::Avalonia.Layout.HorizontalAlignment.Stretch;
             _layoutGrid.ColumnDefinitions = new ColumnDefinitions("*,1,32");
+            _primaryActionButton.HorizontalAlignment = global::Avalonia.Layout.HorizontalAlignment.Stretch;
             return;
         }
 
@@ -355,6 +356,7 @@ public class PeldevioSplitButton : ContentControl
         _rootBorder.HorizontalAlignment = global::Avalonia.Layout.HorizontalAlignment.Left;
         _layoutGrid.HorizontalAlignment = global::Avalonia.Layout.HorizontalAlignment.Left;
         _layoutGrid.ColumnDefinitions = new ColumnDefinitions("Auto,1,32");
+        _primaryActionButton.HorizontalAlignment = global::Avalonia.Layout.HorizontalAlignment.Left;
     }
 
     private static void SetStateClasses(Classes classes, string appearance, string intent, string size)
