@@ -1,6 +1,7 @@
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
+using Avalonia.Controls.Primitives;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.Input;
@@ -73,6 +74,10 @@ public class CommandSurfaceTests
         Assert.Equal(new[] { "action", "item" }, ran);
         Assert.Equal("Programar", clicked?.Header);
         Assert.False(split.IsOpen);
+
+        split.IsOpen = true;
+        split.IsOpen = false;
+        Assert.False(split.GetVisualDescendants().OfType<Popup>().Single().IsOpen);
     }
 
     [AvaloniaFact]
@@ -108,6 +113,12 @@ public class CommandSurfaceTests
         window.UpdateLayout();
         Dispatcher.UIThread.RunJobs();
         Assert.Equal(2, toolbar.OverflowItems.Count);
+
+        toolbar.LeadingItems.Clear();
+        toolbar.LeadingItems.Add(new PeldevioToolbarButton { Text = "Exportar el libro mayor completo a hoja de cálculo" });
+        window.UpdateLayout();
+        Dispatcher.UIThread.RunJobs();
+        Assert.Equal("Exportar el libro mayor completo a hoja de cálculo", Assert.Single(toolbar.OverflowItems).Text);
     }
 
     [AvaloniaFact]
