@@ -291,6 +291,7 @@ public class PeldevioOverlayBase : ContentControl
         _backdrop.PointerPressed += OnBackdropPointerPressed;
 
         KeyDown += OnOverlayKeyDown;
+        Focusable = true;
 
         SetRootContent(_backdrop);
         BindFooter();
@@ -390,6 +391,7 @@ public class PeldevioOverlayBase : ContentControl
         if (CloseOnClickOutside && ReferenceEquals(e.Source, _backdrop))
         {
             IsOpen = false;
+            DismissRequested?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -398,6 +400,7 @@ public class PeldevioOverlayBase : ContentControl
         if (CloseOnEscape && e.Key == Key.Escape && IsOpen)
         {
             IsOpen = false;
+            DismissRequested?.Invoke(this, EventArgs.Empty);
             e.Handled = true;
         }
     }
@@ -429,6 +432,7 @@ public class PeldevioOverlayBase : ContentControl
 
     protected void RaiseOpened()
     {
+        Focus();
         Opened?.Invoke(this, EventArgs.Empty);
     }
 

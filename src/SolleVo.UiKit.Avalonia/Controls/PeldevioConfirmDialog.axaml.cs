@@ -156,6 +156,7 @@ public class PeldevioConfirmDialog : PeldevioOverlayBase
             HorizontalAlignment = HorizontalAlignment.Right
         };
         _cancelButton.Click += OnCancelClick;
+        DismissRequested += OnCancelClick;
 
         var footerPanel = new StackPanel
         {
@@ -239,7 +240,7 @@ public class PeldevioConfirmDialog : PeldevioOverlayBase
         Hide();
     }
 
-    private void OnCancelClick(object? sender, RoutedEventArgs e)
+    private void OnCancelClick(object? sender, EventArgs e)
     {
         if (CancelCommand?.CanExecute(null) == true)
         {

@@ -4,6 +4,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Templates;
 using Avalonia.Data;
+using Avalonia.Input;
 using Avalonia.Interactivity;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
@@ -61,6 +62,8 @@ public class PeldevioContextPane : ContentControl
     private string? _resolvedBadgeText;
     private Button? _closeButton;
     private Button? _compactButton;
+    private Border? _resizeGrip;
+    private double _resizeStartX, _resizeStartWidth;
 
     public bool IsOpen { get => GetValue(IsOpenProperty); set => SetValue(IsOpenProperty, value); }
     public string? Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
@@ -109,10 +112,15 @@ public class PeldevioContextPane : ContentControl
 
         if (_closeButton is not null) _closeButton.Click -= OnCloseClick;
         if (_compactButton is not null) _compactButton.Click -= OnCompactClick;
+        if (_resizeGrip is not null) _resizeGrip.PointerPressed -= OnResizeGripPressed;
+        if (_resizeGrip is not null) _resizeGrip.PointerMoved -= OnResizeGripMoved;
         _closeButton = e.NameScope.Find<Button>("PART_CloseButton");
         _compactButton = e.NameScope.Find<Button>("PART_CompactButton");
+        _resizeGrip = e.NameScope.Find<Border>("PART_ResizeGrip");
         if (_closeButton is not null) _closeButton.Click += OnCloseClick;
         if (_compactButton is not null) _compactButton.Click += OnCompactClick;
+        if (_resizeGrip is not null) _resizeGrip.PointerPressed += OnResizeGripPressed;
+        if (_resizeGrip is not null) _resizeGrip.PointerMoved += OnResizeGripMoved;
     }
 
     protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
@@ -129,6 +137,21 @@ public class PeldevioContextPane : ContentControl
     private void OnCloseClick(object? sender, RoutedEventArgs e) => SetCurrentValue(IsOpenProperty, false);
 
     private void OnCompactClick(object? sender, RoutedEventArgs e) => SetCurrentValue(IsOpenProperty, true);
+
+    private void OnResizeGripPressed(object? sender, PointerPressedEventArgs e)
+    {
+        (_resizeStartX, _resizeStartWidth) = (e.GetPosition(this).X, PaneWidth);
+        e.Pointer.Capture(_resizeGrip);
+        e.Handled = true;
+    }
+
+    private void OnResizeGripMoved(object? sender, PointerEventArgs e)
+    {
+        if (!ReferenceEquals(e.Pointer.Captured, _resizeGrip)) return;
+        var delta = e.GetPosition(this).X - _resizeStartX;
+        var right = string.Equals(PanePlacement, "Right", StringComparison.OrdinalIgnoreCase);
+        SetCurrentValue(PaneWidthProperty, Math.Clamp(_resizeStartWidth + (right ? -delta : delta), CompactButtonWidth, Math.Max(CompactButtonWidth, Bounds.Width)));
+    }
 
     private void UpdateState()
     {

@@ -494,6 +494,7 @@ public class PeldevioSplitButton : ContentControl
             var button = new Button
             {
                 Classes = { "peldevio-split-button-menu-item" },
+                HorizontalAlignment = global::Avalonia.Layout.HorizontalAlignment.Stretch,
                 HorizontalContentAlignment = global::Avalonia.Layout.HorizontalAlignment.Stretch,
                 Content = BuildMenuItemContent(item),
                 Command = item.Command,
@@ -516,6 +517,11 @@ public class PeldevioSplitButton : ContentControl
             VerticalAlignment = global::Avalonia.Layout.VerticalAlignment.Center
         };
 
+        if (item.IsChecked && FluentIconGlyphs.TryResolve("Checkmark", out var check))
+        {
+            panel.Children.Add(CreateMenuGlyph(check));
+        }
+
         if (!string.IsNullOrWhiteSpace(item.Icon) && FluentIconGlyphs.TryResolve(item.Icon!, out var icon))
         {
             panel.Children.Add(CreateMenuGlyph(icon));
@@ -527,7 +533,21 @@ public class PeldevioSplitButton : ContentControl
             VerticalAlignment = global::Avalonia.Layout.VerticalAlignment.Center
         });
 
-        return panel;
+        return string.IsNullOrWhiteSpace(item.ShortcutText) ? panel : new DockPanel
+        {
+            Children =
+            {
+                new TextBlock
+                {
+                    Text = item.ShortcutText,
+                    Opacity = 0.7,
+                    Margin = new Thickness(24, 0, 0, 0),
+                    VerticalAlignment = global::Avalonia.Layout.VerticalAlignment.Center,
+                    [DockPanel.DockProperty] = Dock.Right
+                },
+                panel
+            }
+        };
     }
 
     private static TextBlock CreateMenuGlyph(string iconKey)

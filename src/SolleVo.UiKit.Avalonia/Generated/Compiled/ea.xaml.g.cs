@@ -104,6 +104,7 @@ namespace CompiledAvaloniaXaml
 				content.Children.Add(itemsPresenter);
 				itemsPresenter.Name = "PART_ItemsPresenter";
 				context.AvaloniaNameScope.Register("PART_ItemsPresenter", itemsPresenter);
+				itemsPresenter.Bind((global::Avalonia.AvaloniaProperty)global::Avalonia.Controls.Presenters.ItemsPresenter.ItemsPanelProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ItemsControl.ItemsPanelProperty).ProvideValue());
 				((global::System.ComponentModel.ISupportInitialize)itemsPresenter).EndInit();
 
 				var emptyState = new global::Avalonia.Controls.Border();

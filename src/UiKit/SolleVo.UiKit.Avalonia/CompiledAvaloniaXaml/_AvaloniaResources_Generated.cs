@@ -122,6 +122,7 @@ namespace CompiledAvaloniaXaml
                 layoutPanel.Children.Add(itemsPresenter);
                 itemsPresenter.Name = "PART_ItemsPresenter";
                 ctx.AvaloniaNameScope.Register("PART_ItemsPresenter", itemsPresenter);
+                itemsPresenter.Bind((AvaloniaProperty)ItemsPresenter.ItemsPanelProperty, new TemplateBinding((AvaloniaProperty)ItemsControl.ItemsPanelProperty).ProvideValue());
                 itemsPresenter.EndInit();
 
                 var emptyState = new Border();

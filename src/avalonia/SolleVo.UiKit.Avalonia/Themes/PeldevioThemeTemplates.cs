@@ -3,6 +3,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Data;
+using Avalonia.Data.Converters;
 using Avalonia.Input;
 using Avalonia.Layout;
 using Avalonia.Media;
@@ -49,6 +50,17 @@ public partial class PeldevioThemeTemplates
             iconText.SetValue(TextBlock.FontSizeProperty, 18d, BindingPriority.Template);
             iconText.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Top, BindingPriority.Template);
             iconText.SetValue(Layoutable.MarginProperty, new Thickness(0, 0, 0, 0), BindingPriority.Template);
+            iconText.Bind(TextBlock.FontFamilyProperty, iconText.GetResourceObservable("FluentSystemIcons"), BindingPriority.Template);
+            iconText.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioAlert.IntentProperty)
+            {
+                Converter = new FuncValueConverter<PeldevioAlertIntent, string?>(intent => FluentIconGlyphs.TryResolve(intent switch
+                {
+                    PeldevioAlertIntent.Success => "CheckmarkCircle",
+                    PeldevioAlertIntent.Warning => "Warning",
+                    PeldevioAlertIntent.Error => "ErrorCircle",
+                    _ => "Info"
+                }, out var glyph) ? glyph : null)
+            });
 
             var textStack = new StackPanel();
             contentGrid.Children.Add(textStack);
