@@ -38,7 +38,9 @@ public class OverlayTests
         int opened = 0, closed = 0;
         dialog.Opened += (_, _) => opened++;
         dialog.Closed += (_, _) => closed++;
-        var window = Show(dialog);
+        var open = new Button { Content = "Abrir" };
+        open.Click += (_, _) => dialog.Show();
+        var window = Show(new Panel { Children = { open, dialog } });
 
         dialog.Show();
         Dispatcher.UIThread.RunJobs();
@@ -52,8 +54,11 @@ public class OverlayTests
         Assert.False(dialog.IsOpen);
         Assert.False(dialog.IsVisible);
 
-        dialog.Show();
-        dialog.RaiseEvent(new KeyEventArgs { RoutedEvent = InputElement.KeyDownEvent, Key = Key.Escape });
+        var at = open.TranslatePoint(new Point(5, 5), window)!.Value;
+        window.MouseDown(at, MouseButton.Left);
+        window.MouseUp(at, MouseButton.Left);
+        Assert.True(dialog.IsOpen);
+        window.KeyPress(Key.Escape, RawInputModifiers.None, PhysicalKey.Escape, null);
         Assert.False(dialog.IsOpen);
 
         dialog.Show();
@@ -74,7 +79,7 @@ public class OverlayTests
         int confirmed = 0, cancelled = 0;
         dialog.Confirmed += (_, _) => confirmed++;
         dialog.Cancelled += (_, _) => cancelled++;
-        Show(dialog);
+        var window = Show(dialog);
         dialog.MaxHeight = 500;
         dialog.Show();
         Dispatcher.UIThread.RunJobs();
@@ -92,6 +97,11 @@ public class OverlayTests
         dialog.Show();
         Click(buttons.Single(b => b.Text == "Cancelar"));
         Assert.Equal((1, 1, false), (cancelled, ran, dialog.IsOpen));
+
+        dialog.Show();
+        Dispatcher.UIThread.RunJobs();
+        window.MouseDown(new Point(20, 300), MouseButton.Left);
+        Assert.Equal((2, false), (cancelled, dialog.IsOpen));
     }
 
     [AvaloniaFact]
@@ -219,6 +229,7 @@ public class OverlayTests
         Assert.True(Part<TextBlock>(alert, t => t.Name == "PART_Message" && t.Text == "No se pudo guardar").IsEffectivelyVisible);
         Assert.True(alert.Classes.Contains(":danger"));
         Assert.Equal(window.FindResource("PeldevioBrushDanger"), Part<Border>(alert, b => b.Name == "PART_AccentBar").Background);
+        Assert.True(FluentIconGlyphs.TryResolve("ErrorCircle", out var glyph) && Shows(alert, glyph));
         Assert.True(Part<TextBlock>(window, t => t.Text == "Aviso").IsEffectivelyVisible);
     }
 
@@ -228,6 +239,8 @@ public class OverlayTests
         var pane = new PeldevioContextPane
         {
             Header = "Filtros",
+            HeaderSubtitle = "Vista actual",
+            AllowResize = true,
             Badge = 2,
             MainContent = new TextBlock { Text = "lista" },
             Content = new PeldevioContextPaneSection
@@ -236,14 +249,21 @@ public class OverlayTests
                 Content = new StackPanel { Children = { new TextBlock { Text = "opciones" }, new PeldevioContextPaneAction { Text = "Aplicar", IsPrimary = true } } }
             }
         };
-        Show(pane);
+        var window = Show(pane);
 
         Assert.True(Part<TextBlock>(pane, t => t.Text == "Filtros").IsEffectivelyVisible);
+        Assert.True(Shows(pane, "Vista actual"));
         Assert.True(Part<TextBlock>(pane, t => t.Name == "PART_Title" && t.Text == "Estado").IsEffectivelyVisible);
         Assert.True(Part<TextBlock>(pane, t => t.Text == "opciones").IsEffectivelyVisible);
         Assert.Equal(300, Part<Border>(pane, b => b.Name == "PART_PaneSlot").Bounds.Width);
         Assert.True(Part<TextBlock>(pane, t => t.Text == "lista").Bounds.Width > 0);
         Assert.Equal("Accent", Part<PeldevioContextPaneAction>(pane, _ => true).Variant);
+
+        var grip = Part<Border>(pane, b => b.Name == "PART_ResizeGrip").TranslatePoint(new Point(2, 100), window)!.Value;
+        window.MouseDown(grip, MouseButton.Left);
+        window.MouseMove(grip + new Point(50, 0));
+        window.MouseUp(grip + new Point(50, 0), MouseButton.Left);
+        Assert.Equal(350, pane.PaneWidth);
 
         Click(Part<Button>(pane, b => b.Name == "PART_CloseButton"));
         Dispatcher.UIThread.RunJobs();
