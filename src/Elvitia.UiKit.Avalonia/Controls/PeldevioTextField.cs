@@ -162,7 +162,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
                 Cursor = new global::Avalonia.Input.Cursor(StandardCursorType.Hand),
                 FocusAdorner = null,
                 IsVisible = false,
-                Content = new TextBlock { Text = "\uF2E4", VerticalAlignment = VerticalAlignment.Center, FontSize = 13 }
+                Content = new TextBlock { Text = FluentIconGlyphs.TryResolve("Dismiss", out var dismissGlyph) ? dismissGlyph : null, FontFamily = FluentIconGlyphs.FontFamily, VerticalAlignment = VerticalAlignment.Center, FontSize = 13 }
             };
             _clearButton.Classes.Add("peldevio-textfield-clear");
             _clearButton.Click += (_, _) => SetCurrentValue(ValueProperty, null);

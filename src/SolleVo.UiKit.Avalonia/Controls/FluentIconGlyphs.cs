@@ -1,6 +1,8 @@
 using System.Diagnostics.CodeAnalysis;
 using Avalonia.Media;
+using Avalonia.Platform;
 using FluentIcons.Common;
+using SkiaSharp;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
@@ -29,10 +31,18 @@ public static class FluentIconGlyphs
         return true;
     }
 
-    // The icon font carries outlines only as glyphs, not as path data.
+    private static readonly Lazy<SKTypeface> Typeface = new(() =>
+        SKTypeface.FromStream(AssetLoader.Open(new Uri("avares://FluentIcons.Resources.Avalonia/Assets/SeagullFluentIcons.otf"))));
+
+    // The icon font carries outlines only as glyphs: the glyph's outline is read as path data.
     public static bool TryResolvePathData(string key, out string? pathData)
     {
         pathData = null;
-        return false;
+        if (!TryResolve(key, out var glyph))
+            return false;
+        using var font = new SKFont(Typeface.Value, 24);
+        using var path = font.GetGlyphPath(font.GetGlyph(char.ConvertToUtf32(glyph, 0)));
+        pathData = path?.ToSvgPathData();
+        return !string.IsNullOrEmpty(pathData);
     }
 }

@@ -115,7 +115,7 @@ public class PeldevioComplianceCheck : INotifyPropertyChanged
             return resource switch
             {
                 Color color => color,
-                SolidColorBrush brush => brush.Color,
+                ISolidColorBrush brush => brush.Color,
                 _ => Color.Parse(fallbackHex)
             };
         }

@@ -61,7 +61,7 @@ public static class PeldevioSearchResultItemTemplate
         BindResource(iconText, TextBlock.ForegroundProperty, "PeldevioBrushAccent");
         iconText.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, Priority);
         iconText.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, Priority);
-        iconText.SetValue(TextBlock.TextProperty, "\uF257", Priority);
+        iconText.SetValue(TextBlock.TextProperty, FluentIconGlyphs.TryResolve("Search", out var glyph) ? glyph : null, Priority);
         iconCircle.Child = iconText;
 
         return iconCircle;

@@ -117,7 +117,7 @@ public class PeldevioSplitView : ContentControl
             return resource switch
             {
                 Color color => color,
-                SolidColorBrush brush => brush.Color,
+                ISolidColorBrush brush => brush.Color,
                 _ => Color.Parse(fallbackHex)
             };
         }

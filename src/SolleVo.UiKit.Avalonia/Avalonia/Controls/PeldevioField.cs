@@ -101,7 +101,8 @@ public sealed class PeldevioFieldChromeTemplateControlTheme : ControlTheme
                 var labelRow = new StackPanel { Name = "PART_LabelRow", Orientation = Orientation.Horizontal, Spacing = 3 };
                 labelRow.Bind(Visual.IsVisibleProperty, new TemplateBinding(PeldevioField.LabelProperty) { Converter = global::Avalonia.Data.Converters.StringConverters.IsNotNullOrEmpty });
                 scope.Register("PART_LabelRow", labelRow);
-                var label = new TextBlock { Name = "PART_Label", FontSize = 13, FontWeight = FontWeight.Normal, Foreground = new ImmutableSolidColorBrush(0xFF201F1Eu) };
+                var label = new TextBlock { Name = "PART_Label", FontSize = 13, FontWeight = FontWeight.Normal };
+                label.Bind(TextBlock.ForegroundProperty, label.GetResourceObservable("PeldevioBrushTextPrimary"));
                 label.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioField.LabelProperty));
                 scope.Register("PART_Label", label);
                 labelRow.Children.Add(label);
@@ -113,7 +114,8 @@ public sealed class PeldevioFieldChromeTemplateControlTheme : ControlTheme
                 var presenter = new ContentPresenter();
                 presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
                 stack.Children.Add(presenter);
-                var helper = new TextBlock { Name = "PART_Helper", FontSize = 12, Foreground = new ImmutableSolidColorBrush(0xFF605E5Cu), TextWrapping = TextWrapping.Wrap };
+                var helper = new TextBlock { Name = "PART_Helper", FontSize = 12, TextWrapping = TextWrapping.Wrap };
+                helper.Bind(TextBlock.ForegroundProperty, helper.GetResourceObservable("PeldevioBrushTextSecondary"));
                 helper.Bind(Visual.IsVisibleProperty, new TemplateBinding(PeldevioField.HelperTextProperty) { Converter = global::Avalonia.Data.Converters.StringConverters.IsNotNullOrEmpty });
                 helper.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioField.HelperTextProperty));
                 scope.Register("PART_Helper", helper);

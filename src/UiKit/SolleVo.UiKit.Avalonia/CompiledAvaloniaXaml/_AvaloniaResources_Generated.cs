@@ -108,7 +108,7 @@ namespace CompiledAvaloniaXaml
                 chevron.SetValue(TextBlock.FontSizeProperty, 12d, BindingPriority.Template);
                 BindDynamicResource(ctx, chevron, TextBlock.ForegroundProperty, "PeldevioBrushTextMuted");
                 chevron.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
-                chevron.SetValue(TextBlock.TextProperty, "\uF2F2", BindingPriority.Template);
+                chevron.SetValue(TextBlock.TextProperty, FluentIconGlyphs.TryResolve("ChevronDown", out var chevronGlyph) ? chevronGlyph : null, BindingPriority.Template);
                 ctx.PopParent();
                 chevron.EndInit();
 

@@ -59,7 +59,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
             AvaloniaProperty.Register<PeldevioSearchPanel, string?>(nameof(EmptyMessage));
 
         public static readonly StyledProperty<string?> EmptyIconProperty =
-            AvaloniaProperty.Register<PeldevioSearchPanel, string?>(nameof(EmptyIcon), "\uF690");
+            AvaloniaProperty.Register<PeldevioSearchPanel, string?>(nameof(EmptyIcon), FluentIconGlyphs.TryResolve("Search", out var searchGlyph) ? searchGlyph : null);
 
         public static readonly StyledProperty<string?> ErrorMessageProperty =
             AvaloniaProperty.Register<PeldevioSearchPanel, string?>(nameof(ErrorMessage));
