@@ -33,7 +33,8 @@ public class CommandSurfaceTests
         var button = new PeldevioButton { Text = "Guardar", Variant = "Danger", Command = new RelayCommand(() => runs++) };
         var command = new PeldevioCommandButton { Text = "Exportar", Description = "Descarga en CSV" };
         var icon = new PeldevioIconButton { IconKey = "Settings", Title = "Ajustes", IsSelected = true };
-        var window = Show(new StackPanel { Children = { button, command, icon } });
+        var svg = new PeldevioIconButton { IconKey = "Add.svg", IconType = "Svg" };
+        var window = Show(new StackPanel { Children = { button, command, icon, svg } });
 
         var border = button.GetVisualDescendants().OfType<Border>().First(b => b.Name == "PART_Border");
         Assert.True(border.Bounds.Width > 0 && button.Bounds.Height > 0);
@@ -43,6 +44,7 @@ public class CommandSurfaceTests
         Assert.True(FluentIconGlyphs.TryResolve("Settings", out var glyph) && Shows(icon, glyph));
         Assert.Equal("Ajustes", ToolTip.GetTip(icon));
         Assert.Same(icon.FindResource("PeldevioBrushInteractiveSelected"), icon.Background);
+        Assert.True(svg.GetVisualDescendants().OfType<PathIcon>().Single().Bounds.Width > 0);
 
         Click(window, button);
         Assert.Equal(1, runs);

@@ -6,6 +6,7 @@ using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.Input;
 using Avalonia.Interactivity;
+using Avalonia.Media;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using CommunityToolkit.Mvvm.Input;
@@ -183,8 +184,11 @@ public class OverlayTests
             toasts.Remove((PeldevioToastMessage)e.Item!);
         };
         var window = Show(host);
+        window.RequestedThemeVariant = global::Avalonia.Styling.ThemeVariant.Dark;
         Assert.True(Part<TextBlock>(host, t => t.Text == "Guardado").IsEffectivelyVisible);
-        Assert.True(Part<TextBlock>(host, t => t.Text == "Sin conexión").IsEffectivelyVisible);
+        var text = Part<TextBlock>(host, t => t.Text == "Sin conexión");
+        Assert.True(text.IsEffectivelyVisible);
+        Assert.NotEqual(((ISolidColorBrush)text.Foreground!).Color, ((ISolidColorBrush)((Border)text.GetVisualParent()!.GetVisualParent()!).Background!).Color);
 
         Assert.Empty(dismissed);
         Pump(600);

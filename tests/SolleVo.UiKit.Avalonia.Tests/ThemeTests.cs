@@ -34,6 +34,14 @@ public class ThemeTests
 
         var typeface = new Typeface(FluentIconGlyphs.FontFamily).GlyphTypeface;
         Assert.NotEqual(0, typeface.CharacterToGlyphMap[char.ConvertToUtf32(glyph, 0)]);
+
+        var root = new StackPanel { Children = { new PeldevioNavigationModuleSwitcher(), new PeldevioSearchResultItem(),
+            new PeldevioSearchPanel { SearchText = "x" }, new PeldevioTextField { Value = "x", Clearable = true } } };
+        TestUi.ShowInWindow(root, 400, 800);
+        var icons = root.GetVisualDescendants().OfType<TextBlock>().Where(t => t.Name is "PART_Chevron" or "PART_IconText" or "PART_EmptyStateIcon"
+            || t.Parent is Button b && b.Classes.Contains("peldevio-textfield-clear")).ToList();
+        Assert.Equal(4, icons.Count);
+        Assert.All(icons, t => Assert.NotEqual(0, t.FontFamily == FluentIconGlyphs.FontFamily ? typeface.CharacterToGlyphMap[char.ConvertToUtf32(t.Text!, 0)] : 0));
     }
 
     [AvaloniaFact]
