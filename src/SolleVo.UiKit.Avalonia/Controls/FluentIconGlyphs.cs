@@ -31,7 +31,7 @@ public static class FluentIconGlyphs
         return true;
     }
 
-    private static readonly Lazy<SKTypeface> Typeface = new(() =>
+    private static readonly Lazy<SKTypeface> IconTypeface = new(() =>
         SKTypeface.FromStream(AssetLoader.Open(new Uri("avares://FluentIcons.Resources.Avalonia/Assets/SeagullFluentIcons.otf"))));
 
     // The icon font carries outlines only as glyphs: the glyph's outline is read as path data.
@@ -40,7 +40,7 @@ public static class FluentIconGlyphs
         pathData = null;
         if (!TryResolve(key, out var glyph))
             return false;
-        using var font = new SKFont(Typeface.Value, 24);
+        using var font = new SKFont(IconTypeface.Value, 24);
         using var path = font.GetGlyphPath(font.GetGlyph(char.ConvertToUtf32(glyph, 0)));
         pathData = path?.ToSvgPathData();
         return !string.IsNullOrEmpty(pathData);
