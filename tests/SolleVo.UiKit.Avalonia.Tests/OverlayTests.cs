@@ -183,7 +183,7 @@ public class OverlayTests
     {
         var toasts = new ObservableCollection<PeldevioToastMessage>
         {
-            new() { Id = "a", Message = "Guardado", Intent = PeldevioToastIntent.Success, Duration = 400 },
+            new() { Id = "a", Message = "Guardado", Intent = PeldevioToastIntent.Success, Duration = 1500 },
             new() { Id = "b", Message = "Sin conexión", Intent = PeldevioToastIntent.Error, Duration = 0 },
         };
         var host = new PeldevioToastHost { ItemsSource = toasts };
@@ -201,7 +201,7 @@ public class OverlayTests
         Assert.NotEqual(((ISolidColorBrush)text.Foreground!).Color, ((ISolidColorBrush)((Border)text.GetVisualParent()!.GetVisualParent()!).Background!).Color);
 
         Assert.Empty(dismissed);
-        Pump(600);
+        Pump(1700);
         Assert.Equal(new[] { "a" }, dismissed);
         Assert.DoesNotContain(host.GetVisualDescendants().OfType<TextBlock>(), t => t.Text == "Guardado");
 
