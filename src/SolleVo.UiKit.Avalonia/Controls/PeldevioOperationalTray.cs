@@ -160,7 +160,7 @@ public class PeldevioOperationalTray : TemplatedControl
         base.OnPropertyChanged(change);
 
         if (change.Property == TitleProperty || change.Property == DescriptionProperty ||
-            change.Property == ShowHeaderProperty || change.Property == EmptyTextProperty)
+            change.Property == ShowHeaderProperty || change.Property == EmptyTextProperty || change.Property == ShowCategoryFilterProperty)
         {
             RefreshState();
         }
