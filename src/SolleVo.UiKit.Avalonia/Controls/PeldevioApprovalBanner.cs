@@ -448,9 +448,7 @@ public class PeldevioApprovalBanner : ContentControl
 
         if (_commentField is not null)
         {
-            _commentField.Label = IsCommentRequired
-                ? CommentLabel + " *"
-                : CommentLabel;
+            _commentField.Label = CommentLabel;
             _commentField.IsRequired = IsCommentRequired;
         }
 

@@ -16,7 +16,7 @@ public class PeldevioTransactionRow : Border
     public PeldevioTransactionRow()
     {
         Classes.Add("transaction-row");
-        Background = Brushes.Transparent;
+        SetValue(BackgroundProperty, Brushes.Transparent, BindingPriority.Style);
         this.Bind(BorderBrushProperty, this.GetResourceObservable("PeldevioBrushBorder"));
         BorderThickness = new Thickness(0, 0, 0, 1);
 
