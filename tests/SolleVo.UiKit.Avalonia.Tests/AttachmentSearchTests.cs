@@ -121,7 +121,7 @@ public class AttachmentSearchTests
     }
 
     [AvaloniaFact]
-    public void Attachment_panel_states_and_items_source()
+    public async Task Attachment_panel_states_and_items_source()
     {
         var source = new System.Collections.ObjectModel.ObservableCollection<PeldevioAttachment> { new() { FileName = "a.pdf", FileSize = 10 } };
         var panel = Show(new PeldevioAttachmentPanel { ItemsSource = source, Title = "Adjuntos" });
@@ -133,6 +133,10 @@ public class AttachmentSearchTests
         source.Add(new PeldevioAttachment { FileName = "b.pdf" });
         Assert.Equal(2, panel.Attachments.Count);
         Assert.Empty(other.Attachments);
+        await panel.ProcessFilesAsync([File("mine.pdf", 10)]);
+        source.RemoveAt(0);
+        panel.UpdateLayout();
+        Assert.Equal(["b.pdf", "mine.pdf"], panel.GetVisualDescendants().OfType<PeldevioAttachmentItem>().Select(r => r.FileName));
 
         panel.State = PeldevioAttachmentPanelState.Loading;
         Dispatcher.UIThread.RunJobs();

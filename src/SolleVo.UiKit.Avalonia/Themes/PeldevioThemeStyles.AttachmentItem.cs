@@ -82,7 +82,7 @@ public partial class PeldevioThemeStyles
             root.Child = grid;
 
             // File type icon
-            var iconBox = new Border();
+            var iconBox = Named(new Border(), "PART_FileIconBox");
             grid.Children.Add(iconBox);
             Set(iconBox, Layoutable.WidthProperty, 36d);
             Set(iconBox, Layoutable.HeightProperty, 36d);

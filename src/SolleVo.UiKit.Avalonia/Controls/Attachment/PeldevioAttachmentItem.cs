@@ -344,6 +344,8 @@ namespace SolleVo.UiKit.Avalonia.Controls
             }
 
             if (_fileIcon != null) _fileIcon.Text = GetFileIconGlyph(fileType);
+            if (_fileIcon != null) _fileIcon.Foreground = new SolidColorBrush(GetFileIconForeground(fileType));
+            if (_fileIcon?.Parent is Border iconBox) iconBox.Background = new SolidColorBrush(GetFileIconBackground(fileType));
             if (_previewButton != null) _previewButton.IsVisible = CanPreview;
             if (_downloadButton != null) _downloadButton.IsVisible = CanDownload;
             if (_moreButton != null) _moreButton.IsVisible = CanDelete || CanReplace;
