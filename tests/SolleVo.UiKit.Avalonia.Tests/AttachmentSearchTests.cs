@@ -204,6 +204,8 @@ public class AttachmentSearchTests
         Assert.False(Part<Border>(panel, "PART_ContentArea").IsEffectivelyVisible);
 
         panel.IsLoading = true;
+        panel.UpdateLayout();
+        Assert.True(Shown(Part<PeldevioSearchBox>(panel, "PART_SearchBox").GetVisualDescendants().OfType<ProgressBar>().Single()));
         Assert.False(Part<Border>(panel, "PART_EmptyState").IsVisible || Part<Border>(panel, "PART_ContentArea").IsVisible);
         panel.IsLoading = false;
         panel.ErrorMessage = "Servicio no disponible";

@@ -245,6 +245,10 @@ namespace SolleVo.UiKit.Avalonia.Controls
             MinSearchLengthProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdatePseudoClasses());
             TitleProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdatePseudoClasses());
             DescriptionProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdatePseudoClasses());
+            ResultLabelProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
+            ShowResultCountProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
+            EmptyTitleProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
+            EmptyMessageProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
         }
 
         public PeldevioSearchPanel()
@@ -264,6 +268,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
                 _searchBox.ClearClicked += (_, _) => ClearSearch();
                 _searchBox[!!PeldevioSearchBox.TextProperty] = this[!!SearchTextProperty];
                 _searchBox[!PeldevioSearchBox.PlaceholderTextProperty] = this[!PlaceholderProperty];
+                _searchBox[!PeldevioSearchBox.IsSearchingProperty] = this[!IsLoadingProperty];
             }
 
             _contentArea = e.NameScope.Find<Border>("PART_ContentArea");
