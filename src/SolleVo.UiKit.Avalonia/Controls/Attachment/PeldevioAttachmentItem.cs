@@ -316,7 +316,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
             Classes.Set("status-none", status == PeldevioAttachmentStatus.None);
             Classes.Set("status-uploading", status == PeldevioAttachmentStatus.Uploading);
             Classes.Set("status-uploaded", status == PeldevioAttachmentStatus.Uploaded);
-            Classes.Set("status-pending", status == PeldevioAttachmentStatus.PendingValidation);
+            Classes.Set("status-pending", status is PeldevioAttachmentStatus.Pending or PeldevioAttachmentStatus.PendingValidation);
             Classes.Set("status-validated", status == PeldevioAttachmentStatus.Validated);
             Classes.Set("status-rejected", status == PeldevioAttachmentStatus.Rejected);
             Classes.Set("status-error", status == PeldevioAttachmentStatus.Error);
