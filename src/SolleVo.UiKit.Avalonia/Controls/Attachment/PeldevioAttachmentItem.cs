@@ -316,7 +316,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
             Classes.Set("status-none", status == PeldevioAttachmentStatus.None);
             Classes.Set("status-uploading", status == PeldevioAttachmentStatus.Uploading);
             Classes.Set("status-uploaded", status == PeldevioAttachmentStatus.Uploaded);
-            Classes.Set("status-pending", status == PeldevioAttachmentStatus.PendingValidation);
+            Classes.Set("status-pending", status is PeldevioAttachmentStatus.Pending or PeldevioAttachmentStatus.PendingValidation);
             Classes.Set("status-validated", status == PeldevioAttachmentStatus.Validated);
             Classes.Set("status-rejected", status == PeldevioAttachmentStatus.Rejected);
             Classes.Set("status-error", status == PeldevioAttachmentStatus.Error);
@@ -344,6 +344,8 @@ namespace SolleVo.UiKit.Avalonia.Controls
             }
 
             if (_fileIcon != null) _fileIcon.Text = GetFileIconGlyph(fileType);
+            if (_fileIcon != null) _fileIcon.Foreground = new SolidColorBrush(GetFileIconForeground(fileType));
+            if (_fileIcon?.Parent is Border iconBox) iconBox.Background = new SolidColorBrush(GetFileIconBackground(fileType));
             if (_previewButton != null) _previewButton.IsVisible = CanPreview;
             if (_downloadButton != null) _downloadButton.IsVisible = CanDownload;
             if (_moreButton != null) _moreButton.IsVisible = CanDelete || CanReplace;
