@@ -47,7 +47,7 @@ public class DataViewTests
     public void Editable_grid_shows_rows_edits_a_cell_and_the_sum_footer_follows()
     {
         var items = new ObservableCollection<Line> { new() { Name = "Cafe", Amount = 10 }, new() { Name = "Te", Amount = 5 } };
-        var grid = new PeldevioEditableGrid { ItemsSource = items, AutoGenerateColumns = true, UseAggregateSummary = true };
+        var grid = new PeldevioEditableGrid { ItemsSource = items, AutoGenerateColumns = true, UseAggregateSummary = true, ShowRowNumberColumn = true };
         var window = Show(grid);
         grid.UseZebraStriping = true; // a pass-through change keeps the generated columns
         window.UpdateLayout();
@@ -57,6 +57,15 @@ public class DataViewTests
         Assert.Contains(inner.GetVisualDescendants().OfType<DataGridColumnHeader>(), h => h.IsEffectivelyVisible && h.Bounds.Height > 0 && Equals(h.Content, "Amount"));
         Assert.Contains("Cafe", Texts(inner));
         Assert.Contains("15.00", Texts(grid));
+
+        // A click left of the digits of a numeric cell, with row numbers shown, selects and tints that cell.
+        var cell = inner.GetVisualDescendants().OfType<DataGridCell>().Single(c => c.Content is TextBlock { Text: "5" });
+        var point = cell.TranslatePoint(new Point(4, cell.Bounds.Height / 2), window)!.Value;
+        window.MouseDown(point, MouseButton.Left);
+        window.MouseUp(point, MouseButton.Left);
+        Settle(window);
+        Assert.Equal((1, "Amount"), (inner.SelectedIndex, inner.CurrentColumn.Header));
+        Assert.Equal(new Thickness(1), cell.BorderThickness);
 
         inner.SelectedIndex = 0;
         inner.CurrentColumn = inner.Columns[1];
@@ -68,6 +77,9 @@ public class DataViewTests
 
         Assert.Equal(20, items[0].Amount);
         Assert.Contains("25.00", Texts(grid));
+        items.Add(new Line { Name = "Pan", Amount = 3 });
+        window.UpdateLayout();
+        Assert.Contains("28.00", Texts(grid));
     }
 
     [AvaloniaFact]

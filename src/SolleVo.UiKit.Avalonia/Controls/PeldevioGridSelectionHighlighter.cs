@@ -7,6 +7,7 @@ using Avalonia.Interactivity;
 using Avalonia.Input;
 using Avalonia.Layout;
 using Avalonia.Media;
+using Avalonia.Media.Immutable;
 using Avalonia.VisualTree;
 using System.Linq;
 
@@ -97,8 +98,10 @@ internal sealed class PeldevioGridSelectionHighlighter
             for (var index = 0; index < cells.Count; index++)
             {
                 var cell = cells[index];
-                cell.BorderBrush = _grid.VerticalGridLinesBrush;
-                cell.BorderThickness = new Thickness(
+                // Un solo valor por pasada: Refresh corre en cada LayoutUpdated y alternar el grosor relanzaría el layout.
+                var isActiveCell = highlightEnabled && row.Index == _activeRowIndex && Equals(PeldevioGridVisualSettings.GetColumn(cell), _activeColumn);
+                cell.BorderBrush = isActiveCell ? headerForegroundBrush : _grid.VerticalGridLinesBrush;
+                cell.BorderThickness = isActiveCell ? new Thickness(1) : new Thickness(
                     0,
                     0,
                     verticalGridLinesEnabled && index < cells.Count - 1 ? 1 : 0,
@@ -120,12 +123,6 @@ internal sealed class PeldevioGridSelectionHighlighter
                     : rowOrColumnActive
                         ? rowBrush
                         : Brushes.Transparent;
-
-                if (isActiveRowCell && isInActiveColumn)
-                {
-                    cell.BorderBrush = headerForegroundBrush;
-                    cell.BorderThickness = new Thickness(1);
-                }
             }
 
             ApplyRowHeader(row, row.Index == _activeRowIndex && highlightEnabled, headerActiveBrush, headerForegroundBrush, defaultHeaderBackground, defaultHeaderForeground);
@@ -180,6 +177,7 @@ internal sealed class PeldevioGridSelectionHighlighter
     private void OnGotFocus(object? sender, RoutedEventArgs e)
     {
         UpdateActiveCell(e.Source);
+        Refresh(); // el clic fija la celda antes de que la grilla reciba el foco
     }
 
     private void OnLostFocus(object? sender, RoutedEventArgs e)
@@ -209,7 +207,7 @@ internal sealed class PeldevioGridSelectionHighlighter
             return;
         }
 
-        var column = PeldevioGridVisualSettings.GetColumn(cell);
+        var column = PeldevioGridVisualSettings.GetOrCacheCellColumn(cell);
         if (column is null)
         {
             return;
@@ -295,7 +293,7 @@ internal sealed class PeldevioGridSelectionHighlighter
     {
         return brush switch
         {
-            ISolidColorBrush solidColorBrush => new SolidColorBrush(solidColorBrush.Color, opacity),
+            ISolidColorBrush solidColorBrush => new ImmutableSolidColorBrush(solidColorBrush.Color, opacity),
             _ => brush
         };
     }

@@ -150,7 +150,7 @@ internal static class PeldevioGridVisualSettings
         return column;
     }
 
-    private static DataGridColumn? GetOrCacheCellColumn(DataGridCell cell)
+    public static DataGridColumn? GetOrCacheCellColumn(DataGridCell cell)
     {
         if (s_cellColumnCache.TryGetValue(cell, out var cached)) return cached;
         var column = InternalGetCellColumn(cell);
