@@ -134,6 +134,16 @@ public class DataViewTests
         window.UpdateLayout();
         Assert.Equal(new[] { "Ventas", "Facturas" }, tree.GetVisualDescendants().OfType<TreeViewItem>()
             .Where(i => i.IsEffectivelyVisible && i.Bounds.Height > 0).Select(i => ((PeldevioTreeNode)i.DataContext!).Text));
+
+        tree.SearchText = null;
+        parent.IsChecked = false; // and its children
+        tree.CheckMode = PeldevioTreeCheckMode.RadioLike;
+        window.UpdateLayout();
+        Assert.DoesNotContain("Avalonia.Controls.Border", Texts(tree));
+        var boxes = tree.GetVisualDescendants().OfType<CheckBox>().ToList();
+        boxes[1].IsChecked = true;
+        boxes[2].IsChecked = true;
+        Assert.Equal(new[] { "Notas" }, parent.Children.Prepend(parent).Where(n => n.IsChecked).Select(n => n.Text));
     }
 
     [AvaloniaFact]

@@ -26,25 +26,25 @@ public class PeldevioTreeNode : INotifyPropertyChanged
 
     public PeldevioTreeNode? Parent { get; private set; }
 
-    public string Text { get; set; } = string.Empty;
+    public string Text { get; set { field = value; OnPropertyChanged(nameof(Text)); } } = string.Empty;
 
     public string? IconKey { get; set; }
 
     public string? Code { get; set; }
 
-    public string? Description { get; set; }
+    public string? Description { get; set { field = value; OnPropertyChanged(nameof(Description)); } }
 
     public string? ErrorMessage { get; set; }
 
-    public string? BadgeText { get; set; }
+    public string? BadgeText { get; set { field = value; OnPropertyChanged(nameof(BadgeText)); } }
 
     public bool IsEnabled { get; set; } = true;
 
     public bool IsSelected { get; set; }
 
-    public bool HasError { get; set; }
+    public bool HasError { get; set { field = value; OnPropertyChanged(nameof(HasError)); } }
 
-    public bool IsLoading { get; set; }
+    public bool IsLoading { get; set { field = value; OnPropertyChanged(nameof(IsLoading)); } }
 
     public bool IsVisible
     {

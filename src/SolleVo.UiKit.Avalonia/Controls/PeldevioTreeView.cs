@@ -214,11 +214,11 @@ public class PeldevioTreeView : TreeView
         return new FuncTreeDataTemplate(
             // match → acepta cualquier elemento
             _ => true,
-            // build → contenido del nodo (o texto plano si no es un PeldevioTreeNode)
+            // build → contenido del nodo (el control ya reconstruido tal cual; texto plano si no es un PeldevioTreeNode)
             (node, _) =>
             {
                 if (node is not PeldevioTreeNode treeNode)
-                    return new TextBlock { Text = node?.ToString() ?? "(null)" };
+                    return node as Control ?? new TextBlock { Text = node?.ToString() ?? "(null)" };
 
                 return BuildNodeContent(treeNode);
             },
@@ -428,6 +428,7 @@ public class PeldevioTreeView : TreeView
         // Container con padding
         var container = new Border
         {
+            DataContext = node, // también cuando se pone como Header ya construido
             Child = grid,
             HorizontalAlignment = HorizontalAlignment.Stretch,
             Padding = new Thickness(12, CompactMode ? 6 : 8),
@@ -527,17 +528,20 @@ public class PeldevioTreeView : TreeView
     /// Reconstruye la UI de cada ítem realizado in-situ (sin remover containers),
     /// conservando el scroll y la posición virtualizada.
     /// </summary>
-    private void RebuildContainersInPlace()
+    private void RebuildContainersInPlace() => RebuildContainersInPlace(this);
+
+    private void RebuildContainersInPlace(ItemsControl owner)
     {
         if (_defaultTemplate is null)
             return;
 
         var index = 0;
-        while (ContainerFromIndex(index) is TreeViewItem container)
+        while (owner.ContainerFromIndex(index) is TreeViewItem container)
         {
             // Reemplaza el Header con el control reconstruido con las nuevas propiedades
             if (container.DataContext is PeldevioTreeNode treeNode)
                 container.Header = BuildNodeContent(treeNode);
+            RebuildContainersInPlace(container);
             index++;
         }
     }
@@ -650,8 +654,28 @@ public class PeldevioTreeView : TreeView
         {
             if (sender is PeldevioTreeNode node)
             {
-                PropagateCheckState(node);
+                if (CheckMode != PeldevioTreeCheckMode.RadioLike)
+                    PropagateCheckState(node);
+                else if (node.IsChecked)
+                    UncheckOthers(node, GetRootNodes(ItemsSource, Items));
             }
+        }
+        else if (e.PropertyName != nameof(PeldevioTreeNode.IsVisible) && sender is PeldevioTreeNode changed
+            && TreeContainerFromItem(changed) is TreeViewItem container)
+        {
+            // Text, Description, BadgeText, HasError o IsLoading cambiados tras mostrarse
+            container.Header = BuildNodeContent(changed);
+        }
+    }
+
+    // RadioLike: marcar un nodo desmarca los demás del árbol.
+    private static void UncheckOthers(PeldevioTreeNode node, IEnumerable<PeldevioTreeNode> nodes)
+    {
+        foreach (var other in nodes)
+        {
+            if (other != node && other.IsChecked)
+                other.IsChecked = false;
+            UncheckOthers(node, other.Children);
         }
     }
 
