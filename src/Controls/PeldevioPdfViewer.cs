@@ -208,8 +208,8 @@ public class PeldevioPdfViewer : ContentControl
         _pageInput.Classes.Add("peldevio-pdf-page-input");
         _pageInput.KeyDown += (_, e) =>
         {
-            if (e.Key == Key.Enter && int.TryParse(_pageInput.Text, out var p))
-                GoToPage(p);
+            if (e.Key == Key.Enter)
+                GoToPage(int.TryParse(_pageInput.Text, out var p) ? p : CurrentPage);
         };
 
         _pageIndicator = new TextBlock
@@ -605,6 +605,8 @@ public class PeldevioPdfViewer : ContentControl
         _pageImage.Source = null;
         _pageImage.Width = double.NaN;
         _pageImage.Height = double.NaN;
+        TotalPages = 0;
+        CurrentPage = 1;
 
         if (!string.IsNullOrWhiteSpace(Source))
         {
@@ -616,8 +618,6 @@ public class PeldevioPdfViewer : ContentControl
         else
         {
             IsLoading = false;
-            TotalPages = 0;
-            CurrentPage = 1;
         }
     }
 
@@ -757,6 +757,7 @@ public class PeldevioPdfViewer : ContentControl
         if (page < 1) page = 1;
         if (TotalPages > 0 && page > TotalPages) page = TotalPages;
         CurrentPage = page;
+        SyncPageUI(); // también si la página no cambió: el cuadro vuelve a mostrarla
     }
 
     private void StepZoom(double delta)

@@ -200,10 +200,16 @@ public class DataViewTests
         next.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         Assert.Equal(2, viewer.CurrentPage);
         Assert.False(next.IsEnabled);
+        var pageBox = viewer.GetVisualDescendants().OfType<TextBox>().Single();
+        pageBox.Text = "abc";
+        pageBox.Focus();
+        window.KeyPress(Key.Enter, RawInputModifiers.None, PhysicalKey.Enter, null);
+        Assert.Equal("2", pageBox.Text);
 
         viewer.Source = path + ".missing";
         window.UpdateLayout();
         Assert.Contains(Texts(viewer), t => t?.StartsWith("Archivo no encontrado") == true);
+        Assert.Contains("/ 0", Texts(viewer));
         File.Delete(path);
     }
 
