@@ -240,8 +240,11 @@ public class DataViewTests
         }
 
         var before = grid.ColumnDefinitions[0].ActualWidth;
+        var resized = 0;
+        split.Resized += (_, _) => resized++;
         Drag(-100);
         Assert.Equal(before - 100, grid.ColumnDefinitions[0].ActualWidth, 1.0);
+        Assert.Equal(1, resized);
         start = divider.TranslatePoint(new Point(divider.Bounds.Width / 2, 100), window)!.Value;
         Drag(-500);
         Assert.Equal(200, grid.ColumnDefinitions[0].ActualWidth, 1.0);
@@ -253,6 +256,7 @@ public class DataViewTests
 
         split.GetVisualDescendants().OfType<PeldevioIconButton>().Single().RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         Assert.Equal("0.5*", split.PrimarySize);
+        Assert.Equal(0.5, split.CurrentSplitRatio);
     }
 
     [AvaloniaFact]

@@ -768,6 +768,7 @@ public class PeldevioSplitView : ContentControl
 
         PrimarySize = nextPrimary;
         SecondarySize = nextSecondary;
+        CurrentSplitRatio = primaryRatio;
         PersistCurrentState();
         ResetRequested?.Invoke(this, EventArgs.Empty);
         if (changed)
@@ -838,12 +839,12 @@ public class PeldevioSplitView : ContentControl
 
     private void FinishDrag(IPointer? pointer)
     {
+        _isDragging = false; // antes de soltar la captura: su pérdida no termina el arrastre otra vez
         if (pointer is not null)
         {
             pointer.Capture(null);
         }
 
-        _isDragging = false;
         UpdateSplitterVisualState();
 
         if (_dragChanged)
