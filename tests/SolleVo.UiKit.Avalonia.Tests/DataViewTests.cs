@@ -47,7 +47,7 @@ public class DataViewTests
     public void Editable_grid_shows_rows_edits_a_cell_and_the_sum_footer_follows()
     {
         var items = new ObservableCollection<Line> { new() { Name = "Cafe", Amount = 10 }, new() { Name = "Te", Amount = 5 } };
-        var grid = new PeldevioEditableGrid { ItemsSource = items, AutoGenerateColumns = true, UseAggregateSummary = true };
+        var grid = new PeldevioEditableGrid { ItemsSource = items, AutoGenerateColumns = true, UseAggregateSummary = true, ShowRowNumberColumn = true };
         var window = Show(grid);
         grid.UseZebraStriping = true; // a pass-through change keeps the generated columns
         window.UpdateLayout();
@@ -57,6 +57,15 @@ public class DataViewTests
         Assert.Contains(inner.GetVisualDescendants().OfType<DataGridColumnHeader>(), h => h.IsEffectivelyVisible && h.Bounds.Height > 0 && Equals(h.Content, "Amount"));
         Assert.Contains("Cafe", Texts(inner));
         Assert.Contains("15.00", Texts(grid));
+
+        // A click left of the digits of a numeric cell, with row numbers shown, selects and tints that cell.
+        var cell = inner.GetVisualDescendants().OfType<DataGridCell>().Single(c => c.Content is TextBlock { Text: "5" });
+        var point = cell.TranslatePoint(new Point(4, cell.Bounds.Height / 2), window)!.Value;
+        window.MouseDown(point, MouseButton.Left);
+        window.MouseUp(point, MouseButton.Left);
+        Settle(window);
+        Assert.Equal((1, "Amount"), (inner.SelectedIndex, inner.CurrentColumn.Header));
+        Assert.Equal(new Thickness(1), cell.BorderThickness);
 
         inner.SelectedIndex = 0;
         inner.CurrentColumn = inner.Columns[1];
@@ -68,6 +77,9 @@ public class DataViewTests
 
         Assert.Equal(20, items[0].Amount);
         Assert.Contains("25.00", Texts(grid));
+        items.Add(new Line { Name = "Pan", Amount = 3 });
+        window.UpdateLayout();
+        Assert.Contains("28.00", Texts(grid));
     }
 
     [AvaloniaFact]
@@ -122,6 +134,16 @@ public class DataViewTests
         window.UpdateLayout();
         Assert.Equal(new[] { "Ventas", "Facturas" }, tree.GetVisualDescendants().OfType<TreeViewItem>()
             .Where(i => i.IsEffectivelyVisible && i.Bounds.Height > 0).Select(i => ((PeldevioTreeNode)i.DataContext!).Text));
+
+        tree.SearchText = null;
+        parent.IsChecked = false; // and its children
+        tree.CheckMode = PeldevioTreeCheckMode.RadioLike;
+        window.UpdateLayout();
+        Assert.DoesNotContain("Avalonia.Controls.Border", Texts(tree));
+        var boxes = tree.GetVisualDescendants().OfType<CheckBox>().ToList();
+        boxes[1].IsChecked = true;
+        boxes[2].IsChecked = true;
+        Assert.Equal(new[] { "Notas" }, parent.Children.Prepend(parent).Where(n => n.IsChecked).Select(n => n.Text));
     }
 
     [AvaloniaFact]
@@ -178,10 +200,16 @@ public class DataViewTests
         next.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         Assert.Equal(2, viewer.CurrentPage);
         Assert.False(next.IsEnabled);
+        var pageBox = viewer.GetVisualDescendants().OfType<TextBox>().Single();
+        pageBox.Text = "abc";
+        pageBox.Focus();
+        window.KeyPress(Key.Enter, RawInputModifiers.None, PhysicalKey.Enter, null);
+        Assert.Equal("2", pageBox.Text);
 
         viewer.Source = path + ".missing";
         window.UpdateLayout();
         Assert.Contains(Texts(viewer), t => t?.StartsWith("Archivo no encontrado") == true);
+        Assert.Contains("/ 0", Texts(viewer));
         File.Delete(path);
     }
 
@@ -212,8 +240,11 @@ public class DataViewTests
         }
 
         var before = grid.ColumnDefinitions[0].ActualWidth;
+        var resized = 0;
+        split.Resized += (_, _) => resized++;
         Drag(-100);
         Assert.Equal(before - 100, grid.ColumnDefinitions[0].ActualWidth, 1.0);
+        Assert.Equal(1, resized);
         start = divider.TranslatePoint(new Point(divider.Bounds.Width / 2, 100), window)!.Value;
         Drag(-500);
         Assert.Equal(200, grid.ColumnDefinitions[0].ActualWidth, 1.0);
@@ -225,6 +256,7 @@ public class DataViewTests
 
         split.GetVisualDescendants().OfType<PeldevioIconButton>().Single().RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         Assert.Equal("0.5*", split.PrimarySize);
+        Assert.Equal(0.5, split.CurrentSplitRatio);
     }
 
     [AvaloniaFact]
