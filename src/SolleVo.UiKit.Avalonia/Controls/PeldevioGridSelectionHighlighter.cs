@@ -98,8 +98,11 @@ internal sealed class PeldevioGridSelectionHighlighter
             for (var index = 0; index < cells.Count; index++)
             {
                 var cell = cells[index];
+                var column = PeldevioGridVisualSettings.GetColumn(cell);
+                var isActiveRowCell = row.Index == _activeRowIndex;
+                var isInActiveColumn = Equals(column, _activeColumn);
                 // Un solo valor por pasada: Refresh corre en cada LayoutUpdated y alternar el grosor relanzaría el layout.
-                var isActiveCell = highlightEnabled && row.Index == _activeRowIndex && Equals(PeldevioGridVisualSettings.GetColumn(cell), _activeColumn);
+                var isActiveCell = highlightEnabled && isActiveRowCell && isInActiveColumn;
                 cell.BorderBrush = isActiveCell ? headerForegroundBrush : _grid.VerticalGridLinesBrush;
                 cell.BorderThickness = isActiveCell ? new Thickness(1) : new Thickness(
                     0,
@@ -113,9 +116,6 @@ internal sealed class PeldevioGridSelectionHighlighter
                     continue;
                 }
 
-                var column = PeldevioGridVisualSettings.GetColumn(cell);
-                var isActiveRowCell = row.Index == _activeRowIndex;
-                var isInActiveColumn = Equals(column, _activeColumn);
                 var rowOrColumnActive = isActiveRowCell || isInActiveColumn;
 
                 cell.Background = isActiveRowCell && isInActiveColumn
