@@ -148,6 +148,10 @@ public class PeldevioDrawerStack : Panel
         item.IsActive = false;
         item.Complete(result);
         RefreshActive();
+        if (_entries.Count > 0)
+        {
+            _entries[^1].Drawer.Focus();
+        }
     }
 
     /// <summary>The descendants of a drawer, the most recent first.</summary>

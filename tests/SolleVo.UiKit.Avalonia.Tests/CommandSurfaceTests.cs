@@ -143,6 +143,10 @@ public class CommandSurfaceTests
         window.UpdateLayout();
         Assert.Equal(1, ribbon.SelectedIndex);
         Assert.True(Shows(ribbon, "Tablas") && !Shows(ribbon, "Portapapeles"));
+
+        var toggle = ribbon.GetVisualDescendants().OfType<PeldevioRibbonToggleButton>().Single();
+        Click(window, toggle);
+        Assert.True(toggle.IsChecked);
     }
 
     [AvaloniaFact]
@@ -164,6 +168,7 @@ public class CommandSurfaceTests
         bar.CloseRequested += (_, _) => raised.Add("close");
         bar.UserRequested += (_, _) => raised.Add("user");
         bar.SearchTextChanged += (_, _) => raised.Add("search");
+        bar.CenterContent = new TextBlock { Text = "Centro" };
         var window = Show(bar, 1400);
 
         Assert.True(Shows(bar, "Matrix") && Shows(bar, "Contabilidad"));
@@ -171,6 +176,7 @@ public class CommandSurfaceTests
         Assert.False(Part("PART_SettingsButton").IsVisible);
         Assert.False(Part("PART_RightContent").IsVisible);
         Assert.True(Part("PART_DefaultSearchBox").IsEffectivelyVisible && Part("PART_DefaultSearchBox").Bounds.Width > 0);
+        Assert.True(Part("PART_CenterContent").TranslatePoint(default, Part("PART_DefaultSearchBox"))!.Value.X >= Part("PART_DefaultSearchBox").Bounds.Width);
 
         Click(window, Part("PART_MenuButton"));
         Click(window, Part("PART_CloseButton"));

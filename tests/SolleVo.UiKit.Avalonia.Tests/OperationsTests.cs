@@ -123,13 +123,15 @@ public class OperationsTests
         var items = new ObservableCollection<PeldevioOperationalTrayItem>
         {
             new() { Title = "Aprobar OC-12", Category = "Compras" },
-            new() { Title = "Revisar factura", Category = "Ventas" },
+            new() { Title = "Revisar factura", Category = "Ventas", IsUrgent = true, DateText = "10/12/2026", IconText = "OC" },
         };
         var tray = new PeldevioOperationalTray { Title = "Pendientes", Items = items };
         var window = Show(tray);
 
         Assert.True(Shows(tray, "Pendientes"));
         Assert.True(Shows(tray, "Aprobar OC-12") && Shows(tray, "Revisar factura"));
+        Assert.True(Shows(tray, "10/12/2026") && Shows(tray, "OC"));
+        Assert.Single(tray.GetVisualDescendants().OfType<Border>(), b => b.Classes.Contains("urgent") && b.BorderBrush is not null);
         Assert.Equal(2, tray.ItemCount);
 
         tray.FilterCategory = "Ventas";

@@ -133,7 +133,7 @@ public class OverlayTests
     public async Task Drawer_service_stacks_drawers_and_completes_them_with_results()
     {
         var host = new PeldevioDrawerHost { Content = new TextBlock { Text = "página" } };
-        Show(host);
+        var window = Show(host);
         var service = host.DrawerService;
 
         var first = service.OpenAsync(new PeldevioDrawerRequest { DrawerId = "a", Title = "Cliente" });
@@ -152,6 +152,13 @@ public class OverlayTests
         await service.CloseAllAsync();
         Assert.True((await first).IsCanceled);
         Assert.False(await service.CloseActiveAsync());
+
+        var order = service.OpenAsync(new PeldevioDrawerRequest { DrawerId = "c", Title = "Pedido" });
+        var line = service.OpenAsync(new PeldevioDrawerRequest { DrawerId = "d", ParentDrawerId = "c", Title = "Línea" });
+        Pump(50);
+        window.KeyPress(Key.Escape, RawInputModifiers.None, PhysicalKey.Escape, null);
+        window.KeyPress(Key.Escape, RawInputModifiers.None, PhysicalKey.Escape, null);
+        Assert.True(line.IsCompleted && order.IsCompleted && order.Result.IsCanceled);
     }
 
     [AvaloniaFact]
