@@ -6,6 +6,7 @@ using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.Input;
 using Avalonia.Interactivity;
+using Avalonia.Media;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using SolleVo.UiKit.Avalonia.Controls;
@@ -80,6 +81,39 @@ public class DataViewTests
         items.Add(new Line { Name = "Pan", Amount = 3 });
         window.UpdateLayout();
         Assert.Contains("28.00", Texts(grid));
+
+        // Out of the window the grid lets go of the list; back in, the footer catches up.
+        window.Content = null;
+        items.Add(new Line { Name = "Sal", Amount = 2 });
+        Assert.Contains("28.00", Texts(grid));
+        window.Content = grid;
+        window.UpdateLayout();
+        Assert.Contains("30.00", Texts(grid));
+
+        // Without row numbers, rows recycled by a scroll lose the active cell's tint.
+        grid.ShowRowNumberColumn = false;
+        for (var i = 0; i < 60; i++)
+            items.Add(new Line { Name = $"Item {i}", Amount = 1 });
+        window.UpdateLayout();
+        cell = inner.GetVisualDescendants().OfType<DataGridCell>().First(c => c.Content is TextBlock { Text: "Te" });
+        point = cell.TranslatePoint(new Point(4, cell.Bounds.Height / 2), window)!.Value;
+        window.MouseDown(point, MouseButton.Left);
+        window.MouseUp(point, MouseButton.Left);
+        Settle(window);
+        var activeTint = ((ISolidColorBrush)cell.Background!).Opacity;
+        inner.ScrollIntoView(items[^1], null);
+        Settle(window);
+        Assert.DoesNotContain(inner.GetVisualDescendants().OfType<DataGridCell>(), c => c.IsEffectivelyVisible && (c.Background as ISolidColorBrush)?.Opacity == activeTint);
+
+        // A double that no decimal holds stays out of the sum instead of breaking the footer.
+        grid.ItemsSource = new[] { new Rate { Value = double.NaN }, new Rate { Value = 2.5 } };
+        window.UpdateLayout();
+        Assert.Contains("2.50", Texts(grid));
+    }
+
+    public class Rate
+    {
+        public double Value { get; set; }
     }
 
     [AvaloniaFact]
@@ -175,6 +209,14 @@ public class DataViewTests
 
         viewer.ExportFormats.Add("PDF");
         Assert.Equal(2, other.ExportFormats.Count);
+
+        viewer.EmptyStateText = "Sin datos";
+        viewer.IsLoading = true;
+        viewer.IsEmpty = true;
+        viewer.IsLoading = false;
+        viewer.UpdateLayout();
+        Assert.Contains("Sin datos", Texts(viewer));
+        Assert.Contains("is-empty", viewer.Classes);
     }
 
     [AvaloniaFact]

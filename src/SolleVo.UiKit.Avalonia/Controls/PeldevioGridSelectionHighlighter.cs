@@ -163,7 +163,8 @@ internal sealed class PeldevioGridSelectionHighlighter
 
     private void OnGridLayoutUpdated(object? sender, EventArgs e)
     {
-        if (_showRowNumbers())
+        // Las filas recicladas al desplazar cambian de índice: con celda activa hay que repintarlas.
+        if (_showRowNumbers() || _activeRowIndex >= 0)
         {
             Refresh();
         }

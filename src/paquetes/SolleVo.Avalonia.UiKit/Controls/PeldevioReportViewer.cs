@@ -481,6 +481,7 @@ public class PeldevioReportViewer : ContentControl
         else if (change.Property == IsLoadingProperty)
         {
             RefreshLoadingState();
+            RefreshContentState();
         }
         else if (change.Property == IsEmptyProperty ||
             change.Property == EmptyStateTextProperty ||
