@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Templates;
+using Avalonia.Utilities;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
@@ -11,7 +12,7 @@ namespace SolleVo.UiKit.Avalonia.Controls;
 /// Binding-first accordion composed of <see cref="PeldevioAccordionItem"/> panels,
 /// either declared directly or generated from <see cref="ItemsSource"/>.
 /// </summary>
-public class PeldevioAccordion : StackPanel
+public class PeldevioAccordion : StackPanel, IWeakEventSubscriber<NotifyCollectionChangedEventArgs>
 {
     #region Styled Properties
 
@@ -53,7 +54,7 @@ public class PeldevioAccordion : StackPanel
     public static readonly StyledProperty<bool> AllowMultipleExpandedProperty =
         AvaloniaProperty.Register<PeldevioAccordion, bool>(
             nameof(AllowMultipleExpanded),
-            defaultValue: false);
+            defaultValue: true);
 
     public static readonly StyledProperty<bool> ShowItemDividersProperty =
         AvaloniaProperty.Register<PeldevioAccordion, bool>(
@@ -222,6 +223,14 @@ public class PeldevioAccordion : StackPanel
                  change.Property == AllowMixedItemsProperty ||
                  change.Property == SkeletonCountProperty)
         {
+            if (change.Property == ItemsSourceProperty)
+            {
+                if (change.OldValue is INotifyCollectionChanged oldItems)
+                    WeakEvents.CollectionChanged.Unsubscribe(oldItems, this);
+                if (change.NewValue is INotifyCollectionChanged newItems)
+                    WeakEvents.CollectionChanged.Subscribe(newItems, this);
+            }
+
             RebuildVisualTree();
         }
         else if (change.Property == ShowItemDividersProperty ||
@@ -312,6 +321,10 @@ public class PeldevioAccordion : StackPanel
             CollapseOtherItems(item);
         }
     }
+
+    // Weak, so a source that outlives the accordion does not keep it alive.
+    void IWeakEventSubscriber<NotifyCollectionChangedEventArgs>.OnEvent(object? sender, WeakEvent ev, NotifyCollectionChangedEventArgs e)
+        => RebuildVisualTree();
 
     private AccordionSelectionMode ResolveSelectionMode()
     {

@@ -144,10 +144,11 @@ public class FormAndCardTests
     [AvaloniaFact]
     public void Accordion_in_single_mode_keeps_one_item_open_and_items_get_their_own_data_context()
     {
+        var source = new System.Collections.ObjectModel.ObservableCollection<string> { "Datos", "Pagos" };
         var accordion = new PeldevioAccordion
         {
             SelectionMode = AccordionSelectionMode.Single,
-            ItemsSource = new[] { "Datos", "Pagos" },
+            ItemsSource = source,
             ItemTemplate = new global::Avalonia.Controls.Templates.FuncDataTemplate<string>((_, _) => new TextBlock(), true)
         };
         var window = Show(accordion);
@@ -163,6 +164,15 @@ public class FormAndCardTests
         window.UpdateLayout();
         Assert.False(items[0].IsExpanded);
         Assert.True(items[1].IsExpanded);
+
+        // The header takes the brush the app sets, over the theme's.
+        items[0].HeaderBackground = global::Avalonia.Media.Brushes.Red;
+        Assert.Same(global::Avalonia.Media.Brushes.Red, items[0].GetVisualDescendants().OfType<Border>().Single(b => b.Name == "PART_HeaderHost").Background);
+
+        source.Add("Envío");
+        window.UpdateLayout();
+        Assert.True(Shows(accordion, "Envío"));
+        Assert.Equal(AccordionSelectionMode.Single, new PeldevioAccordion { AllowMultipleExpanded = false }.SelectionMode);
     }
 
     [AvaloniaFact]
@@ -180,6 +190,12 @@ public class FormAndCardTests
         box.Text = "";
         window.KeyTextInput("4b5");
         Assert.Equal("45", field.Value);
+
+        // Put in a dark scope before it had a window, the field still takes the theme's surface brush.
+        var dark = new PeldevioTextField();
+        window.Content = new ThemeVariantScope { RequestedThemeVariant = global::Avalonia.Styling.ThemeVariant.Dark, Child = dark };
+        window.UpdateLayout();
+        Assert.Contains(dark.GetVisualDescendants().OfType<Border>(), b => b.Background == dark.FindResource("PeldevioBrushSurface"));
     }
 
     [AvaloniaFact]

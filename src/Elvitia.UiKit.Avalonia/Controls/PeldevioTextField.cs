@@ -528,6 +528,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
         protected override void OnAttachedToVisualTree(VisualTreeAttachmentEventArgs e)
         {
             base.OnAttachedToVisualTree(e);
+            _brushCache.Clear(); // the theme's brushes are only found once the field is in a tree
             RefreshVisualState();
         }
 

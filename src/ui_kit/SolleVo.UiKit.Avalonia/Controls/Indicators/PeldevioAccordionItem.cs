@@ -262,6 +262,7 @@ public partial class PeldevioAccordionItem : ContentControl
             || change.Property == IsExpandedProperty
             || change.Property == IndicatorPlacementProperty
             || change.Property == IndicatorStyleProperty
+            || change.Property == BackgroundProperty
             || change.Property == HeaderBackgroundProperty
             || change.Property == HoverBackgroundProperty
             || change.Property == ExpandedBackgroundProperty
@@ -399,14 +400,14 @@ public partial class PeldevioAccordionItem : ContentControl
     {
         if (_surface is not null)
             _surface.Background = IsExpanded
-                ? ResolveThemeResource("PeldevioBrushSurfaceSubtle") ?? ExpandedBackground
-                : ResolveThemeResource("PeldevioBrushSurface") ?? Background;
+                ? ResolveSurfaceBrush(ExpandedBackgroundProperty, "PeldevioBrushSurfaceSubtle")
+                : ResolveSurfaceBrush(BackgroundProperty, "PeldevioBrushSurface");
         if (_headerHost is not null)
             _headerHost.Background = IsExpanded
-                ? ResolveThemeResource("PeldevioBrushSurfaceSubtle") ?? ExpandedBackground
+                ? ResolveSurfaceBrush(ExpandedBackgroundProperty, "PeldevioBrushSurfaceSubtle")
                 : _isHeaderPointerOver
-                    ? ResolveThemeResource("PeldevioBrushSurfaceHover") ?? HoverBackground
-                    : ResolveThemeResource("PeldevioBrushSurface") ?? HeaderBackground;
+                    ? ResolveSurfaceBrush(HoverBackgroundProperty, "PeldevioBrushSurfaceHover")
+                    : ResolveSurfaceBrush(HeaderBackgroundProperty, "PeldevioBrushSurface");
 
         var indicatorForeground = IsExpanded
             ? ExpandedIndicatorForeground ?? ResolveThemeResource("PeldevioBrushTextPrimary")
@@ -420,6 +421,10 @@ public partial class PeldevioAccordionItem : ContentControl
         if (_subtitleText is not null)
             _subtitleText.Foreground = SubtitleForeground ?? ResolveThemeResource("PeldevioBrushTextSecondary");
     }
+
+    // A brush the user set comes first; the theme's, then the property's default, stand in for it.
+    private IBrush? ResolveSurfaceBrush(StyledProperty<IBrush?> property, string key)
+        => IsSet(property) ? GetValue(property) : ResolveThemeResource(key) ?? GetValue(property);
 
     private static IBrush? ResolveThemeResource(string key)
     {
