@@ -25,19 +25,19 @@ namespace CompiledAvaloniaXaml
             var resources = theme.Resources;
             resources["FluentSystemIcons"] = FluentIconGlyphs.FontFamily;
 
-            // issue 3: theme runtime
+            // theme runtime
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
 
-            // issue 6: navigation
+            // navigation
             resources[typeof(PeldevioSearchResultItem)] = ControlThemeOf<PeldevioSearchResultItem>(PeldevioSearchResultItemTemplate.Create());
             var favorites = ControlThemeOf<PeldevioNavigationFavorites>(Template(&XamlClosure_4.Build_416, context));
             favorites.Setters.Add(new Setter(ItemsControl.ItemsPanelProperty, new FuncTemplate<Panel?>(() => (Panel)XamlClosure_4.Build_417(context))));
             resources[typeof(PeldevioNavigationFavorites)] = favorites;
             resources[typeof(PeldevioNavigationModuleSwitcher)] = ControlThemeOf<PeldevioNavigationModuleSwitcher>(Template(&XamlClosure_4.Build_420, context));
 
-            // issue 8: editable grid
+            // editable grid
             resources[typeof(PeldevioEditableGrid)] = ControlThemeOf<PeldevioEditableGrid>(Template(&SolleVo.UiKit.Avalonia.ControlThemes.TemplateBuilders.BuildDataGridTemplate, context));
-            // issue 7: alert (notice bar reuses it by style key), context panel and pane styles, drawer host
+            // alert (notice bar reuses it by style key), context panel and pane styles, drawer host
             resources[typeof(PeldevioAlert)] = ControlThemeOf<PeldevioAlert>(
                 new FuncControlTemplate(SolleVo.UiKit.Avalonia.Themes.PeldevioThemeTemplates.AlertTemplates.BuildAlertTemplate));
             resources[typeof(PeldevioContextPanel)] = ControlThemeOf<PeldevioContextPanel>(
@@ -53,7 +53,7 @@ namespace CompiledAvaloniaXaml
             alc(context, contextPaneStyles);
             theme.Add(contextPaneStyles);
 
-            // issue 9: form fields, cards, badges, timeline, accordion, panels, headers
+            // form fields, cards, badges, timeline, accordion, panels, headers
             resources[typeof(PeldevioField)] = new PeldevioFieldChromeTemplateControlTheme();
             resources["PeldevioFieldTheme"] = new PeldevioFieldTheme();
             resources[typeof(PeldevioFieldGroup)] = new PeldevioFieldGroupTheme();
@@ -68,11 +68,11 @@ namespace CompiledAvaloniaXaml
             resources[typeof(PeldevioSummarySurface)] = ControlThemeOf<PeldevioSummarySurface>(new FuncControlTemplate<PeldevioSummarySurface>(PeldevioSummarySurface.BuildTemplate));
             resources[typeof(PeldevioSectionHeader)] = ControlThemeOf<PeldevioSectionHeader>(Template(&XamlClosure_4.Build_394, context));
 
-            // issue 5: ribbon split and drop-down buttons
+            // ribbon split and drop-down buttons
             resources[typeof(PeldevioRibbonSplitButton)] = ControlThemeOf<PeldevioRibbonSplitButton>(Template(&XamlClosure_4.Build_449, context));
             resources[typeof(PeldevioRibbonDropDownButton)] = ControlThemeOf<PeldevioRibbonDropDownButton>(Template(&XamlClosure_4.Build_450, context));
 
-            // issue 10: compliance panel, audit panel, transaction summary, log console line
+            // compliance panel, audit panel, transaction summary, log console line
             resources[typeof(PeldevioCompliancePanel)] = ControlThemeOf<PeldevioCompliancePanel>(Template(&XamlClosure_4.Build_431, context));
             resources[typeof(PeldevioAuditPanel)] = ControlThemeOf<PeldevioAuditPanel>(PeldevioAuditPanelTemplate.Create());
             resources[typeof(PeldevioTransactionSummary)] = ControlThemeOf<PeldevioTransactionSummary>(Template(&XamlClosure_4.Build_424, context));
@@ -81,7 +81,7 @@ namespace CompiledAvaloniaXaml
                 DataType = typeof(LogConsoleLineItem),
                 Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<IServiceProvider, object>)&XamlClosure_4.Build_430, context)
             };
-            // issue 11: attachments and search panel
+            // attachments and search panel
             resources[typeof(PeldevioAttachmentItem)] = ControlThemeOf<PeldevioAttachmentItem>(
                 new FuncControlTemplate((_, scope) => SolleVo.UiKit.Avalonia.Themes.PeldevioThemeStyles.TemplateBuilders.BuildAttachmentItemTemplate(scope)));
             resources[typeof(PeldevioSection)] = ControlThemeOf<PeldevioSection>(Template(&XamlClosure_4.Build_393, context));
