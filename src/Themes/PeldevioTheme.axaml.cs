@@ -11,6 +11,6 @@ public partial class PeldevioTheme : global::Avalonia.Styling.Styles
     public PeldevioTheme()
     {
         AvaloniaXamlLoader.Load(this);
-        CompiledAvaloniaXaml.ea.LoadPeldevioTheme(this);
+        CompiledAvaloniaXaml.AvaloniaResources.LoadPeldevioTheme(this);
     }
 }

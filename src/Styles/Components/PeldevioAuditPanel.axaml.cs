@@ -8,7 +8,7 @@ using Avalonia.Layout;
 using Avalonia.Media;
 using SolleVo.UiKit.Avalonia.Controls;
 
-namespace SolleVo.UiKit.Avalonia.Styles.Thanh_phan
+namespace SolleVo.UiKit.Avalonia.Styles.Components
 {
     /// <summary>
     /// Control template for PeldevioAuditPanel.

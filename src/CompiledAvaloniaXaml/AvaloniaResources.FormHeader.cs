@@ -9,7 +9,7 @@ using Avalonia.Media;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class ea
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_4
         {

@@ -1,6 +1,6 @@
 namespace CompiledAvaloniaXaml
 {
-	public partial class ea
+	public partial class AvaloniaResources
 	{
 		private partial class XamlClosure_4
 		{
@@ -90,7 +90,7 @@ namespace CompiledAvaloniaXaml
 				((global::System.ComponentModel.ISupportInitialize)headerActions).BeginInit();
 				headerGrid.Children.Add(headerActions);
 				headerActions.SetValue(global::Avalonia.Controls.Grid.ColumnProperty, 1, global::Avalonia.Data.BindingPriority.Template);
-				XamlDynamicSetters.GenXamlDynSetter_01(headerActions, global::Avalonia.Data.BindingPriority.Template, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioNavigationFavorites.HeaderActionsProperty).ProvideValue());
+				XamlDynamicSetters.BindContent(headerActions, global::Avalonia.Data.BindingPriority.Template, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioNavigationFavorites.HeaderActionsProperty).ProvideValue());
 				headerActions.SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Center, global::Avalonia.Data.BindingPriority.Template);
 				((global::System.ComponentModel.ISupportInitialize)headerActions).EndInit();
 

@@ -5,7 +5,7 @@ namespace CompiledAvaloniaXaml
     using System;
     using System.ComponentModel;
 
-    public partial class ea
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_4
         {
@@ -40,7 +40,7 @@ namespace CompiledAvaloniaXaml
                 ((global::System.ComponentModel.ISupportInitialize)iconPresenter).BeginInit();
                 grid.Children.Add(iconPresenter);
                 context.PushParent(iconPresenter);
-                XamlDynamicSetters.akv(iconPresenter, global::Avalonia.Data.BindingPriority.Template, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioRibbonSplitButton.IconProperty).ProvideValue());
+                XamlDynamicSetters.BindContent(iconPresenter, global::Avalonia.Data.BindingPriority.Template, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioRibbonSplitButton.IconProperty).ProvideValue());
                 iconPresenter.SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Center, global::Avalonia.Data.BindingPriority.Template);
                 iconPresenter.SetValue(global::Avalonia.Controls.Presenters.ContentPresenter.FontSizeProperty, 16.0, global::Avalonia.Data.BindingPriority.Template);
                 var iconFontResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("FluentSystemIcons");
@@ -105,7 +105,7 @@ namespace CompiledAvaloniaXaml
                 ((global::System.ComponentModel.ISupportInitialize)iconPresenter).BeginInit();
                 grid.Children.Add(iconPresenter);
                 context.PushParent(iconPresenter);
-                XamlDynamicSetters.akv(iconPresenter, global::Avalonia.Data.BindingPriority.Template, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioRibbonDropDownButton.IconProperty).ProvideValue());
+                XamlDynamicSetters.BindContent(iconPresenter, global::Avalonia.Data.BindingPriority.Template, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioRibbonDropDownButton.IconProperty).ProvideValue());
                 iconPresenter.SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Center, global::Avalonia.Data.BindingPriority.Template);
                 iconPresenter.SetValue(global::Avalonia.Controls.Presenters.ContentPresenter.FontSizeProperty, 16.0, global::Avalonia.Data.BindingPriority.Template);
                 var iconFontResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("FluentSystemIcons");

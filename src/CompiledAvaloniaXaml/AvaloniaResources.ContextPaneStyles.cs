@@ -12,9 +12,9 @@ using Avalonia.Metadata;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class ea
+    public partial class AvaloniaResources
     {
-        public static unsafe void alc(IServiceProvider ip, Avalonia.Styling.Styles target)
+        public static unsafe void PopulateContextPaneStyles(IServiceProvider ip, Avalonia.Styling.Styles target)
         {
             target.Add(new Avalonia.Styling.Style
             {

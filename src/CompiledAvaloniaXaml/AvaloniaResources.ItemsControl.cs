@@ -11,7 +11,7 @@ namespace CompiledAvaloniaXaml {
     using SolleVo.UiKit.Avalonia.Controls;
     
     
-    public partial class ea {
+    public partial class AvaloniaResources {
         private partial class XamlClosure_4 {
             public static object Build_380(IServiceProvider serviceProvider) {
                 var nameScope = serviceProvider?.GetService(typeof(INameScope)) as INameScope ?? new NameScope();

@@ -1,6 +1,6 @@
 namespace CompiledAvaloniaXaml
 {
-    public partial class ea
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_4
         {

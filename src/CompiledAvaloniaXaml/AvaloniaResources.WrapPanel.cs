@@ -2,7 +2,7 @@
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class ea
+    public partial class AvaloniaResources
     {
         partial class XamlClosure_4 {
             public static object Build_385(global::System.IServiceProvider provider)

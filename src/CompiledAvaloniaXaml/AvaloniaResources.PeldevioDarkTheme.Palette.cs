@@ -3,9 +3,9 @@ using Avalonia.Media.Immutable;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class ea
+    public partial class AvaloniaResources
     {
-        /// <summary>The values of the palette that <see cref="alg"/> fills (Styles/PeldevioDarkTheme.axaml).</summary>
+        /// <summary>The values of the palette that <see cref="PopulatePeldevioDarkTheme"/> fills (Styles/PeldevioDarkTheme.axaml).</summary>
         private static class XamlClosure_1
         {
             private static IBrush Brush(string color) => new ImmutableSolidColorBrush(Color.Parse(color));

@@ -6,18 +6,18 @@ using Avalonia.Data;
 using Avalonia.Markup.Xaml.Templates;
 using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Styling;
-using SolleVo.UiKit.Avalonia.Styles.Thanh_phan;
+using SolleVo.UiKit.Avalonia.Styles.Components;
 using SolleVo.UiKit.Avalonia.Controls;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class ea
+    public partial class AvaloniaResources
     {
         /// <summary>Hands the compiled palette and control templates to the kit's theme.</summary>
         internal static unsafe void LoadPeldevioTheme(Styles theme)
         {
             var palette = new ResourceDictionary();
-            alg(null!, palette);
+            PopulatePeldevioDarkTheme(null!, palette);
             theme.Resources.MergedDictionaries.Add(palette);
 
             var context = CreateContext(null);
@@ -50,7 +50,7 @@ namespace CompiledAvaloniaXaml
                 return new Panel { Children = { presenter, host.Stack } };
             }));
             var contextPaneStyles = new Styles();
-            alc(context, contextPaneStyles);
+            PopulateContextPaneStyles(context, contextPaneStyles);
             theme.Add(contextPaneStyles);
 
             // form fields, cards, badges, timeline, accordion, panels, headers

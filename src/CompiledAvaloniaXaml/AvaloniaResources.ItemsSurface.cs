@@ -1,7 +1,7 @@
 using Avalonia;
 
 namespace CompiledAvaloniaXaml {
-    public partial class ea {
+    public partial class AvaloniaResources {
                 private partial class XamlClosure_4 {
                     public static object Build_436(global::System.IServiceProvider serviceProvider) {
                         XamlIlContext.Context<global::Avalonia.Styling.Styles> context = CreateContext(serviceProvider);

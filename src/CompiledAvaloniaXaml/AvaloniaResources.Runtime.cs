@@ -9,21 +9,21 @@ using Avalonia.Styling;
 namespace CompiledAvaloniaXaml
 {
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public partial class ea
+    public partial class AvaloniaResources
     {
         private const string BaseUri = "avares://SolleVo.UiKit.Avalonia/";
 
         internal static XamlIlContext.Context<Styles> CreateContext(IServiceProvider? serviceProvider) =>
-            new(serviceProvider, new object[] { eb.Singleton }, BaseUri);
+            new(serviceProvider, new object[] { XmlNamespaceInfoProvider.Singleton }, BaseUri);
 
         /// <summary>Wraps a compiled template builder as the content of a control template.</summary>
         internal static unsafe ControlTemplate Template(delegate*<IServiceProvider, object> build, IServiceProvider provider) =>
             new() { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)build, provider) };
 
         /// <summary>The XML namespaces of the compiled files (none are resolved at run time).</summary>
-        internal sealed class eb : IAvaloniaXamlIlXmlNamespaceInfoProvider
+        internal sealed class XmlNamespaceInfoProvider : IAvaloniaXamlIlXmlNamespaceInfoProvider
         {
-            public static readonly eb Singleton = new();
+            public static readonly XmlNamespaceInfoProvider Singleton = new();
 
             public IReadOnlyDictionary<string, IReadOnlyList<AvaloniaXamlIlXmlNamespaceInfo>> XmlNamespaces { get; } =
                 new Dictionary<string, IReadOnlyList<AvaloniaXamlIlXmlNamespaceInfo>>();
@@ -32,16 +32,7 @@ namespace CompiledAvaloniaXaml
 
     internal static class XamlDynamicSetters
     {
-        public static void akv(ContentPresenter target, BindingPriority priority, object? value) =>
-            SetContent(target, priority, value);
-
-        public static void BindContent(ContentPresenter target, BindingPriority priority, object? value) =>
-            SetContent(target, priority, value);
-
-        public static void GenXamlDynSetter_01(ContentPresenter target, BindingPriority priority, object? value) =>
-            SetContent(target, priority, value);
-
-        private static void SetContent(ContentPresenter target, BindingPriority priority, object? value)
+        public static void BindContent(ContentPresenter target, BindingPriority priority, object? value)
         {
             if (value is BindingBase binding)
                 target.Bind(ContentPresenter.ContentProperty, binding);

@@ -13,7 +13,7 @@ using SolleVo.UiKit.Avalonia.Controls;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class ea
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_4
         {

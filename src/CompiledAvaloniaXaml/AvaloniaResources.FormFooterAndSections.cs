@@ -11,7 +11,7 @@ using Avalonia.Markup.Xaml.MarkupExtensions;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class ea
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_4
         {
