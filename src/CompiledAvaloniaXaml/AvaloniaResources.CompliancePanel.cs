@@ -15,9 +15,9 @@ namespace CompiledAvaloniaXaml
     {
         private partial class XamlClosure_4
         {
-            public static object Build_431(global::System.IServiceProvider param)
+            public static object Build_431(global::System.IServiceProvider serviceProvider)
             {
-                XamlIlContext.Context<global::Avalonia.Styling.Styles> context = CreateContext(param);
+                XamlIlContext.Context<global::Avalonia.Styling.Styles> context = CreateContext(serviceProvider);
                 context.IntermediateRoot = new global::Avalonia.Controls.Border();
                 object rootInstance = context.IntermediateRoot;
                 ((global::System.ComponentModel.ISupportInitialize)(rootInstance)).BeginInit();
@@ -25,9 +25,7 @@ namespace CompiledAvaloniaXaml
                 context.PushParent(rootBorder);
                 rootBorder.SetValue(
                     global::Avalonia.Controls.Border.BackgroundProperty,
-                    ((global::Avalonia.Media.IBrush)(
-                    new global::Avalonia.Media.Immutable.ImmutableSolidColorBrush(((uint)16777215))
-                    )),
+                    new global::Avalonia.Media.Immutable.ImmutableSolidColorBrush(16777215),
                     global::Avalonia.Data.BindingPriority.Template);
 
                 global::Avalonia.Controls.StackPanel rootPanel = new global::Avalonia.Controls.StackPanel();

@@ -15,15 +15,15 @@ namespace CompiledAvaloniaXaml
     {
         private partial class XamlClosure_4
         {
-            public static global::System.Object Build_392(global::System.IServiceProvider P_0)
+            public static object Build_392(IServiceProvider serviceProvider)
             {
-                var ctx = CreateContext(P_0);
+                var ctx = CreateContext(serviceProvider);
                 ctx.IntermediateRoot=new Avalonia.Controls.Border();
-                object obj_1 = ctx.IntermediateRoot;
-                ((global::System.ComponentModel.ISupportInitialize)(obj_1)).BeginInit();
-                var rootBorder = (Border)obj_1;
+                object root = ctx.IntermediateRoot;
+                ((ISupportInitialize)root).BeginInit();
+                var rootBorder = (Border)root;
                 ctx.PushParent(rootBorder);
-                ((AvaloniaObject)rootBorder).Bind((AvaloniaProperty)Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty).ProvideValue());
+                rootBorder.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty).ProvideValue());
 
                 var stackPanel = new StackPanel();
                 ((ISupportInitialize)stackPanel).BeginInit();
@@ -38,11 +38,11 @@ namespace CompiledAvaloniaXaml
                 divider.Name = "PART_Divider";
                 ctx.AvaloniaNameScope.Register("PART_Divider", divider);
                 divider.SetValue(Layoutable.HeightProperty, 1d, BindingPriority.Template);
-                var dynamicResourceExtension_1 = new DynamicResourceExtension((object)"PeldevioBrushDivider");
+                var dividerBrushResource = new DynamicResourceExtension("PeldevioBrushDivider");
                 ctx.ProvideTargetProperty = Border.BackgroundProperty;
-                var bindingBase_1 = dynamicResourceExtension_1.ProvideValue(ctx);
+                var dividerBrushBinding = dividerBrushResource.ProvideValue(ctx);
                 ctx.ProvideTargetProperty = null;
-                ((AvaloniaObject)divider).Bind((AvaloniaProperty)Border.BackgroundProperty, bindingBase_1);
+                divider.Bind(Border.BackgroundProperty, dividerBrushBinding);
                 divider.SetValue(Visual.IsVisibleProperty, true, BindingPriority.Template);
                 ctx.PopParent();
                 ((ISupportInitialize)divider).EndInit();
@@ -50,11 +50,11 @@ namespace CompiledAvaloniaXaml
                 var grid = new Grid();
                 ((ISupportInitialize)grid).BeginInit();
                 stackPanel.Children.Add(grid);
-                var columnDefinitions_1 = new ColumnDefinitions();
-                columnDefinitions_1.Capacity = 2;
-                columnDefinitions_1.Add(new ColumnDefinition(new GridLength(1d, GridUnitType.Star)));
-                columnDefinitions_1.Add(new ColumnDefinition(new GridLength(0d, GridUnitType.Auto)));
-                grid.ColumnDefinitions = columnDefinitions_1;
+                var columns = new ColumnDefinitions();
+                columns.Capacity = 2;
+                columns.Add(new ColumnDefinition(new GridLength(1d, GridUnitType.Star)));
+                columns.Add(new ColumnDefinition(new GridLength(0d, GridUnitType.Auto)));
+                grid.ColumnDefinitions = columns;
                 grid.SetValue(Grid.ColumnSpacingProperty, 12d, BindingPriority.Template);
 
                 var leftContent = new ContentPresenter();
@@ -62,7 +62,7 @@ namespace CompiledAvaloniaXaml
                 grid.Children.Add(leftContent);
                 leftContent.Name = "PART_LeftContent";
                 ctx.AvaloniaNameScope.Register("PART_LeftContent", leftContent);
-                ((AvaloniaObject)leftContent).Bind((AvaloniaProperty)ContentPresenter.ContentProperty, new TemplateBinding(SolleVo.UiKit.Avalonia.Controls.PeldevioFormFooter.LeftContentProperty).ProvideValue());
+                leftContent.Bind(ContentPresenter.ContentProperty, new TemplateBinding(SolleVo.UiKit.Avalonia.Controls.PeldevioFormFooter.LeftContentProperty).ProvideValue());
                 leftContent.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
                 leftContent.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
                 ((ISupportInitialize)leftContent).EndInit();
@@ -71,28 +71,28 @@ namespace CompiledAvaloniaXaml
                 ((ISupportInitialize)content).BeginInit();
                 grid.Children.Add(content);
                 content.SetValue(Grid.ColumnProperty, 1, BindingPriority.Template);
-                ((AvaloniaObject)content).Bind((AvaloniaProperty)ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty).ProvideValue());
+                content.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty).ProvideValue());
                 ((ISupportInitialize)content).EndInit();
 
                 ((ISupportInitialize)grid).EndInit();
                 ctx.PopParent();
                 ((ISupportInitialize)stackPanel).EndInit();
                 ctx.PopParent();
-                ((global::System.ComponentModel.ISupportInitialize)(obj_1)).EndInit();
-                return obj_1;
+                ((ISupportInitialize)root).EndInit();
+                return root;
             }
-            public static global::System.Object Build_393(global::System.IServiceProvider P_0)
+            public static object Build_393(IServiceProvider serviceProvider)
             {
-                var ctx = CreateContext(P_0);
+                var ctx = CreateContext(serviceProvider);
                 ctx.IntermediateRoot=new Avalonia.Controls.Border();
-                object obj_1 = ctx.IntermediateRoot;
-                ((global::System.ComponentModel.ISupportInitialize)(obj_1)).BeginInit();
-                var rootBorder = (Border)obj_1;
-                ((AvaloniaObject)rootBorder).Bind((AvaloniaProperty)Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty).ProvideValue());
-                ((AvaloniaObject)rootBorder).Bind((AvaloniaProperty)Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty).ProvideValue());
-                ((AvaloniaObject)rootBorder).Bind((AvaloniaProperty)Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty).ProvideValue());
-                ((AvaloniaObject)rootBorder).Bind((AvaloniaProperty)Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty).ProvideValue());
-                ((AvaloniaObject)rootBorder).Bind((AvaloniaProperty)Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty).ProvideValue());
+                object root = ctx.IntermediateRoot;
+                ((ISupportInitialize)root).BeginInit();
+                var rootBorder = (Border)root;
+                rootBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty).ProvideValue());
+                rootBorder.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty).ProvideValue());
+                rootBorder.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty).ProvideValue());
+                rootBorder.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty).ProvideValue());
+                rootBorder.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty).ProvideValue());
 
                 var stackPanel = new StackPanel();
                 ((ISupportInitialize)stackPanel).BeginInit();
@@ -111,38 +111,38 @@ namespace CompiledAvaloniaXaml
                 stackPanel.Children.Add(content);
                 content.Name = "PART_Content";
                 ctx.AvaloniaNameScope.Register("PART_Content", content);
-                ((AvaloniaObject)content).Bind((AvaloniaProperty)ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty).ProvideValue());
+                content.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty).ProvideValue());
                 ((ISupportInitialize)content).EndInit();
 
                 ((ISupportInitialize)stackPanel).EndInit();
-                ((global::System.ComponentModel.ISupportInitialize)(obj_1)).EndInit();
-                return obj_1;
+                ((ISupportInitialize)root).EndInit();
+                return root;
             }
-            public static global::System.Object Build_394(global::System.IServiceProvider P_0)
+            public static object Build_394(IServiceProvider serviceProvider)
             {
-                var ctx = CreateContext(P_0);
+                var ctx = CreateContext(serviceProvider);
                 ctx.IntermediateRoot=new Avalonia.Controls.Border();
-                object obj_1 = ctx.IntermediateRoot;
-                ((global::System.ComponentModel.ISupportInitialize)(obj_1)).BeginInit();
-                var rootBorder = (Border)obj_1;
+                object root = ctx.IntermediateRoot;
+                ((ISupportInitialize)root).BeginInit();
+                var rootBorder = (Border)root;
                 ctx.PushParent(rootBorder);
-                ((AvaloniaObject)rootBorder).Bind((AvaloniaProperty)Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty).ProvideValue());
+                rootBorder.Bind(Decorator.PaddingProperty, new TemplateBinding(TemplatedControl.PaddingProperty).ProvideValue());
 
                 var grid = new Grid();
                 ((ISupportInitialize)grid).BeginInit();
                 rootBorder.Child = grid;
                 ctx.PushParent(grid);
-                var columnDefinitions_1 = new ColumnDefinitions();
-                columnDefinitions_1.Capacity = 2;
-                columnDefinitions_1.Add(new ColumnDefinition(new GridLength(1d, GridUnitType.Star)));
-                columnDefinitions_1.Add(new ColumnDefinition(new GridLength(0d, GridUnitType.Auto)));
-                grid.ColumnDefinitions = columnDefinitions_1;
+                var columns = new ColumnDefinitions();
+                columns.Capacity = 2;
+                columns.Add(new ColumnDefinition(new GridLength(1d, GridUnitType.Star)));
+                columns.Add(new ColumnDefinition(new GridLength(0d, GridUnitType.Auto)));
+                grid.ColumnDefinitions = columns;
                 grid.SetValue(Grid.ColumnSpacingProperty, 8d, BindingPriority.Template);
-                var rowDefinitions_1 = new RowDefinitions();
-                rowDefinitions_1.Capacity = 2;
-                rowDefinitions_1.Add(new RowDefinition(new GridLength(0d, GridUnitType.Auto)));
-                rowDefinitions_1.Add(new RowDefinition(new GridLength(0d, GridUnitType.Auto)));
-                grid.RowDefinitions = rowDefinitions_1;
+                var rows = new RowDefinitions();
+                rows.Capacity = 2;
+                rows.Add(new RowDefinition(new GridLength(0d, GridUnitType.Auto)));
+                rows.Add(new RowDefinition(new GridLength(0d, GridUnitType.Auto)));
+                grid.RowDefinitions = rows;
                 grid.SetValue(Grid.RowSpacingProperty, 2d, BindingPriority.Template);
 
                 var title = new TextBlock();
@@ -153,11 +153,11 @@ namespace CompiledAvaloniaXaml
                 ctx.AvaloniaNameScope.Register("PART_Title", title);
                 title.SetValue(TextBlock.FontSizeProperty, 14d, BindingPriority.Template);
                 title.SetValue(TextBlock.FontWeightProperty, FontWeight.SemiBold, BindingPriority.Template);
-                var dynamicResourceExtension_1 = new DynamicResourceExtension((object)"PeldevioBrushTextPrimary");
+                var titleBrushResource = new DynamicResourceExtension("PeldevioBrushTextPrimary");
                 ctx.ProvideTargetProperty = TextBlock.ForegroundProperty;
-                var bindingBase_1 = dynamicResourceExtension_1.ProvideValue(ctx);
+                var titleBrushBinding = titleBrushResource.ProvideValue(ctx);
                 ctx.ProvideTargetProperty = null;
-                ((AvaloniaObject)title).Bind((AvaloniaProperty)TextBlock.ForegroundProperty, bindingBase_1);
+                title.Bind(TextBlock.ForegroundProperty, titleBrushBinding);
                 title.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
                 ctx.PopParent();
                 ((ISupportInitialize)title).EndInit();
@@ -168,7 +168,7 @@ namespace CompiledAvaloniaXaml
                 headerActions.Name = "PART_HeaderActions";
                 ctx.AvaloniaNameScope.Register("PART_HeaderActions", headerActions);
                 headerActions.SetValue(Grid.ColumnProperty, 1, BindingPriority.Template);
-                ((AvaloniaObject)headerActions).Bind((AvaloniaProperty)ContentPresenter.ContentProperty, new TemplateBinding(SolleVo.UiKit.Avalonia.Controls.PeldevioSectionHeader.HeaderActionsProperty).ProvideValue());
+                headerActions.Bind(ContentPresenter.ContentProperty, new TemplateBinding(SolleVo.UiKit.Avalonia.Controls.PeldevioSectionHeader.HeaderActionsProperty).ProvideValue());
                 headerActions.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
                 ((ISupportInitialize)headerActions).EndInit();
 
@@ -180,11 +180,11 @@ namespace CompiledAvaloniaXaml
                 ctx.AvaloniaNameScope.Register("PART_Description", description);
                 description.SetValue(Grid.RowProperty, 1, BindingPriority.Template);
                 description.SetValue(TextBlock.FontSizeProperty, 12d, BindingPriority.Template);
-                var dynamicResourceExtension_2 = new DynamicResourceExtension((object)"PeldevioBrushTextMuted");
+                var descriptionBrushResource = new DynamicResourceExtension("PeldevioBrushTextMuted");
                 ctx.ProvideTargetProperty = TextBlock.ForegroundProperty;
-                var bindingBase_2 = dynamicResourceExtension_2.ProvideValue(ctx);
+                var descriptionBrushBinding = descriptionBrushResource.ProvideValue(ctx);
                 ctx.ProvideTargetProperty = null;
-                ((AvaloniaObject)description).Bind((AvaloniaProperty)TextBlock.ForegroundProperty, bindingBase_2);
+                description.Bind(TextBlock.ForegroundProperty, descriptionBrushBinding);
                 description.SetValue(TextBlock.TextWrappingProperty, TextWrapping.Wrap, BindingPriority.Template);
                 description.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
                 ctx.PopParent();
@@ -193,8 +193,8 @@ namespace CompiledAvaloniaXaml
                 ctx.PopParent();
                 ((ISupportInitialize)grid).EndInit();
                 ctx.PopParent();
-                ((global::System.ComponentModel.ISupportInitialize)(obj_1)).EndInit();
-                return obj_1;
+                ((ISupportInitialize)root).EndInit();
+                return root;
             }
         }
     }

@@ -143,7 +143,7 @@ namespace CompiledAvaloniaXaml
                 headerActions.Name = "PART_HeaderActions";
                 nameScope?.Register("PART_HeaderActions", headerActions);
                 headerActions.SetValue(Grid.ColumnProperty, 1, BindingPriority.Template);
-                headerActions.Bind(ContentPresenter.ContentProperty, new TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioFormHeader.HeaderActionsProperty));
+                headerActions.Bind(ContentPresenter.ContentProperty, new TemplateBinding(SolleVo.UiKit.Avalonia.Controls.PeldevioFormHeader.HeaderActionsProperty));
                 headerActions.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
                 headerActions.EndInit();
 

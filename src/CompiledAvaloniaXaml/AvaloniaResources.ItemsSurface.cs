@@ -20,8 +20,8 @@ namespace CompiledAvaloniaXaml {
                         ((global::System.ComponentModel.ISupportInitialize)surface).BeginInit();
                         ((global::Avalonia.StyledElement)surface).Name = "PART_Surface";
                         context.AvaloniaNameScope.Register("PART_Surface", surface);
-                        ((global::Avalonia.AvaloniaObject)surface).SetValue(global::Avalonia.Controls.Border.BackgroundProperty, (global::Avalonia.Media.IBrush)new global::Avalonia.Media.Immutable.ImmutableSolidColorBrush(16777215), global::Avalonia.Data.BindingPriority.Template);
-                        ((global::Avalonia.AvaloniaObject)surface).SetValue(global::Avalonia.Controls.Border.BorderBrushProperty, (global::Avalonia.Media.IBrush)new global::Avalonia.Media.Immutable.ImmutableSolidColorBrush(16777215), global::Avalonia.Data.BindingPriority.Template);
+                        ((global::Avalonia.AvaloniaObject)surface).SetValue(global::Avalonia.Controls.Border.BackgroundProperty, new global::Avalonia.Media.Immutable.ImmutableSolidColorBrush(16777215), global::Avalonia.Data.BindingPriority.Template);
+                        ((global::Avalonia.AvaloniaObject)surface).SetValue(global::Avalonia.Controls.Border.BorderBrushProperty, new global::Avalonia.Media.Immutable.ImmutableSolidColorBrush(16777215), global::Avalonia.Data.BindingPriority.Template);
                         ((global::Avalonia.AvaloniaObject)surface).SetValue(global::Avalonia.Controls.Border.BorderThicknessProperty, new global::Avalonia.Thickness(0D, 0D, 0D, 0D), global::Avalonia.Data.BindingPriority.Template);
                         ((global::Avalonia.AvaloniaObject)surface).SetValue(global::Avalonia.Controls.Border.CornerRadiusProperty, new global::Avalonia.CornerRadius(0D, 0D, 0D, 0D), global::Avalonia.Data.BindingPriority.Template);
                         ((global::Avalonia.AvaloniaObject)surface).SetValue(global::Avalonia.Controls.Decorator.PaddingProperty, new global::Avalonia.Thickness(0D, 0D, 0D, 0D), global::Avalonia.Data.BindingPriority.Template);

@@ -61,7 +61,7 @@ namespace CompiledAvaloniaXaml
 				context.PushParent(title);
 				title.Name = "PART_Title";
 				context.AvaloniaNameScope.Register("PART_Title", title);
-				title.Bind((global::Avalonia.AvaloniaProperty)global::Avalonia.Controls.TextBlock.TextProperty, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioNavigationFavorites.TitleProperty).ProvideValue());
+				title.Bind(global::Avalonia.Controls.TextBlock.TextProperty, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioNavigationFavorites.TitleProperty).ProvideValue());
 				title.SetValue(global::Avalonia.Controls.TextBlock.FontSizeProperty, 12.0, global::Avalonia.Data.BindingPriority.Template);
 				title.SetValue(global::Avalonia.Controls.TextBlock.FontWeightProperty, global::Avalonia.Media.FontWeight.SemiBold, global::Avalonia.Data.BindingPriority.Template);
 				BindResource(title, global::Avalonia.Controls.TextBlock.ForegroundProperty, "PeldevioBrushTextHeading");
@@ -75,7 +75,7 @@ namespace CompiledAvaloniaXaml
 				context.PushParent(description);
 				description.Name = "PART_Description";
 				context.AvaloniaNameScope.Register("PART_Description", description);
-				description.Bind((global::Avalonia.AvaloniaProperty)global::Avalonia.Controls.TextBlock.TextProperty, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioNavigationFavorites.DescriptionProperty).ProvideValue());
+				description.Bind(global::Avalonia.Controls.TextBlock.TextProperty, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioNavigationFavorites.DescriptionProperty).ProvideValue());
 				description.SetValue(global::Avalonia.Controls.TextBlock.FontSizeProperty, 11.0, global::Avalonia.Data.BindingPriority.Template);
 				BindResource(description, global::Avalonia.Controls.TextBlock.ForegroundProperty, "PeldevioBrushTextMuted");
 				description.SetValue(global::Avalonia.Controls.TextBlock.TextWrappingProperty, global::Avalonia.Media.TextWrapping.Wrap, global::Avalonia.Data.BindingPriority.Template);
@@ -104,7 +104,7 @@ namespace CompiledAvaloniaXaml
 				content.Children.Add(itemsPresenter);
 				itemsPresenter.Name = "PART_ItemsPresenter";
 				context.AvaloniaNameScope.Register("PART_ItemsPresenter", itemsPresenter);
-				itemsPresenter.Bind((global::Avalonia.AvaloniaProperty)global::Avalonia.Controls.Presenters.ItemsPresenter.ItemsPanelProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ItemsControl.ItemsPanelProperty).ProvideValue());
+				itemsPresenter.Bind(global::Avalonia.Controls.Presenters.ItemsPresenter.ItemsPanelProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ItemsControl.ItemsPanelProperty).ProvideValue());
 				((global::System.ComponentModel.ISupportInitialize)itemsPresenter).EndInit();
 
 				var emptyState = new global::Avalonia.Controls.Border();
@@ -124,7 +124,7 @@ namespace CompiledAvaloniaXaml
 				((global::System.ComponentModel.ISupportInitialize)emptyText).BeginInit();
 				emptyState.Child = emptyText;
 				context.PushParent(emptyText);
-				emptyText.Bind((global::Avalonia.AvaloniaProperty)global::Avalonia.Controls.TextBlock.TextProperty, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioNavigationFavorites.EmptyTextProperty).ProvideValue());
+				emptyText.Bind(global::Avalonia.Controls.TextBlock.TextProperty, new global::Avalonia.Data.TemplateBinding(global::SolleVo.UiKit.Avalonia.Controls.PeldevioNavigationFavorites.EmptyTextProperty).ProvideValue());
 				emptyText.SetValue(global::Avalonia.Controls.TextBlock.FontSizeProperty, 11.0, global::Avalonia.Data.BindingPriority.Template);
 				BindResource(emptyText, global::Avalonia.Controls.TextBlock.ForegroundProperty, "PeldevioBrushTextMuted");
 				emptyText.SetValue(global::Avalonia.Controls.TextBlock.TextWrappingProperty, global::Avalonia.Media.TextWrapping.Wrap, global::Avalonia.Data.BindingPriority.Template);

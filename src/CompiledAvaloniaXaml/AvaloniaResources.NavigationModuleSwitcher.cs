@@ -43,8 +43,8 @@ namespace CompiledAvaloniaXaml
                 ctx.PushParent(headerButton);
                 headerButton.Name = "PART_HeaderButton";
                 ctx.AvaloniaNameScope.Register("PART_HeaderButton", headerButton);
-                headerButton.SetValue(TemplatedControl.BackgroundProperty, (IBrush)new ImmutableSolidColorBrush(0x00FFFFFFu), BindingPriority.Template);
-                headerButton.SetValue(TemplatedControl.BorderBrushProperty, (IBrush)new ImmutableSolidColorBrush(0x00FFFFFFu), BindingPriority.Template);
+                headerButton.SetValue(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(0x00FFFFFFu), BindingPriority.Template);
+                headerButton.SetValue(TemplatedControl.BorderBrushProperty, new ImmutableSolidColorBrush(0x00FFFFFFu), BindingPriority.Template);
                 headerButton.SetValue(TemplatedControl.BorderThicknessProperty, new Thickness(0, 0, 0, 0), BindingPriority.Template);
                 headerButton.SetValue(TemplatedControl.PaddingProperty, new Thickness(8, 8, 8, 8), BindingPriority.Template);
                 headerButton.SetValue(ContentControl.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch, BindingPriority.Template);
@@ -72,7 +72,7 @@ namespace CompiledAvaloniaXaml
                 ctx.PushParent(moduleText);
                 moduleText.Name = "PART_CurrentModuleText";
                 ctx.AvaloniaNameScope.Register("PART_CurrentModuleText", moduleText);
-                moduleText.Bind((AvaloniaProperty)TextBlock.TextProperty, new TemplateBinding((AvaloniaProperty)PeldevioNavigationModuleSwitcher.CurrentModuleTextProperty).ProvideValue());
+                moduleText.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioNavigationModuleSwitcher.CurrentModuleTextProperty).ProvideValue());
                 moduleText.SetValue(TextBlock.FontSizeProperty, 13d, BindingPriority.Template);
                 moduleText.SetValue(TextBlock.FontWeightProperty, FontWeight.SemiBold, BindingPriority.Template);
                 BindDynamicResource(ctx, moduleText, TextBlock.ForegroundProperty, "PeldevioBrushTextHeading");
@@ -86,7 +86,7 @@ namespace CompiledAvaloniaXaml
                 ctx.PushParent(moduleDescription);
                 moduleDescription.Name = "PART_CurrentModuleDescription";
                 ctx.AvaloniaNameScope.Register("PART_CurrentModuleDescription", moduleDescription);
-                moduleDescription.Bind((AvaloniaProperty)TextBlock.TextProperty, new TemplateBinding((AvaloniaProperty)PeldevioNavigationModuleSwitcher.CurrentModuleDescriptionProperty).ProvideValue());
+                moduleDescription.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioNavigationModuleSwitcher.CurrentModuleDescriptionProperty).ProvideValue());
                 moduleDescription.SetValue(TextBlock.FontSizeProperty, 11d, BindingPriority.Template);
                 BindDynamicResource(ctx, moduleDescription, TextBlock.ForegroundProperty, "PeldevioBrushTextMuted");
                 moduleDescription.SetValue(TextBlock.TextWrappingProperty, TextWrapping.Wrap, BindingPriority.Template);
@@ -122,7 +122,7 @@ namespace CompiledAvaloniaXaml
                 layoutPanel.Children.Add(itemsPresenter);
                 itemsPresenter.Name = "PART_ItemsPresenter";
                 ctx.AvaloniaNameScope.Register("PART_ItemsPresenter", itemsPresenter);
-                itemsPresenter.Bind((AvaloniaProperty)ItemsPresenter.ItemsPanelProperty, new TemplateBinding((AvaloniaProperty)ItemsControl.ItemsPanelProperty).ProvideValue());
+                itemsPresenter.Bind(ItemsPresenter.ItemsPanelProperty, new TemplateBinding(ItemsControl.ItemsPanelProperty).ProvideValue());
                 itemsPresenter.EndInit();
 
                 var emptyState = new Border();
@@ -130,7 +130,7 @@ namespace CompiledAvaloniaXaml
                 layoutPanel.Children.Add(emptyState);
                 emptyState.Name = "PART_EmptyState";
                 ctx.AvaloniaNameScope.Register("PART_EmptyState", emptyState);
-                emptyState.SetValue(Border.BackgroundProperty, (IBrush)new ImmutableSolidColorBrush(0x00FFFFFFu), BindingPriority.Template);
+                emptyState.SetValue(Border.BackgroundProperty, new ImmutableSolidColorBrush(0x00FFFFFFu), BindingPriority.Template);
                 emptyState.SetValue(Decorator.PaddingProperty, new Thickness(8, 8, 8, 8), BindingPriority.Template);
                 emptyState.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Template);
                 emptyState.EndInit();
@@ -150,7 +150,7 @@ namespace CompiledAvaloniaXaml
                 var rootBorder = (Border)root;
                 rootBorder.BeginInit();
                 ctx.PushParent(rootBorder);
-                rootBorder.Bind((AvaloniaProperty)Border.BackgroundProperty, new TemplateBinding((AvaloniaProperty)TemplatedControl.BackgroundProperty).ProvideValue());
+                rootBorder.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty).ProvideValue());
                 BindDynamicResource(ctx, rootBorder, Border.BorderBrushProperty, "PeldevioNavigationPaneBorder");
                 rootBorder.SetValue(Border.BorderThicknessProperty, new Thickness(0, 0, 1, 0), BindingPriority.Template);
 
@@ -159,7 +159,7 @@ namespace CompiledAvaloniaXaml
                 rootBorder.Child = contentPresenter;
                 contentPresenter.Name = "PART_Content";
                 ctx.AvaloniaNameScope.Register("PART_Content", contentPresenter);
-                contentPresenter.Bind((AvaloniaProperty)ContentPresenter.ContentProperty, new TemplateBinding((AvaloniaProperty)ContentControl.ContentProperty).ProvideValue());
+                contentPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty).ProvideValue());
                 contentPresenter.EndInit();
 
                 ctx.PopParent();

@@ -45,7 +45,7 @@ namespace CompiledAvaloniaXaml
                 iconPresenter.SetValue(global::Avalonia.Controls.Presenters.ContentPresenter.FontSizeProperty, 16.0, global::Avalonia.Data.BindingPriority.Template);
                 var iconFontResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("FluentSystemIcons");
                 context.ProvideTargetProperty = global::Avalonia.Controls.Presenters.ContentPresenter.FontFamilyProperty;
-                var iconFontBinding = (global::Avalonia.Data.BindingBase)iconFontResource.ProvideValue(context);
+                var iconFontBinding = iconFontResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 iconPresenter.Bind(global::Avalonia.Controls.Presenters.ContentPresenter.FontFamilyProperty, iconFontBinding);
                 context.PopParent();
@@ -60,7 +60,7 @@ namespace CompiledAvaloniaXaml
                 labelText.SetValue(global::Avalonia.Controls.TextBlock.FontSizeProperty, 12.0, global::Avalonia.Data.BindingPriority.Template);
                 var labelBrushResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("PeldevioBrushTextPrimary");
                 context.ProvideTargetProperty = global::Avalonia.Controls.TextBlock.ForegroundProperty;
-                var labelBrushBinding = (global::Avalonia.Data.BindingBase)labelBrushResource.ProvideValue(context);
+                var labelBrushBinding = labelBrushResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 labelText.Bind(global::Avalonia.Controls.TextBlock.ForegroundProperty, labelBrushBinding);
                 labelText.SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Center, global::Avalonia.Data.BindingPriority.Template);
@@ -110,7 +110,7 @@ namespace CompiledAvaloniaXaml
                 iconPresenter.SetValue(global::Avalonia.Controls.Presenters.ContentPresenter.FontSizeProperty, 16.0, global::Avalonia.Data.BindingPriority.Template);
                 var iconFontResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("FluentSystemIcons");
                 context.ProvideTargetProperty = global::Avalonia.Controls.Presenters.ContentPresenter.FontFamilyProperty;
-                var iconFontBinding = (global::Avalonia.Data.BindingBase)iconFontResource.ProvideValue(context);
+                var iconFontBinding = iconFontResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 iconPresenter.Bind(global::Avalonia.Controls.Presenters.ContentPresenter.FontFamilyProperty, iconFontBinding);
                 context.PopParent();
@@ -125,7 +125,7 @@ namespace CompiledAvaloniaXaml
                 labelText.SetValue(global::Avalonia.Controls.TextBlock.FontSizeProperty, 12.0, global::Avalonia.Data.BindingPriority.Template);
                 var labelBrushResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("PeldevioBrushTextPrimary");
                 context.ProvideTargetProperty = global::Avalonia.Controls.TextBlock.ForegroundProperty;
-                var labelBrushBinding = (global::Avalonia.Data.BindingBase)labelBrushResource.ProvideValue(context);
+                var labelBrushBinding = labelBrushResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 labelText.Bind(global::Avalonia.Controls.TextBlock.ForegroundProperty, labelBrushBinding);
                 labelText.SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Center, global::Avalonia.Data.BindingPriority.Template);
@@ -141,7 +141,7 @@ namespace CompiledAvaloniaXaml
                 arrowText.SetValue(global::Avalonia.Controls.TextBlock.FontSizeProperty, 8.0, global::Avalonia.Data.BindingPriority.Template);
                 var arrowBrushResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("PeldevioBrushTextSecondary");
                 context.ProvideTargetProperty = global::Avalonia.Controls.TextBlock.ForegroundProperty;
-                var arrowBrushBinding = (global::Avalonia.Data.BindingBase)arrowBrushResource.ProvideValue(context);
+                var arrowBrushBinding = arrowBrushResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 arrowText.Bind(global::Avalonia.Controls.TextBlock.ForegroundProperty, arrowBrushBinding);
                 arrowText.SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Center, global::Avalonia.Data.BindingPriority.Template);

@@ -17,12 +17,12 @@ namespace CompiledAvaloniaXaml
     {
         private partial class XamlClosure_4
         {
-            public static unsafe object Build_424(IServiceProvider a)
+            public static unsafe object Build_424(IServiceProvider serviceProvider)
             {
-                var b = CreateContext(a);
+                var context = CreateContext(serviceProvider);
 
                 var root = new Border();
-                b.IntermediateRoot = root;
+                context.IntermediateRoot = root;
                 root.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty).ProvideValue());
                 root.Bind(Border.BorderBrushProperty, new TemplateBinding(TemplatedControl.BorderBrushProperty).ProvideValue());
                 root.Bind(Border.BorderThicknessProperty, new TemplateBinding(TemplatedControl.BorderThicknessProperty).ProvideValue());
@@ -37,7 +37,7 @@ namespace CompiledAvaloniaXaml
                 var header = new Border();
                 contentPanel.Children.Add(header);
                 header.Name = "PART_Header";
-                b.AvaloniaNameScope.Register("PART_Header", header);
+                context.AvaloniaNameScope.Register("PART_Header", header);
                 header.SetValue(Layoutable.MarginProperty, new Thickness(0d, 0d, 0d, 12d), BindingPriority.Style);
                 header.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Style);
 
@@ -56,7 +56,7 @@ namespace CompiledAvaloniaXaml
                 var title = new TextBlock();
                 headerText.Children.Add(title);
                 title.Name = "PART_Title";
-                b.AvaloniaNameScope.Register("PART_Title", title);
+                context.AvaloniaNameScope.Register("PART_Title", title);
                 title.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioTransactionSummary.TitleProperty).ProvideValue());
                 title.SetValue(TextBlock.FontSizeProperty, 16d, BindingPriority.Style);
                 title.SetValue(TextBlock.FontWeightProperty, FontWeight.Bold, BindingPriority.Style);
@@ -65,7 +65,7 @@ namespace CompiledAvaloniaXaml
                 var description = new TextBlock();
                 headerText.Children.Add(description);
                 description.Name = "PART_Description";
-                b.AvaloniaNameScope.Register("PART_Description", description);
+                context.AvaloniaNameScope.Register("PART_Description", description);
                 description.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioTransactionSummary.DescriptionProperty).ProvideValue());
                 description.SetValue(TextBlock.FontSizeProperty, 13d, BindingPriority.Style);
                 description.Bind(TextBlock.ForegroundProperty, description.GetResourceObservable("PeldevioBrushTextMuted"));
@@ -74,7 +74,7 @@ namespace CompiledAvaloniaXaml
                 var headerActions = new ContentPresenter();
                 headerGrid.Children.Add(headerActions);
                 headerActions.Name = "PART_HeaderActions";
-                b.AvaloniaNameScope.Register("PART_HeaderActions", headerActions);
+                context.AvaloniaNameScope.Register("PART_HeaderActions", headerActions);
                 headerActions.SetValue(Grid.ColumnProperty, 1, BindingPriority.Style);
                 headerActions.Bind(ContentPresenter.ContentProperty, new TemplateBinding(PeldevioTransactionSummary.HeaderActionsProperty).ProvideValue());
                 headerActions.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Style);
@@ -86,14 +86,14 @@ namespace CompiledAvaloniaXaml
                 itemsHost.SetValue(ItemsControl.ItemTemplateProperty, new DataTemplate
                 {
                     DataType = typeof(PeldevioTransactionItem),
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<IServiceProvider, object>)&Build_434, b)
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<Control>((nint)(delegate*<IServiceProvider, object>)&Build_434, context)
                 }, BindingPriority.Style);
 
                 // Empty state
                 var empty = new Border();
                 contentPanel.Children.Add(empty);
                 empty.Name = "PART_Empty";
-                b.AvaloniaNameScope.Register("PART_Empty", empty);
+                context.AvaloniaNameScope.Register("PART_Empty", empty);
                 empty.SetValue(Layoutable.MarginProperty, new Thickness(0d, 16d, 0d, 0d), BindingPriority.Style);
                 empty.SetValue(Decorator.PaddingProperty, new Thickness(24d, 24d, 24d, 24d), BindingPriority.Style);
                 empty.SetValue(Border.CornerRadiusProperty, new CornerRadius(8d, 8d, 8d, 8d), BindingPriority.Style);
@@ -111,7 +111,7 @@ namespace CompiledAvaloniaXaml
                 var total = new Border();
                 contentPanel.Children.Add(total);
                 total.Name = "PART_Total";
-                b.AvaloniaNameScope.Register("PART_Total", total);
+                context.AvaloniaNameScope.Register("PART_Total", total);
                 total.SetValue(Layoutable.MarginProperty, new Thickness(0d, 8d, 0d, 0d), BindingPriority.Style);
                 total.SetValue(Decorator.PaddingProperty, new Thickness(0d, 10d, 0d, 0d), BindingPriority.Style);
                 total.SetValue(Visual.IsVisibleProperty, false, BindingPriority.Style);
@@ -134,7 +134,7 @@ namespace CompiledAvaloniaXaml
                 var totalAmount = new TextBlock();
                 totalGrid.Children.Add(totalAmount);
                 totalAmount.Name = "PART_TotalAmount";
-                b.AvaloniaNameScope.Register("PART_TotalAmount", totalAmount);
+                context.AvaloniaNameScope.Register("PART_TotalAmount", totalAmount);
                 totalAmount.SetValue(Grid.ColumnProperty, 1, BindingPriority.Style);
                 totalAmount.Bind(TextBlock.TextProperty, new TemplateBinding(PeldevioTransactionSummary.TotalAmountTextProperty).ProvideValue());
                 totalAmount.SetValue(TextBlock.FontSizeProperty, 14d, BindingPriority.Style);

@@ -131,7 +131,7 @@ public partial class UiKitStyles
             content.Name = "PART_Content";
             nameScope.Register("PART_Content", content);
             content.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
-            content.Bind(Visual.IsVisibleProperty, new TemplateBinding(ContentControl.ContentProperty) { Converter = global::Avalonia.Data.Converters.ObjectConverters.IsNotNull });
+            content.Bind(Visual.IsVisibleProperty, new TemplateBinding(ContentControl.ContentProperty) { Converter = Avalonia.Data.Converters.ObjectConverters.IsNotNull });
             ((System.ComponentModel.ISupportInitialize)content).EndInit();
             ((System.ComponentModel.ISupportInitialize)body).EndInit();
 
