@@ -3,7 +3,7 @@ using Avalonia.Media;
 namespace SolleVo.UiKit.Avalonia.Controls.Maps;
 
 /// <summary>
-/// MapControl용 연결선 항목을 나타냅니다.
+/// PeldevioMapControl용 연결선 항목을 나타냅니다.
 /// </summary>
 public sealed class PeldevioMapConnectionLine
 {

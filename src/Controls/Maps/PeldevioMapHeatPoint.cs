@@ -1,7 +1,7 @@
 namespace SolleVo.UiKit.Avalonia.Controls.Maps;
 
 /// <summary>
-/// MapControl용 히트맵 항목을 나타냅니다.
+/// PeldevioMapControl용 히트맵 항목을 나타냅니다.
 /// </summary>
 public sealed class PeldevioMapHeatPoint
 {

@@ -4,7 +4,7 @@ using Avalonia.Media;
 namespace SolleVo.UiKit.Avalonia.Controls.Maps;
 
 /// <summary>
-/// MapControl에서 렌더링하는 지역을 나타냅니다.
+/// PeldevioMapControl에서 렌더링하는 지역을 나타냅니다.
 /// </summary>
 public sealed class PeldevioMapRegion
 {
