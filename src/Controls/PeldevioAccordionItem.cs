@@ -580,7 +580,7 @@ public partial class PeldevioAccordionItem : ContentControl
 
     private PeldevioAccordion? FindAccordionHost()
     {
-        for (var current = Parent; current is not null; current = (current as StyledElement)?.Parent)
+        for (var current = Parent; current is not null; current = current.Parent)
         {
             if (current is PeldevioAccordion host)
                 return host;

@@ -10,7 +10,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
 {
     public partial class PeldevioCard : ContentControl
     {
-        private Control? TitleVisibleHost;
+        private Control? HeaderHost;
         private TextBlock? TitleText;
         private TextBlock? SubtitleText;
         private ContentPresenter? ActionPresenter;
@@ -24,8 +24,8 @@ namespace SolleVo.UiKit.Avalonia.Controls
 
         private void RefreshTitleLayoutVisibility()
         {
-            var headerPresenter = TitleVisibleHost;
-            if (headerPresenter == null)
+            var header = HeaderHost;
+            if (header == null)
             {
                 return;
             }
@@ -35,7 +35,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
             var hasActions = HeaderActions != null;
             var shouldShow = hasTitle || hasSubtitle || hasActions;
 
-            headerPresenter.IsVisible = shouldShow;
+            header.IsVisible = shouldShow;
             if (TitleText != null)
             {
                 TitleText.IsVisible = hasTitle;
@@ -53,7 +53,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
         protected override void OnApplyTemplate(global::Avalonia.Controls.Primitives.TemplateAppliedEventArgs e)
         {
             base.OnApplyTemplate(e);
-            TitleVisibleHost = e.NameScope.Find<Control>("PART_Header");
+            HeaderHost = e.NameScope.Find<Control>("PART_Header");
             TitleText = e.NameScope.Find<TextBlock>("PART_Title");
             SubtitleText = e.NameScope.Find<TextBlock>("PART_Subtitle");
             ActionPresenter = e.NameScope.Find<ContentPresenter>("PART_HeaderActions");

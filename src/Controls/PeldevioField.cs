@@ -13,7 +13,7 @@ using Avalonia.Styling;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
-/// <summary>AUTO riferimento Avalonia: ContentControl wrapper Field per UiKit.PeldevioField.</summary>
+/// <summary>ContentControl wrapper Field per UiKit.PeldevioField.</summary>
 public sealed class PeldevioField : ContentControl
 {
     public static readonly StyledProperty<string> LabelProperty = AvaloniaProperty.Register<PeldevioField, string>(nameof(Label));
@@ -64,14 +64,14 @@ public sealed class PeldevioField : ContentControl
     }
 }
 
-/// <summary>AUTO riferimento Avalonia: ControlTheme carta field (stile file theme PeldevioField.axaml).</summary>
+/// <summary>ControlTheme carta field (stile file theme PeldevioField.axaml).</summary>
 public sealed class PeldevioFieldTheme : ControlTheme
 {
     public PeldevioFieldTheme()
     {
         TargetType = typeof(PeldevioField);
         Setters.Add(
-            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<PeldevioField>((__, ___) =>
+            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<PeldevioField>((_, _) =>
             {
                 var border = new Border();
                 border.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
@@ -88,14 +88,14 @@ public sealed class PeldevioFieldTheme : ControlTheme
     }
 }
 
-/// <summary>AUTO riferimento Avalonia: ControlTheme fasce label, helper, errore (stile file theme PeldevioField.axaml).</summary>
+/// <summary>ControlTheme fasce label, helper, errore (stile file theme PeldevioField.axaml).</summary>
 public sealed class PeldevioFieldChromeTemplateControlTheme : ControlTheme
 {
     public PeldevioFieldChromeTemplateControlTheme()
     {
         TargetType = typeof(ContentControl);
         Setters.Add(
-            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ContentControl>((__, scope) =>
+            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ContentControl>((_, scope) =>
             {
                 var stack = new StackPanel { Spacing = 4 };
                 var labelRow = new StackPanel { Name = "PART_LabelRow", Orientation = Orientation.Horizontal, Spacing = 3 };

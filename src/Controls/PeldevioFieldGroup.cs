@@ -12,7 +12,7 @@ using Avalonia.Styling;
 
 namespace SolleVo.UiKit.Avalonia.Controls;
 
-/// <summary>AUTO riferimento Avalonia: ContentControl fieldset; contenuto = PeldevioField figli.</summary>
+/// <summary>ContentControl fieldset; contenuto = PeldevioField figli.</summary>
 public sealed class PeldevioFieldGroup : ContentControl
 {
     public static readonly StyledProperty<string?> TitleProperty = AvaloniaProperty.Register<PeldevioFieldGroup, string?>(nameof(Title));
@@ -31,14 +31,14 @@ public sealed class PeldevioFieldGroup : ContentControl
     }
 }
 
-/// <summary>AUTO riferimento Avalonia: ControlTheme fieldset peldevio (derivata da PeldevioFieldGroup.axaml).</summary>
+/// <summary>ControlTheme fieldset peldevio (derivata da PeldevioFieldGroup.axaml).</summary>
 public sealed class PeldevioFieldGroupTheme : ControlTheme
 {
     public PeldevioFieldGroupTheme()
     {
         TargetType = typeof(PeldevioFieldGroup);
         Setters.Add(
-            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<PeldevioFieldGroup>((__, scope) =>
+            new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<PeldevioFieldGroup>((_, scope) =>
             {
                 var stack = new StackPanel { Spacing = 8 };
                 var header = new StackPanel { Name = "PART_Header", Spacing = 4 };

@@ -74,7 +74,7 @@ internal static class PeldevioGridVisualSettings
         if (orderedCells.Count == 0) return;
         for (var i = 0; i < orderedCells.Count; i++)
         {
-            var cell          = (TemplatedControl)orderedCells[i];
+            var cell          = orderedCells[i];
             var isLastVisible = i == orderedCells.Count - 1;
             cell.BorderBrush      = verticalLineBrush;
             cell.BorderThickness  = new Thickness(0, 0, showVerticalLines && !isLastVisible ? 1 : 0, 0);
@@ -95,7 +95,7 @@ internal static class PeldevioGridVisualSettings
 
         for (var i = 0; i < headers.Count; i++)
         {
-            var header        = (TemplatedControl)headers[i].Header;
+            var header        = headers[i].Header;
             var isLastVisible = i == headers.Count - 1;
             header.BorderBrush     = verticalLineBrush;
             header.BorderThickness = new Thickness(0, 0, showVerticalLines && !isLastVisible ? 1 : 0, 1);

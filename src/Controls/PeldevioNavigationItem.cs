@@ -309,7 +309,7 @@ public class PeldevioNavigationItem : Button
             return new TextBlock
             {
                   Text = glyph,
-                  FontFamily = FluentIconGlyphs.TryResolve(resolvedIconKey, out _) ? (FontFamily)FluentIconGlyphs.FontFamily : FontFamily.Default,
+                  FontFamily = FluentIconGlyphs.TryResolve(resolvedIconKey, out _) ? FluentIconGlyphs.FontFamily : FontFamily.Default,
                   FontSize = fontSize,
                   HorizontalAlignment = HorizontalAlignment.Center,
                   VerticalAlignment = VerticalAlignment.Center,

@@ -9,9 +9,6 @@ using Avalonia.Interactivity;
 using Avalonia.Layout;
 using Avalonia.Media;
 
-using IAControl = Avalonia.Controls.Control;
-using IAPanel = Avalonia.Controls.Panel;
-
 namespace SolleVo.UiKit.Avalonia.Controls;
 
 public class PeldevioReportViewer : ContentControl
@@ -590,7 +587,7 @@ public class PeldevioReportViewer : ContentControl
         Classes.Set("has-error", showError);
     }
 
-    private IAControl BuildEmptyState()
+    private Control BuildEmptyState()
     {
         var panel = new StackPanel
         {
@@ -735,7 +732,7 @@ public class PeldevioReportViewer : ContentControl
 
     private static void DetachFromParent(object? content)
     {
-        if (content is not IAControl control)
+        if (content is not Control control)
         {
             return;
         }
@@ -745,7 +742,7 @@ public class PeldevioReportViewer : ContentControl
         {
             contentControl.Content = null;
         }
-        else if (parent is IAPanel panel && panel.Children.Contains(control))
+        else if (parent is Panel panel && panel.Children.Contains(control))
         {
             panel.Children.Remove(control);
         }

@@ -439,14 +439,14 @@ public class PeldevioSplitButton : ContentControl
         };
     }
 
-    private TextBlock CreateGlyph(string iconKey, double size)
+    private TextBlock CreateGlyph(string glyph, double size)
     {
         return new TextBlock
         {
-            Text = iconKey,
-            FontFamily = iconKey == "..." ? FontFamily.Default : FluentIconGlyphs.FontFamily,
+            Text = glyph,
+            FontFamily = glyph == "..." ? FontFamily.Default : FluentIconGlyphs.FontFamily,
             FontSize = size,
-            FontWeight = iconKey == "..." ? FontWeight.Bold : FontWeight.Normal,
+            FontWeight = glyph == "..." ? FontWeight.Bold : FontWeight.Normal,
             VerticalAlignment = global::Avalonia.Layout.VerticalAlignment.Center,
             [!TextBlock.ForegroundProperty] = _primaryActionButton[!TemplatedControl.ForegroundProperty]
         };
@@ -552,11 +552,11 @@ public class PeldevioSplitButton : ContentControl
         };
     }
 
-    private static TextBlock CreateMenuGlyph(string iconKey)
+    private static TextBlock CreateMenuGlyph(string glyph)
     {
         return new TextBlock
         {
-            Text = iconKey,
+            Text = glyph,
             FontFamily = FluentIconGlyphs.FontFamily,
             FontSize = 16,
             VerticalAlignment = global::Avalonia.Layout.VerticalAlignment.Center

@@ -427,7 +427,7 @@ public class PeldevioSplitView : ContentControl
         }
 
         _treeBuilt = true;
-        var isVertical = Orientation == Orientation.Horizontal;
+        var isHorizontal = Orientation == Orientation.Horizontal;
 
         _primaryLabel = new TextBlock
         {
@@ -440,10 +440,10 @@ public class PeldevioSplitView : ContentControl
 
         _primaryHost = new ContentControl
         {
-            MinWidth = isVertical ? 0 : MinPrimarySize,
-            MinHeight = isVertical ? MinPrimarySize : 0,
-            MaxWidth = isVertical ? double.PositiveInfinity : MaxPrimarySize ?? double.PositiveInfinity,
-            MaxHeight = isVertical ? MaxPrimarySize ?? double.PositiveInfinity : double.PositiveInfinity,
+            MinWidth = isHorizontal ? 0 : MinPrimarySize,
+            MinHeight = isHorizontal ? MinPrimarySize : 0,
+            MaxWidth = isHorizontal ? double.PositiveInfinity : MaxPrimarySize ?? double.PositiveInfinity,
+            MaxHeight = isHorizontal ? MaxPrimarySize ?? double.PositiveInfinity : double.PositiveInfinity,
             HorizontalContentAlignment = HorizontalAlignment.Stretch,
             Content = PrimaryContent
         };
@@ -466,10 +466,10 @@ public class PeldevioSplitView : ContentControl
 
         _secondaryHost = new ContentControl
         {
-            MinWidth = isVertical ? 0 : MinSecondarySize,
-            MinHeight = isVertical ? MinSecondarySize : 0,
-            MaxWidth = isVertical ? double.PositiveInfinity : MaxSecondarySize ?? double.PositiveInfinity,
-            MaxHeight = isVertical ? MaxSecondarySize ?? double.PositiveInfinity : double.PositiveInfinity,
+            MinWidth = isHorizontal ? 0 : MinSecondarySize,
+            MinHeight = isHorizontal ? MinSecondarySize : 0,
+            MaxWidth = isHorizontal ? double.PositiveInfinity : MaxSecondarySize ?? double.PositiveInfinity,
+            MaxHeight = isHorizontal ? MaxSecondarySize ?? double.PositiveInfinity : double.PositiveInfinity,
             HorizontalContentAlignment = HorizontalAlignment.Stretch,
             Content = SecondaryContent
         };
@@ -514,7 +514,7 @@ public class PeldevioSplitView : ContentControl
 
         _splitter = new Border
         {
-            Cursor = new Cursor(isVertical ? StandardCursorType.SizeNorthSouth : StandardCursorType.SizeWestEast),
+            Cursor = new Cursor(isHorizontal ? StandardCursorType.SizeNorthSouth : StandardCursorType.SizeWestEast),
             Background = Brushes.Transparent,
             Child = _chrome
         };
@@ -564,11 +564,11 @@ public class PeldevioSplitView : ContentControl
             return;
         }
 
-        var isVertical = Orientation == Orientation.Horizontal;
+        var isHorizontal = Orientation == Orientation.Horizontal;
         var primary = NormalizeGridSize(PrimarySize);
         var secondary = NormalizeGridSize(SecondarySize);
 
-        if (isVertical)
+        if (isHorizontal)
         {
             _grid.RowDefinitions = new RowDefinitions($"{primary},Auto,{secondary}");
             _grid.ColumnDefinitions = new ColumnDefinitions("*");
@@ -583,10 +583,10 @@ public class PeldevioSplitView : ContentControl
         {
             Grid.SetRow(_primaryWrapper, 0);
             Grid.SetColumn(_primaryWrapper, 0);
-            Grid.SetRow(_secondaryWrapper, isVertical ? 2 : 0);
-            Grid.SetColumn(_secondaryWrapper, isVertical ? 0 : 2);
-            Grid.SetRow(_splitter, isVertical ? 1 : 0);
-            Grid.SetColumn(_splitter, isVertical ? 0 : 1);
+            Grid.SetRow(_secondaryWrapper, isHorizontal ? 2 : 0);
+            Grid.SetColumn(_secondaryWrapper, isHorizontal ? 0 : 2);
+            Grid.SetRow(_splitter, isHorizontal ? 1 : 0);
+            Grid.SetColumn(_splitter, isHorizontal ? 0 : 1);
         }
     }
 
@@ -597,11 +597,11 @@ public class PeldevioSplitView : ContentControl
             return;
         }
 
-        var isVertical = Orientation == Orientation.Horizontal;
+        var isHorizontal = Orientation == Orientation.Horizontal;
         var primary = NormalizeGridSize(PrimarySize);
         var secondary = NormalizeGridSize(SecondarySize);
 
-        if (isVertical)
+        if (isHorizontal)
         {
             _grid.RowDefinitions = new RowDefinitions($"{primary},Auto,{secondary}");
             return;
@@ -617,9 +617,9 @@ public class PeldevioSplitView : ContentControl
             return;
         }
 
-        var isVertical = Orientation == Orientation.Horizontal;
+        var isHorizontal = Orientation == Orientation.Horizontal;
 
-        _splitter.Cursor = new Cursor(isVertical ? StandardCursorType.SizeNorthSouth : StandardCursorType.SizeWestEast);
+        _splitter.Cursor = new Cursor(isHorizontal ? StandardCursorType.SizeNorthSouth : StandardCursorType.SizeWestEast);
 
         UpdateGridDefinitions();
         UpdateSplitterSizes();
@@ -633,15 +633,15 @@ public class PeldevioSplitView : ContentControl
             return;
         }
 
-        var isVertical = Orientation == Orientation.Horizontal;
-        _splitter.Width = isVertical ? double.NaN : SplitterThickness;
-        _splitter.Height = isVertical ? SplitterThickness : double.NaN;
-        _splitterLine.Width = isVertical ? double.NaN : VisibleSplitterLineThickness;
-        _splitterLine.Height = isVertical ? VisibleSplitterLineThickness : double.NaN;
+        var isHorizontal = Orientation == Orientation.Horizontal;
+        _splitter.Width = isHorizontal ? double.NaN : SplitterThickness;
+        _splitter.Height = isHorizontal ? SplitterThickness : double.NaN;
+        _splitterLine.Width = isHorizontal ? double.NaN : VisibleSplitterLineThickness;
+        _splitterLine.Height = isHorizontal ? VisibleSplitterLineThickness : double.NaN;
         _splitterLine.HorizontalAlignment = HorizontalAlignment.Stretch;
         _splitterLine.VerticalAlignment = VerticalAlignment.Stretch;
 
-        if (isVertical)
+        if (isHorizontal)
         {
             _splitterLine.Margin = new global::Avalonia.Thickness(0, Math.Max(0, (SplitterThickness - VisibleSplitterLineThickness) / 2), 0, 0);
             _splitterLine.VerticalAlignment = VerticalAlignment.Top;
@@ -676,16 +676,16 @@ public class PeldevioSplitView : ContentControl
             return;
         }
 
-        var isVertical = Orientation == Orientation.Horizontal;
-        _primaryHost.MinWidth = isVertical ? 0 : MinPrimarySize;
-        _primaryHost.MinHeight = isVertical ? MinPrimarySize : 0;
-        _primaryHost.MaxWidth = isVertical ? double.PositiveInfinity : MaxPrimarySize ?? double.PositiveInfinity;
-        _primaryHost.MaxHeight = isVertical ? MaxPrimarySize ?? double.PositiveInfinity : double.PositiveInfinity;
+        var isHorizontal = Orientation == Orientation.Horizontal;
+        _primaryHost.MinWidth = isHorizontal ? 0 : MinPrimarySize;
+        _primaryHost.MinHeight = isHorizontal ? MinPrimarySize : 0;
+        _primaryHost.MaxWidth = isHorizontal ? double.PositiveInfinity : MaxPrimarySize ?? double.PositiveInfinity;
+        _primaryHost.MaxHeight = isHorizontal ? MaxPrimarySize ?? double.PositiveInfinity : double.PositiveInfinity;
 
-        _secondaryHost.MinWidth = isVertical ? 0 : MinSecondarySize;
-        _secondaryHost.MinHeight = isVertical ? MinSecondarySize : 0;
-        _secondaryHost.MaxWidth = isVertical ? double.PositiveInfinity : MaxSecondarySize ?? double.PositiveInfinity;
-        _secondaryHost.MaxHeight = isVertical ? MaxSecondarySize ?? double.PositiveInfinity : double.PositiveInfinity;
+        _secondaryHost.MinWidth = isHorizontal ? 0 : MinSecondarySize;
+        _secondaryHost.MinHeight = isHorizontal ? MinSecondarySize : 0;
+        _secondaryHost.MaxWidth = isHorizontal ? double.PositiveInfinity : MaxSecondarySize ?? double.PositiveInfinity;
+        _secondaryHost.MaxHeight = isHorizontal ? MaxSecondarySize ?? double.PositiveInfinity : double.PositiveInfinity;
     }
 
     private static void UpdateLabel(TextBlock? label, string? text)

@@ -794,14 +794,12 @@ namespace SolleVo.UiKit.Avalonia.Controls
                 return StartIcon;
             }
 
-            var icon = normalizedType switch
+            return normalizedType switch
             {
                 "search" => "Search",
                 "code" => "DocumentPdf",
                 _ => null
             };
-
-            return icon;
         }
 
         private static string NormalizeType(string? value) => value?.Trim().ToLowerInvariant() switch

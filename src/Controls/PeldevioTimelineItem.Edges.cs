@@ -24,7 +24,7 @@ namespace SolleVo.UiKit.Avalonia.Controls;
 public partial class PeldevioTimelineItem : ContentControl, ITimelineAware
 {
     /// <summary>
-    /// Optional Bootstrap-icons glyph to render inside the timeline dot circle.
+    /// Optional Fluent System Icons icon name to render inside the timeline dot circle.
     /// Setting this replaces the default round dot with an icon-stamped circle.
     /// </summary>
     public static readonly StyledProperty<string?> IconProperty =

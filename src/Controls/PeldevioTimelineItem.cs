@@ -55,7 +55,7 @@ public partial class PeldevioTimelineItem : ContentControl
         nameof(IconKey));
 
     /// <summary>
-    /// Clave del icono Fluent (glifo Segoe Fluent). p. ej. <c>"check"</c>, <c>"warning"</c>, <c>"dismiss"</c>, <c>"star"</c>.
+    /// Clave del icono Fluent (glifo de la fuente Fluent System Icons). p. ej. <c>"check"</c>, <c>"warning"</c>, <c>"dismiss"</c>, <c>"star"</c>.
     /// </summary>
     public string? IconKey
     {

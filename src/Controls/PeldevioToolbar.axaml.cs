@@ -10,12 +10,11 @@ namespace SolleVo.UiKit.Avalonia.Controls;
 
 /// <summary>
 /// Unified toolbar with three regions:
-/// left <see cref="StartContent"/>, middle <see cref="CenterItems"/> and <see cref="TrailingItems"/>,
-/// right <see cref="EndContent"/> that contains the shared overflow button.
-/// The left cluster may collapse <see cref="TrailingItems"/> and <see cref="CenterItems"/>
-/// so that the overflow button, <see cref="StartContent"/> and <see cref="EndContent"/> remain visible.
-/// When there is not enough room even after that, presenters with adaptive classes move their content into
-/// the overflow button.
+/// left <see cref="LeadingItems"/> and <see cref="StartContent"/>, middle <see cref="CenterItems"/>,
+/// right <see cref="TrailingItems"/>, <see cref="EndContent"/> and the shared overflow button.
+/// When there is not enough room, leading items that can overflow move into the overflow button's menu,
+/// lowest priority first, so that <see cref="CenterItems"/>, <see cref="TrailingItems"/> and
+/// <see cref="EndContent"/> remain visible.
 /// <see cref="CenterItemsPanel"/> overrides the panel used by the center cluster.
 /// </summary>
 public partial class PeldevioToolbar : ContentControl

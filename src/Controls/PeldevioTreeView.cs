@@ -23,7 +23,7 @@ namespace SolleVo.UiKit.Avalonia.Controls;
 /// </summary>
 public class PeldevioTreeView : TreeView
 {
-    #region Propiedades DependencyProperty
+    #region Propiedades StyledProperty
 
     public static readonly StyledProperty<bool> ShowCheckboxesProperty =
         AvaloniaProperty.Register<PeldevioTreeView, bool>(nameof(ShowCheckboxes));
