@@ -25,7 +25,7 @@ namespace CompiledAvaloniaXaml
             var resources = theme.Resources;
             resources["FluentSystemIcons"] = FluentIconGlyphs.FontFamily;
 
-            // theme runtime
+            // panel
             resources[typeof(PeldevioPanel)] = ControlThemeOf<PeldevioPanel>(Template(&XamlClosure_4.Build_373, context));
 
             // navigation
