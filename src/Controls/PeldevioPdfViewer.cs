@@ -607,12 +607,12 @@ public class PeldevioPdfViewer : ContentControl
         _pageImage.Height = double.NaN;
         TotalPages = 0;
         CurrentPage = 1;
+        HasError = false;
+        ErrorMessage = null;
 
         if (!string.IsNullOrWhiteSpace(Source))
         {
             IsLoading = true;
-            HasError = false;
-            ErrorMessage = null;
             LoadPdf();
         }
         else
@@ -717,6 +717,8 @@ public class PeldevioPdfViewer : ContentControl
             _pageImage.Source = avBitmap;
             _pageImage.Width = imgWidth;
             _pageImage.Height = imgHeight;
+            HasError = false;
+            ErrorMessage = null;
         }
         catch (Exception ex)
         {

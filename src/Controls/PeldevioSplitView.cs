@@ -619,7 +619,7 @@ public class PeldevioSplitView : ContentControl
 
         var isHorizontal = Orientation == Orientation.Horizontal;
 
-        _splitter.Cursor = new Cursor(isHorizontal ? StandardCursorType.SizeNorthSouth : StandardCursorType.SizeWestEast);
+        _splitter.Cursor = Resizable ? new Cursor(isHorizontal ? StandardCursorType.SizeNorthSouth : StandardCursorType.SizeWestEast) : null;
 
         UpdateGridDefinitions();
         UpdateSplitterSizes();
@@ -708,10 +708,12 @@ public class PeldevioSplitView : ContentControl
 
     private void UpdateDividerLabel()
     {
-        if (_dividerLabelText is null)
+        if (_dividerLabelText is null || _splitter is null)
         {
             return;
         }
+
+        AutomationProperties.SetName(_splitter, DividerLabel ?? "Split divider");
 
         if (string.IsNullOrWhiteSpace(DividerLabel))
         {
@@ -1120,8 +1122,8 @@ public class PeldevioSplitView : ContentControl
             Directory.CreateDirectory(Path.GetDirectoryName(PersistStatePath)!);
             File.WriteAllLines(
                 PersistStatePath,
-                PersistedStates.Select(pair =>
-                    $"{Uri.EscapeDataString(pair.Key)}\t{pair.Value.PrimarySize}\t{pair.Value.SecondarySize}"));
+                PersistedStateKeys.Select(key =>
+                    $"{Uri.EscapeDataString(key)}\t{PersistedStates[key].PrimarySize}\t{PersistedStates[key].SecondarySize}"));
         }
         catch
         {

@@ -184,6 +184,7 @@ public class PeldevioTreeView : TreeView
     private FuncTreeDataTemplate? _defaultTemplate;
     private readonly Dictionary<PeldevioTreeNode, bool> _savedVisibility = new();
     private bool _isPropagating;
+    private readonly HashSet<PeldevioTreeNode> _handledNodes = new();
 
     #region Constructor
 
@@ -231,6 +232,7 @@ public class PeldevioTreeView : TreeView
         // Limpiar handler anterior y suscribir uno nuevo
         node.PropertyChanged -= OnNodePropertyChanged;
         node.PropertyChanged += OnNodePropertyChanged;
+        _handledNodes.Add(node);
 
         var grid = new Grid
         {
@@ -468,12 +470,37 @@ public class PeldevioTreeView : TreeView
         UpdateLoadingState();
     }
 
+    // Los nodos suelen vivir más que el control: soltarlos al salir del árbol y al cambiar la fuente.
+    protected override void OnAttachedToVisualTree(VisualTreeAttachmentEventArgs e)
+    {
+        base.OnAttachedToVisualTree(e);
+        foreach (var node in _handledNodes)
+        {
+            node.PropertyChanged -= OnNodePropertyChanged;
+            node.PropertyChanged += OnNodePropertyChanged;
+        }
+    }
+
+    protected override void OnDetachedFromVisualTree(VisualTreeAttachmentEventArgs e)
+    {
+        base.OnDetachedFromVisualTree(e);
+        foreach (var node in _handledNodes)
+            node.PropertyChanged -= OnNodePropertyChanged;
+    }
+
     #endregion
 
     #region Manejo de cambios de propiedad
 
     protected override void OnPropertyChanged(AvaloniaPropertyChangedEventArgs change)
     {
+        if (change.Property == ItemsSourceProperty)
+        {
+            foreach (var node in _handledNodes)
+                node.PropertyChanged -= OnNodePropertyChanged;
+            _handledNodes.Clear();
+        }
+
         base.OnPropertyChanged(change);
 
         if (change.Property == ShowCheckboxesProperty ||

@@ -1,11 +1,13 @@
 using System.Collections.ObjectModel;
 using Avalonia;
+using Avalonia.Automation;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.Input;
 using Avalonia.Interactivity;
+using Avalonia.Layout;
 using Avalonia.Media;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
@@ -105,10 +107,25 @@ public class DataViewTests
         Settle(window);
         Assert.DoesNotContain(inner.GetVisualDescendants().OfType<DataGridCell>(), c => c.IsEffectivelyVisible && (c.Background as ISolidColorBrush)?.Opacity == activeTint);
 
+        // A cleared list lets go of the items it held.
+        var watched = new Watched();
+        var list = new ObservableCollection<Watched> { watched };
+        grid.ItemsSource = list;
+        list.Clear();
+        Assert.True(watched.IsFollowedOnlyByBindings);
+
         // A double that no decimal holds stays out of the sum instead of breaking the footer.
         grid.ItemsSource = new[] { new Rate { Value = double.NaN }, new Rate { Value = 2.5 } };
         window.UpdateLayout();
         Assert.Contains("2.50", Texts(grid));
+    }
+
+    public class Watched : System.ComponentModel.INotifyPropertyChanged
+    {
+        private System.ComponentModel.PropertyChangedEventHandler? _handlers;
+        public decimal Amount { get; set; }
+        public bool IsFollowedOnlyByBindings => _handlers?.GetInvocationList().All(h => h.Target is not PeldevioEditableGrid) ?? true;
+        public event System.ComponentModel.PropertyChangedEventHandler? PropertyChanged { add => _handlers += value; remove => _handlers -= value; }
     }
 
     public class Rate
@@ -178,6 +195,13 @@ public class DataViewTests
         boxes[1].IsChecked = true;
         boxes[2].IsChecked = true;
         Assert.Equal(new[] { "Notas" }, parent.Children.Prepend(parent).Where(n => n.IsChecked).Select(n => n.Text));
+
+        // Nodes of a replaced source no longer drive the checks of the current tree.
+        var other = new PeldevioTreeNode { Text = "Compras", IsChecked = true };
+        tree.ItemsSource = new[] { other };
+        window.UpdateLayout();
+        parent.IsChecked = true;
+        Assert.True(other.IsChecked);
     }
 
     [AvaloniaFact]
@@ -252,6 +276,9 @@ public class DataViewTests
         window.UpdateLayout();
         Assert.Contains(Texts(viewer), t => t?.StartsWith("Archivo no encontrado") == true);
         Assert.Contains("/ 0", Texts(viewer));
+        viewer.Source = null;
+        window.UpdateLayout();
+        Assert.DoesNotContain(Texts(viewer), t => t?.StartsWith("Archivo no encontrado") == true);
         File.Delete(path);
     }
 
@@ -296,9 +323,19 @@ public class DataViewTests
         Assert.Equal("200", restored.PrimarySize);
         Assert.Contains("orders\t200\t", File.ReadAllText(Path.Combine(dataHome, "SolleVo.UiKit.Avalonia", "PeldevioSplitView.state")));
 
+        var other = new PeldevioSplitView { PersistStateKey = "customers", ShowResetButton = true };
+        Show(other).GetVisualDescendants().OfType<PeldevioIconButton>().Single().RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         split.GetVisualDescendants().OfType<PeldevioIconButton>().Single().RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         Assert.Equal("0.5*", split.PrimarySize);
         Assert.Equal(0.5, split.CurrentSplitRatio);
+        // The file keeps the keys in the order of their last use, the oldest first.
+        Assert.Equal(["customers", "orders"], File.ReadAllLines(Path.Combine(dataHome, "SolleVo.UiKit.Avalonia", "PeldevioSplitView.state")).Select(l => l.Split('\t')[0]));
+
+        split.DividerLabel = "Pedidos";
+        Assert.Equal("Pedidos", AutomationProperties.GetName(divider));
+        split.Resizable = false;
+        split.Orientation = Orientation.Horizontal;
+        Assert.Null(divider.Cursor);
     }
 
     [AvaloniaFact]
