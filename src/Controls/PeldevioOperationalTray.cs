@@ -15,6 +15,7 @@ namespace SolleVo.UiKit.Avalonia.Controls;
 public class PeldevioOperationalTray : TemplatedControl
 {
     private Button _clearFilterButton;
+    private List<PeldevioOperationalTrayItem> _followedItems = [];
 
     public static readonly StyledProperty<string> TitleProperty =
         AvaloniaProperty.Register<PeldevioOperationalTray, string>(nameof(Title));
@@ -174,6 +175,7 @@ public class PeldevioOperationalTray : TemplatedControl
             {
                 newCollection.CollectionChanged += OnItemsCollectionChanged;
             }
+            FollowItems();
             RefreshState();
         }
         else if (change.Property == FilterCategoryProperty)
@@ -184,7 +186,24 @@ public class PeldevioOperationalTray : TemplatedControl
 
     private void OnItemsCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
     {
+        FollowItems();
         RefreshState();
+    }
+
+    // El filtro sigue la categoría de cada ítem de la lista actual.
+    private void FollowItems()
+    {
+        foreach (var item in _followedItems)
+            item.PropertyChanged -= OnItemPropertyChanged;
+        _followedItems = Items?.ToList() ?? [];
+        foreach (var item in _followedItems)
+            item.PropertyChanged += OnItemPropertyChanged;
+    }
+
+    private void OnItemPropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+    {
+        if (e.PropertyName == nameof(PeldevioOperationalTrayItem.Category))
+            ApplyFilter();
     }
 
     private void OnClearFilterClick(object sender, RoutedEventArgs e)
@@ -208,7 +227,7 @@ public class PeldevioOperationalTray : TemplatedControl
         HasItems = hasItems;
         ItemCount = items?.Count ?? 0;
 
-        var hasFilter = FilterCategory != null && FilterCategory != "Todas";
+        var hasFilter = !string.IsNullOrWhiteSpace(FilterCategory) && FilterCategory != "Todas";
         Classes.Set("has-filter", hasFilter);
 
         ApplyFilter();

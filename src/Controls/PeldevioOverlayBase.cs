@@ -323,7 +323,7 @@ public class PeldevioOverlayBase : ContentControl
 
         if (change.Property == ClassPrefixProperty)
         {
-            RefreshClasses();
+            RefreshClasses(change.GetOldValue<string>());
             return;
         }
 
@@ -374,9 +374,10 @@ public class PeldevioOverlayBase : ContentControl
         }
     }
 
-    private void RefreshClasses()
+    private void RefreshClasses(string? oldPrefix = null)
     {
-        Classes.Clear();
+        if (oldPrefix is not null)
+            Classes.Remove(oldPrefix);
         Classes.Add(ClassPrefix);
     }
 

@@ -139,11 +139,18 @@ public class OperationsTests
         Assert.False(Shows(tray, "Aprobar OC-12"));
         Assert.True(Shows(tray, "Revisar factura"));
         Assert.Equal(1, tray.FilteredCount);
+        items[0].Category = "Ventas";
+        window.UpdateLayout();
+        Assert.True(Shows(tray, "Aprobar OC-12"));
+        Assert.Equal(2, tray.FilteredCount);
 
         var clear = tray.GetVisualDescendants().OfType<Button>().Single(b => b.Name == "PART_ClearFilter");
         Assert.True(clear.IsEffectivelyVisible);
         clear.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         Assert.Equal("Todas", tray.FilterCategory);
+        tray.FilterCategory = " "; // no filter: all items, no clear button
+        window.UpdateLayout();
+        Assert.False(clear.IsEffectivelyVisible);
 
         items.Clear();
         window.UpdateLayout();

@@ -67,6 +67,11 @@ public class OverlayTests
         window.MouseDown(new Point(20, 20), MouseButton.Left);
         Assert.False(dialog.IsOpen);
         Assert.Equal((3, 3), (opened, closed));
+
+        // A new class prefix takes the place of the old one only.
+        dialog.Classes.Add("wide");
+        dialog.ClassPrefix = "peldevio-sheet";
+        Assert.Equal(["wide", "peldevio-sheet"], dialog.Classes.Where(c => c is "wide" or "peldevio-sheet" or "peldevio-dialog"));
     }
 
     [AvaloniaFact]
