@@ -59,8 +59,8 @@ public class PeldevioSplitButton : ContentControl
     public static readonly StyledProperty<bool> FullWidthProperty =
         AvaloniaProperty.Register<PeldevioSplitButton, bool>(nameof(FullWidth));
 
-    private static readonly AvaloniaList<string> ValidAppearances = ["Primary", "Secondary", "Subtle", "Outline"];
-    private static readonly AvaloniaList<string> ValidIntents = ["Neutral", "Destructive"];
+    private static readonly AvaloniaList<string> ValidAppearances = ["Primary", "Secondary", "Subtle", "Ghost", "Outline"];
+    private static readonly AvaloniaList<string> ValidIntents = ["Neutral", "Destructive", "Danger"];
     private static readonly AvaloniaList<string> ValidSizes = ["Small", "Medium", "Large"];
 
     private readonly Button _primaryActionButton;
@@ -309,8 +309,8 @@ public class PeldevioSplitButton : ContentControl
 
     private static string? ValidateAppearance(string? value)
     {
-        var appearance = value?.Trim() ?? "Primary";
-        return ValidAppearances.Contains(appearance, StringComparer.OrdinalIgnoreCase) ? appearance : "Primary";
+        var appearance = value?.Trim();
+        return string.IsNullOrEmpty(appearance) || ValidAppearances.Contains(appearance, StringComparer.OrdinalIgnoreCase) ? appearance : "Primary";
     }
 
     private static string? ValidateIntent(string? value)

@@ -80,6 +80,14 @@ public class CommandSurfaceTests
         split.IsOpen = true;
         split.IsOpen = false;
         Assert.False(split.GetVisualDescendants().OfType<Popup>().Single().IsOpen);
+
+        split.Variant = "Secondary";
+        split.Appearance = null;
+        split.Intent = "Danger";
+        Assert.Contains("appearance-secondary", buttons[0].Classes);
+        Assert.Contains("intent-destructive", buttons[0].Classes);
+        split.Appearance = "Ghost";
+        Assert.Contains("appearance-subtle", buttons[0].Classes);
     }
 
     [AvaloniaFact]
