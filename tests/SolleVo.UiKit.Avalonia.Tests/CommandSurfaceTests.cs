@@ -115,8 +115,13 @@ public class CommandSurfaceTests
         Assert.Empty(toolbar.OverflowItems);
         Assert.Equal(4, toolbar.VisibleLeadingItems.Count);
         Assert.False(overflow.IsEffectivelyVisible);
+        toolbar.LeadingItems.Move(0, 3);
+        Assert.Equal(new[] { "Abrir", "Copiar", "Pegar", "Nuevo" }, toolbar.VisibleLeadingItems.Cast<PeldevioButton>().Select(b => b.Text));
 
         window.Content = null;
+        toolbar.TrailingItems!.Add(new Button());
+        Assert.DoesNotContain("has-trailing-items", toolbar.Classes);
+        toolbar.TrailingItems.Clear();
         window.Width = 300;
         window.Content = toolbar;
         Dispatcher.UIThread.RunJobs();
