@@ -103,6 +103,7 @@ public partial class PeldevioAccordionItem : ContentControl
     public PeldevioAccordionItem()
     {
         Rows.CollectionChanged += OnRowsCollectionChanged;
+        ActualThemeVariantChanged += (_, _) => ApplyChromeState();
         RefreshState();
     }
 
@@ -314,6 +315,7 @@ public partial class PeldevioAccordionItem : ContentControl
         _leftIndicatorText = e.NameScope.Find<TextBlock>("PART_LeftIndicatorText");
         _rightIndicatorText = e.NameScope.Find<TextBlock>("PART_RightIndicatorText");
         _contentBorder = e.NameScope.Find<Border>("PART_ContentBorder");
+        _transitionsInitialized = false;
 
         if (_headerHost is not null)
         {
@@ -325,8 +327,6 @@ public partial class PeldevioAccordionItem : ContentControl
             _headerHost.PointerEntered += OnHeaderPointerEntered;
             _headerHost.PointerExited += OnHeaderPointerExited;
         }
-
-        ActualThemeVariantChanged += (_, _) => ApplyChromeState();
 
         ApplyIndicatorFonts();
         ApplyColumnSpacingDefaults();

@@ -89,7 +89,8 @@ namespace SolleVo.UiKit.Avalonia.Controls
         {
             base.OnPointerReleased(e);
 
-            if (!IsClickable || IsInteractiveChild(e.Source))
+            if (!IsClickable || e.InitialPressMouseButton != MouseButton.Left
+                || !new Rect(Bounds.Size).Contains(e.GetPosition(this)) || IsInteractiveChild(e.Source))
             {
                 return;
             }

@@ -29,7 +29,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
             base.OnPropertyChanged(change);
             if (change.Property == ValueProperty)
                 SelectedDate = Value?.Date;
-            else if (change.Property == SelectedDateProperty)
+            else if (change.Property == SelectedDateProperty && SelectedDate != Value?.Date)
                 Value = SelectedDate is { } date ? new DateTimeOffset(date) : null;
         }
     }

@@ -169,7 +169,11 @@ public class PeldevioStatCard : ContentControl
     {
         if (IsClickable)
         {
-            Command?.Execute(null);
+            if (Command?.CanExecute(null) == true)
+            {
+                Command.Execute(null);
+            }
+
             RaiseEvent(new RoutedEventArgs(ClickEvent));
         }
     }

@@ -458,7 +458,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
 
             if (change.Property == ValueProperty)
             {
-                SyncInputText();
+                RefreshVisualState();
                 return;
             }
 

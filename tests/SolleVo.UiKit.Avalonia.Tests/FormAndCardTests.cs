@@ -5,6 +5,7 @@ using Avalonia.Headless;
 using Avalonia.Input;
 using Avalonia.Headless.XUnit;
 using Avalonia.VisualTree;
+using CommunityToolkit.Mvvm.Input;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
 using static SolleVo.UiKit.Avalonia.Tests.TestUi;
@@ -87,6 +88,10 @@ public class FormAndCardTests
         Assert.Equal(new DateTime(2024, 3, 31), range.EndValue?.Date);
         bound.SelectedDate = new DateTime(2024, 5, 2);
         Assert.Equal(new DateTime(2024, 5, 2), (range.Tag as DateTimeOffset?)?.Date);
+        var moment = new DateTimeOffset(2024, 6, 3, 15, 30, 0, TimeSpan.FromHours(-5));
+        range.Tag = moment; // a bound moment shows its date and is not written back
+        Assert.Equal(new DateTime(2024, 6, 3), bound.SelectedDate);
+        Assert.Equal(moment, range.Tag);
     }
 
     [AvaloniaFact]
@@ -100,6 +105,10 @@ public class FormAndCardTests
         var point = card.TranslatePoint(new Point(20, 20), window)!.Value; // the card's padding, nothing else there
         window.MouseDown(point, MouseButton.Left);
         window.MouseUp(point, MouseButton.Left);
+        window.MouseDown(point, MouseButton.Right); // a right click, and a press dragged off the card, are no click
+        window.MouseUp(point, MouseButton.Right);
+        window.MouseDown(point, MouseButton.Left);
+        window.MouseUp(new Point(-20, -20), MouseButton.Left);
         card.IsClickable = false;
         window.MouseDown(point, MouseButton.Left);
         window.MouseUp(point, MouseButton.Left);
@@ -109,15 +118,19 @@ public class FormAndCardTests
     [AvaloniaFact]
     public void Stat_card_shows_value_and_delta_and_badge_shows_status_text()
     {
-        var stat = new PeldevioStatCard { Title = "Ingresos", Value = "1.200", DeltaText = "+5%", DeltaDirection = PeldevioDeltaDirection.Down };
+        var runs = 0;
+        var stat = new PeldevioStatCard { Title = "Ingresos", Value = "1.200", DeltaText = "+5%", DeltaDirection = PeldevioDeltaDirection.Down, IsClickable = true, Command = new RelayCommand(() => runs++, () => false) };
         var summary = new PeldevioSummaryCard { Title = "Pedidos", Value = "30", DeltaText = "-2%" };
         var badge = new PeldevioStatusBadge();
-        Show(new StackPanel { Children = { stat, summary, badge } });
+        var window = Show(new StackPanel { Children = { stat, summary, badge } });
         Assert.True(Shows(stat, "Ingresos") && Shows(stat, "1.200") && Shows(stat, "+5%"));
         Assert.True(Shows(summary, "Pedidos") && Shows(summary, "-2%"));
         Assert.True(Shows(badge, "Completado"));
         var delta = stat.GetVisualDescendants().OfType<TextBlock>().Single(t => t.Name == "PART_Delta");
         Assert.NotEqual(stat.FindResource("PeldevioBrushSuccess"), delta.Foreground);
+        stat.Background = global::Avalonia.Media.Brushes.White; // the whole card takes the press
+        window.MouseDown(stat.TranslatePoint(new Point(10, 10), window)!.Value, MouseButton.Left);
+        Assert.Equal(0, runs); // the command can't run now
         var completed = badge.Background;
         badge.Status = PeldevioTransactionStatus.Failed;
         Assert.Equal("Rechazado", badge.Text);
@@ -169,6 +182,14 @@ public class FormAndCardTests
         items[0].HeaderBackground = global::Avalonia.Media.Brushes.Red;
         Assert.Same(global::Avalonia.Media.Brushes.Red, items[0].GetVisualDescendants().OfType<Border>().Single(b => b.Name == "PART_HeaderHost").Background);
 
+        // A template applied again still animates its content.
+        var template = items[0].Template;
+        items[0].Template = null;
+        window.UpdateLayout();
+        items[0].Template = template;
+        window.UpdateLayout();
+        Assert.True(items[0].GetVisualDescendants().OfType<Border>().Single(b => b.Name == "PART_ContentBorder").Transitions?.Count > 0);
+
         source.Add("Envío");
         window.UpdateLayout();
         Assert.True(Shows(accordion, "Envío"));
@@ -190,6 +211,15 @@ public class FormAndCardTests
         box.Text = "";
         window.KeyTextInput("4b5");
         Assert.Equal("45", field.Value);
+
+        // Clearable with an end icon: the clear button stands in for the icon while there is a value.
+        field.EndIcon = "€";
+        field.Clearable = true;
+        window.UpdateLayout();
+        Assert.False(Shows(field, "€"));
+        field.Value = null;
+        window.UpdateLayout();
+        Assert.True(Shows(field, "€"));
 
         // Put in a dark scope before it had a window, the field still takes the theme's surface brush.
         var dark = new PeldevioTextField();
