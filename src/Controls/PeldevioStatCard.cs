@@ -167,7 +167,7 @@ public class PeldevioStatCard : ContentControl
 
     private void OnRootPointerPressed(object? sender, PointerPressedEventArgs e)
     {
-        if (IsClickable)
+        if (IsClickable && e.GetCurrentPoint(this).Properties.IsLeftButtonPressed)
         {
             if (Command?.CanExecute(null) == true)
             {

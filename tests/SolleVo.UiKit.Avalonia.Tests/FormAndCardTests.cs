@@ -131,6 +131,9 @@ public class FormAndCardTests
         stat.Background = global::Avalonia.Media.Brushes.White; // the whole card takes the press
         window.MouseDown(stat.TranslatePoint(new Point(10, 10), window)!.Value, MouseButton.Left);
         Assert.Equal(0, runs); // the command can't run now
+        stat.Command = new RelayCommand(() => runs++);
+        window.MouseDown(stat.TranslatePoint(new Point(10, 10), window)!.Value, MouseButton.Right);
+        Assert.Equal(0, runs); // nor on a right press
         var completed = badge.Background;
         badge.Status = PeldevioTransactionStatus.Failed;
         Assert.Equal("Rechazado", badge.Text);
