@@ -214,8 +214,9 @@ namespace SolleVo.UiKit.Avalonia.Controls
 
         static PeldevioSearchPanel()
         {
-            QuickCriteriaProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdatePseudoClasses());
-            ShowQuickCriteriaWhenEmptyProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdatePseudoClasses());
+            QuickCriteriaProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
+            ShowQuickCriteriaWhenEmptyProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
+            FooterContentProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
             ItemsSourceProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) =>
             {
                 panel.SubscribeToItemsSource();
@@ -242,7 +243,11 @@ namespace SolleVo.UiKit.Avalonia.Controls
                 panel.UpdatePseudoClasses();
                 panel.UpdateStateVisibility();
             });
-            MinSearchLengthProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdatePseudoClasses());
+            MinSearchLengthProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) =>
+            {
+                panel.UpdatePseudoClasses();
+                panel.UpdateStateVisibility();
+            });
             TitleProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdatePseudoClasses());
             DescriptionProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdatePseudoClasses());
             ResultLabelProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
@@ -295,6 +300,12 @@ namespace SolleVo.UiKit.Avalonia.Controls
             RefreshState();
             UpdatePseudoClasses();
             UpdateStateVisibility();
+        }
+
+        protected override void OnAttachedToVisualTree(VisualTreeAttachmentEventArgs e)
+        {
+            base.OnAttachedToVisualTree(e);
+            SubscribeToItemsSource();
         }
 
         protected override void OnDetachedFromVisualTree(VisualTreeAttachmentEventArgs e)

@@ -86,6 +86,7 @@ public partial class PeldevioSearchPanel : ContentControl
         if (change.Property == TitleProperty ||
             change.Property == DescriptionProperty ||
             change.Property == SearchTextProperty ||
+            change.Property == MinSearchLengthProperty ||
             change.Property == IsSearchingProperty ||
             change.Property == IsLoadingProperty ||
             change.Property == ShowRecentSearchesProperty ||

@@ -8,6 +8,8 @@ using Avalonia.LogicalTree;
 using Avalonia.Platform.Storage;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using CommunityToolkit.Mvvm.Input;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
@@ -45,6 +47,18 @@ public class AttachmentSearchTests
         System.IO.File.WriteAllBytes(path, new byte[size]);
         var type = typeof(IStorageFile).Assembly.GetTypes().Single(t => t.Name == "BclStorageFile");
         return (IStorageItem)Activator.CreateInstance(type, new FileInfo(path))!;
+    }
+
+    // Counts who listens to it.
+    private sealed class WatchedItems : ObservableCollection<string>
+    {
+        public int Listeners;
+
+        public override event NotifyCollectionChangedEventHandler? CollectionChanged
+        {
+            add { Listeners++; base.CollectionChanged += value; }
+            remove { Listeners--; base.CollectionChanged -= value; }
+        }
     }
 
     [AvaloniaFact]
@@ -177,6 +191,9 @@ public class AttachmentSearchTests
         Assert.Empty(searched);
         Assert.Equal("ab", panel.SearchText);
         Assert.True(Part<TextBlock>(panel, "PART_MinLengthMessage").IsVisible);
+        panel.MinSearchLength = 2;
+        Assert.False(Part<TextBlock>(panel, "PART_MinLengthMessage").IsVisible);
+        panel.MinSearchLength = 3;
 
         window.KeyTextInput("c");
         Pump(() => searched.Count > 0);
@@ -202,6 +219,10 @@ public class AttachmentSearchTests
         panel.UpdateLayout();
         Assert.True(Shown(Part<Border>(panel, "PART_EmptyState")));
         Assert.False(Part<Border>(panel, "PART_ContentArea").IsEffectivelyVisible);
+        panel.QuickCriteria = new TextBlock { Text = "Activos" };
+        Assert.True(Part<Border>(panel, "PART_QuickCriteria").IsVisible);
+        panel.ShowQuickCriteriaWhenEmpty = false;
+        Assert.False(Part<Border>(panel, "PART_QuickCriteria").IsVisible);
 
         panel.IsLoading = true;
         panel.UpdateLayout();
@@ -221,6 +242,15 @@ public class AttachmentSearchTests
         Assert.Single(cleared);
         Assert.False(Part<Border>(panel, "PART_ErrorState").IsVisible || Part<Border>(panel, "PART_EmptyState").IsVisible);
         Assert.True(Shown(Part<Border>(panel, "PART_ContentArea")));
+        panel.FooterContent = null;
+        Assert.False(Part<Border>(panel, "PART_Footer").IsVisible);
+
+        var items = new WatchedItems();
+        panel.ItemsSource = items;
+        var window = (Window)TopLevel.GetTopLevel(panel)!;
+        window.Content = null;
+        window.Content = panel;
+        Assert.Equal(1, items.Listeners);
     }
 
     [AvaloniaFact]
