@@ -3,6 +3,7 @@ using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.Input;
+using Avalonia.Input.Raw;
 using Avalonia.Interactivity;
 using Avalonia.LogicalTree;
 using Avalonia.Platform.Storage;
@@ -10,6 +11,7 @@ using Avalonia.Threading;
 using Avalonia.VisualTree;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Reflection;
 using CommunityToolkit.Mvvm.Input;
 using SolleVo.UiKit.Avalonia.Controls;
 using Xunit;
@@ -47,6 +49,35 @@ public class AttachmentSearchTests
         System.IO.File.WriteAllBytes(path, new byte[size]);
         var type = typeof(IStorageFile).Assembly.GetTypes().Single(t => t.Name == "BclStorageFile");
         return (IStorageItem)Activator.CreateInstance(type, new FileInfo(path))!;
+    }
+
+    // A folder that is gone by the time it is read: listing it throws.
+    private static IStorageItem GoneFolder()
+    {
+        var dir = Directory.CreateTempSubdirectory();
+        var type = typeof(IStorageFolder).Assembly.GetTypes().Single(t => t.Name == "BclStorageFolder");
+        var folder = (IStorageItem)Activator.CreateInstance(type, dir)!;
+        dir.Delete();
+        return folder;
+    }
+
+    // A file whose stream hands its bytes over a few at a time, as content and network streams do.
+    public class ChunkedFile : DispatchProxy
+    {
+        public static readonly byte[] Bytes = [.. Enumerable.Range(1, 100).Select(i => (byte)i)];
+
+        protected override object? Invoke(MethodInfo? method, object?[]? args) => method!.Name switch
+        {
+            "get_Name" => "scan.pdf",
+            "OpenReadAsync" => Task.FromResult<Stream>(new ChunkedStream(Bytes)),
+            _ => throw new NotSupportedException(method.Name),
+        };
+
+        private sealed class ChunkedStream(byte[] bytes) : MemoryStream(bytes)
+        {
+            public override ValueTask<int> ReadAsync(Memory<byte> buffer, CancellationToken token = default) =>
+                base.ReadAsync(buffer[..Math.Min(buffer.Length, 16)], token);
+        }
     }
 
     // Counts who listens to it.
@@ -132,6 +163,20 @@ public class AttachmentSearchTests
         Assert.Equal(1, panel.LoadedCount);
         Click(Part<Button>(panel, "PART_Footer_SECONDARY"));
         Assert.True(panel.IsEmpty && Shown(Part<Border>(panel, "PART_EmptyState")));
+
+        await panel.ProcessFilesAsync([DispatchProxy.Create<IStorageFile, ChunkedFile>()]);
+        Assert.Equal(ChunkedFile.Bytes, panel.Attachments.Single().Data);
+
+        var errors = new List<Exception>();
+        panel.ErrorOccurred += (_, ex) => errors.Add(ex);
+        var drop = new DataTransfer();
+        drop.Add(DataTransferItem.CreateFile(GoneFolder()));
+        var window = (Window)TopLevel.GetTopLevel(panel)!;
+        var at = Part<Border>(panel, "PART_DropZone").TranslatePoint(new Point(20, 20), window)!.Value;
+        window.DragDrop(at, RawDragEventType.DragEnter, drop, DragDropEffects.Copy);
+        window.DragDrop(at, RawDragEventType.Drop, drop, DragDropEffects.Copy);
+        Pump(() => errors.Count > 0);
+        Assert.IsType<DirectoryNotFoundException>(Assert.Single(errors));
     }
 
     [AvaloniaFact]
@@ -148,9 +193,18 @@ public class AttachmentSearchTests
         Assert.Equal(2, panel.Attachments.Count);
         Assert.Empty(other.Attachments);
         await panel.ProcessFilesAsync([File("mine.pdf", 10)]);
+        var removed = source[0];
         source.RemoveAt(0);
         panel.UpdateLayout();
         Assert.Equal(["b.pdf", "mine.pdf"], panel.GetVisualDescendants().OfType<PeldevioAttachmentItem>().Select(r => r.FileName));
+
+        panel.ItemsSource = source;
+        var updates = 0;
+        panel.PropertyChanged += (_, e) => updates += e.Property == PeldevioAttachmentPanel.LoadedCountProperty ? 1 : 0;
+        removed.Status = PeldevioAttachmentStatus.Uploaded;
+        source[0].Status = PeldevioAttachmentStatus.Uploaded;
+        Assert.Equal(1, updates);
+        Assert.Equal(1, panel.LoadedCount);
 
         panel.State = PeldevioAttachmentPanelState.Loading;
         Dispatcher.UIThread.RunJobs();
