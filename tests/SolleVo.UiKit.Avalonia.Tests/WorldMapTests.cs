@@ -39,6 +39,12 @@ public class WorldMapTests
 
     private static Point At(PeldevioWorldMap map, string code) => RegionPath(map, code).Data!.Bounds.Center;
 
+    private sealed class WorldFrom(Task<PeldevioMapData> world) : IPeldevioMapDataProvider
+    {
+        public Task<PeldevioMapData> LoadWorldAsync() => world;
+        public Task<PeldevioMapData?> LoadCountryRegionsAsync(string countryCode, PeldevioMapRegionLevel level) => Task.FromResult<PeldevioMapData?>(null);
+    }
+
     [AvaloniaFact]
     public void World_map_loads_embedded_world_and_draws_its_countries()
     {
@@ -122,6 +128,16 @@ public class WorldMapTests
         Assert.Equal("pe-admin1", (await composite.LoadCountryRegionsAsync("PE", PeldevioMapRegionLevel.Admin1))!.Id);
         Assert.Equal("xx", (await composite.LoadCountryRegionsAsync("XX", PeldevioMapRegionLevel.Admin1))!.Id);
         Assert.True(composite.GetAvailableCountries(PeldevioMapRegionLevel.Admin1).SetEquals(["XX", "PE"]));
+
+        // A slow provider's load that ends after the next provider's does not replace its map.
+        var (_, map) = ShowMap();
+        var slow = new TaskCompletionSource<PeldevioMapData>();
+        map.DataProvider = new WorldFrom(slow.Task);
+        map.DataProvider = new WorldFrom(Task.FromResult(xx));
+        Pump(() => map.MapData == xx);
+        slow.SetResult(await composite.LoadWorldAsync());
+        Dispatcher.UIThread.RunJobs();
+        Assert.Same(xx, map.MapData);
     }
 
     [AvaloniaFact]
