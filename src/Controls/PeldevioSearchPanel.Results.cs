@@ -306,6 +306,8 @@ namespace SolleVo.UiKit.Avalonia.Controls
         {
             base.OnAttachedToVisualTree(e);
             SubscribeToItemsSource();
+            UpdateStateVisibility();
+            UpdatePseudoClasses();
         }
 
         protected override void OnDetachedFromVisualTree(VisualTreeAttachmentEventArgs e)

@@ -39,10 +39,10 @@ public class WorldMapTests
 
     private static Point At(PeldevioWorldMap map, string code) => RegionPath(map, code).Data!.Bounds.Center;
 
-    private sealed class WorldFrom(Task<PeldevioMapData> world) : IPeldevioMapDataProvider
+    private sealed class WorldFrom(Task<PeldevioMapData> world, Task<PeldevioMapData?>? regions = null) : IPeldevioMapDataProvider
     {
         public Task<PeldevioMapData> LoadWorldAsync() => world;
-        public Task<PeldevioMapData?> LoadCountryRegionsAsync(string countryCode, PeldevioMapRegionLevel level) => Task.FromResult<PeldevioMapData?>(null);
+        public Task<PeldevioMapData?> LoadCountryRegionsAsync(string countryCode, PeldevioMapRegionLevel level) => regions ?? Task.FromResult<PeldevioMapData?>(null);
     }
 
     [AvaloniaFact]
@@ -135,9 +135,20 @@ public class WorldMapTests
         map.DataProvider = new WorldFrom(slow.Task);
         map.DataProvider = new WorldFrom(Task.FromResult(xx));
         Pump(() => map.MapData == xx);
-        slow.SetResult(await composite.LoadWorldAsync());
+        var world = await composite.LoadWorldAsync();
+        slow.SetResult(world);
         Dispatcher.UIThread.RunJobs();
         Assert.Same(xx, map.MapData);
+
+        // Nor does a drill-down that the next provider's load overtakes.
+        var slowRegions = new TaskCompletionSource<PeldevioMapData?>();
+        map.DataProvider = new WorldFrom(Task.FromResult(xx), slowRegions.Task);
+        var drill = map.DrillDownAsync("XX");
+        map.DataProvider = new WorldFrom(Task.FromResult(world));
+        Pump(() => map.MapData == world);
+        slowRegions.SetResult(xx);
+        Assert.False(await drill);
+        Assert.Same(world, map.MapData);
     }
 
     [AvaloniaFact]
