@@ -205,6 +205,13 @@ public class AttachmentSearchTests
         source[0].Status = PeldevioAttachmentStatus.Uploaded;
         Assert.Equal(1, updates);
         Assert.Equal(1, panel.LoadedCount);
+        var kept = new PeldevioAttachment { FileName = "c.pdf" };
+        var replaced = panel.Attachments;
+        panel.Attachments = [kept]; // a list of the app's own: its items are followed, the old list's are not
+        updates = 0;
+        replaced[0].Status = PeldevioAttachmentStatus.Rejected;
+        kept.Status = PeldevioAttachmentStatus.Uploaded;
+        Assert.Equal(1, updates);
 
         panel.State = PeldevioAttachmentPanelState.Loading;
         Dispatcher.UIThread.RunJobs();
