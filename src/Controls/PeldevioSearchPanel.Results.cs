@@ -254,6 +254,10 @@ namespace SolleVo.UiKit.Avalonia.Controls
             ShowResultCountProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
             EmptyTitleProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
             EmptyMessageProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
+            EmptyIconProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
+            ErrorTitleProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
+            MinSearchLengthMessageProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdateStateVisibility());
+            HeaderActionsProperty.Changed.AddClassHandler<PeldevioSearchPanel>((panel, _) => panel.UpdatePseudoClasses());
         }
 
         public PeldevioSearchPanel()

@@ -305,6 +305,9 @@ public class AttachmentSearchTests
         Assert.True(Shown(Part<Border>(panel, "PART_ContentArea")));
         panel.FooterContent = null;
         Assert.False(Part<Border>(panel, "PART_Footer").IsVisible);
+        panel.Title = null;
+        panel.HeaderActions = new Button();
+        Assert.True(Part<StackPanel>(panel, "PART_Header").IsVisible);
 
         var items = new WatchedItems();
         panel.ItemsSource = items;
