@@ -458,7 +458,8 @@ namespace SolleVo.UiKit.Avalonia.Controls
 
             if (change.Property == ValueProperty)
             {
-                RefreshVisualState();
+                SyncInputText();
+                UpdateEndIconVisibility();
                 return;
             }
 
@@ -585,7 +586,7 @@ namespace SolleVo.UiKit.Avalonia.Controls
             ApplyIconStyle(_startIconBlock, resolvedStartIcon);
 
             _endIconBlock.Text = EndIcon;
-            _endIconBlock.IsVisible = !string.IsNullOrWhiteSpace(EndIcon) && (!Clearable || string.IsNullOrWhiteSpace(Value));
+            UpdateEndIconVisibility();
             ApplyIconStyle(_endIconBlock, EndIcon);
 
             _labelTextBlock.Text = Label;
@@ -597,6 +598,12 @@ namespace SolleVo.UiKit.Avalonia.Controls
             UpdateClearButtonVisibility();
             SyncInputText();
             UpdateChrome();
+        }
+
+        // Con valor, el botón de borrar ocupa el lugar del icono final.
+        private void UpdateEndIconVisibility()
+        {
+            _endIconBlock.IsVisible = !string.IsNullOrWhiteSpace(EndIcon) && (!Clearable || string.IsNullOrWhiteSpace(Value));
         }
 
         private void UpdateClearButtonVisibility()
